@@ -1,0 +1,75 @@
+using UnityEngine;
+
+public class ItemTrigger_EarringsChore : MonoBehaviour
+{
+
+	public bool allowUnstarted;
+
+	public string choreNam = "Find earrings";
+
+	[LocalizationField]
+	public string choreDoneLine = string.Empty;
+
+	private void Start()
+	{
+	}
+
+	/// <summary>
+	/// Finishes the named chore when the item is used, skipping chores that are unknown, already
+	/// finished, or unstarted unless allowUnstarted is set.
+	/// </summary>
+	public void OnTrigger()
+	{
+		if (!JournalMgr.GetInstance())
+		{
+			return;
+		}
+		JournalMgr.Chore choreByName = JournalMgr.GetInstance().GetChoreByName(this.choreNam);
+		if (choreByName == null)
+		{
+			return;
+		}
+		if (!choreByName.started && !this.allowUnstarted)
+		{
+			return;
+		}
+		if (choreByName.finished)
+		{
+			return;
+		}
+		JournalMgr.GetInstance().IncrementChoreProgress(choreByName.progressGain);
+		if (Inventory.GetInstance())
+		{
+			// Requires an ItemUseArea on the same object; without one this throws after progress
+			// was already added.
+			Inventory.GetInstance().RemoveItem(base.GetComponent<ItemUseArea>().allowedItem);
+		}
+		// Marks started too, so a chore finished via allowUnstarted still reads as started.
+		choreByName.SetStarted(true);
+		choreByName.SetFinished(true);
+			
+		// The chore's own thanks line wins; choreDoneLine is only used when the chore has none.
+		if (choreByName.thanksLine.Length > 0)
+		{
+			BumpSpeak component = base.GetComponent<BumpSpeak>();
+			if (component)
+			{
+				component.OverrideSay(choreByName.thanksLine);
+			}
+		}
+		else if (this.choreDoneLine.Length > 0)
+		{
+			BumpSpeak component2 = base.GetComponent<BumpSpeak>();
+			if (component2)
+			{
+				component2.RemoveTopic("chore");
+				// Replaces the normal topic with the single done line after dropping the chore
+				// topic.
+				component2.ReplaceTopic("normal", new string[]
+				{
+					this.choreDoneLine
+				}, true, -1);
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class PowerTarget_Base : MonoBehaviour {
+
+	[LocalizationField]
+	public string targetName = "Targetable item";
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+using UnityEngine;
+
+[System.Serializable]
+public class SaveData_BreadPoison : ISerializable
+{
+    public bool isPoisoned;
+
+    public SaveData_BreadPoison() { }
+
+    public SaveData_BreadPoison(SerializationInfo info, StreamingContext context)
+    {
+        isPoisoned = (bool)info.GetValue("isPoisoned", typeof(bool));
+    }
+
+    public void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        info.AddValue("isPoisoned", isPoisoned, typeof(bool));
+    }
+}
