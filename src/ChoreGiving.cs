@@ -33,7 +33,7 @@ public class ChoreGiving : MonoBehaviour
 		int placeAt = -1;
 		for(int i = 0; i < bs.topics.Count; i++)
 		{
-			if(bs.topics[i].type == BumpTopic.BumpTopicType.QUEST) {
+			if(bs.topics[i].type == BumpSpeak.Topic.TopicType.Chore) {
 				placeAt = i;
 				break;
 			}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Rewired;
 
 /// <summary>
 /// Debug overlay drawn with IMGUI; it reads its flags and window callbacks from the DebugMgr on the

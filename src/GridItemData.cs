@@ -78,7 +78,7 @@ public class GridItemData : MonoBehaviour
 				{
 					//Cancel.
 					Inventory.GetInstance().PendingCombine = -1;
-					Inventory.GetInstance().RepositionCombineSelectionIndicator();
+					Inventory.GetInstance().RepositionCombineSelectionIndicator(false);
 				}
 				else
 				{
@@ -113,14 +113,14 @@ public class GridItemData : MonoBehaviour
 						if (AudioMgr.GetInstance()) AudioMgr.GetInstance().PlaySound("combine");
 						
 						Inventory.GetInstance().PendingCombine = -1;
-						Inventory.GetInstance().RepositionCombineSelectionIndicator();
+						Inventory.GetInstance().RepositionCombineSelectionIndicator(false);
 						Inventory.GetInstance().RefreshUI(true);
 					}
 					else //ID0648=Failed to combine...
 					{
 						Inventory.GetInstance().ShowMessage(LocalizationSys.GetWithKey("ID0648"));
 						Inventory.GetInstance().PendingCombine = -1;
-						Inventory.GetInstance().RepositionCombineSelectionIndicator();
+						Inventory.GetInstance().RepositionCombineSelectionIndicator(false);
 					}
 				}
 			}

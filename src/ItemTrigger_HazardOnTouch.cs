@@ -31,7 +31,7 @@ public class ItemTrigger_HazardOnTouch : MonoBehaviour
 				Confu_Trg_DelayedAlert component = this.enemies[i].GetComponent<Confu_Trg_DelayedAlert>();
 				if (component)
 				{
-					component.PrimeAlert();
+					component.PrimeAlert(null);
 				}
 				else
 				{

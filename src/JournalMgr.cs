@@ -773,10 +773,10 @@ public class JournalMgr : Menu_Base {
 				if (currentChapter < killPages.Length)
 					lastReadElementIndex = killPages[currentChapter].hintsVisible-1;
 
-				hook.chapterIndex.AssignVariables((currentChapter + 1).ToString());
+				hook.chapterIndex.AssignVariables(new string[]{(currentChapter + 1).ToString()});
 				hook.date.text = LocalizationSys.GetWithKey(currentDate);
 				hook.chapterName.text = LocalizationSys.GetWithKey(currentMission);
-				hook.behaviorPercent.AssignVariables(getCurrentChorePercentage.ToString());
+				hook.behaviorPercent.AssignVariables(new string[]{getCurrentChorePercentage.ToString()});
 
 				for (int i = 0; i < hook.killPageLinks.Length; i++) {
 					// Tabs are shown for every chapter up to and including the current one.

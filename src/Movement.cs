@@ -1,4 +1,3 @@
-using Rewired;
 
 using System.Collections.Generic;
 using System.Linq;

@@ -80,7 +80,7 @@ public class Telekinesis : Power_Base {
 			// The health bar shows the charge progress while a deferred target is held, and goes
 			// back to the player bar when it is cleared.
 			HealthBarSys.GetInstance ().SetVisible (_deferredTarget);
-			HealthBarSys.GetInstance ().SetBarType (_deferredTarget?HealthBarSys.BarType.Telekinesis_Dest:HealthBarSys.BarType.Player);
+			HealthBarSys.GetInstance ().SetBarType (_deferredTarget?HealthBarSys.BarType.Purple:HealthBarSys.BarType.Normal);
 		}
 	}
 

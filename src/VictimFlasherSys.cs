@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Rewired;
 
 [RequireComponent(typeof(SavingInstance_VictimFlasherState))]
 public class VictimFlasherSys : MonoBehaviour {

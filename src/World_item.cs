@@ -147,7 +147,7 @@ public class World_Item : MonoBehaviour {
 			if (menuButtonLock >= Time.time)
 				return;
 		
-			if (MessageMgr.GetInstance().msgHostFullscreen.activeSelf)
+			if (MessageMgr.GetInstance().msgHostFullscreen.gameObject.activeSelf)
 				return;
 		
 			if (TargetingMgr.GetInstance().GetCurrentTarget() != gameObject)
