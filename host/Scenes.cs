@@ -7,7 +7,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>Starts the build's first scene, as the player does.</summary>
     public static void Start()
