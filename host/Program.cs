@@ -37,6 +37,7 @@ public static class Program
             }
         }
         Engine.SetKeys();
+        Engine.Quit();
         Console.WriteLine(Engine.QuitRequested ? "[host] the game quit" : "[host] input ended");
         return 0;
     }

@@ -141,6 +141,7 @@ public class AchievementsMgr : MonoBehaviour
 		if(ach.isDone) return;
 
 		ach.progress += amount;
+		if(ach.isDone) ShowAchDlg(ach);
 
 		// The progress setter has already saved done in PlayerPrefs. The platform is told only
 		// when it is running, and StoreStats uploads it.

@@ -87,7 +87,7 @@ public class CharlesAI : MonoBehaviour {
 					cloudList[i].GetComponent<CloudArea>().targetPos += (cloudList[i].transform.position - this.transform.position).normalized * Time.deltaTime;
 				}
 			} else {
-				cloudList.RemoveAt(i);
+				cloudList.RemoveAt(i--);
 			}
 		}
 	}

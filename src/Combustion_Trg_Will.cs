@@ -14,7 +14,7 @@ public class Combustion_Trg_Will : Combustion_Trg_Base {
 	/// <summary>
 	/// Advances the journal then loads the next setup.
 	/// </summary>
-	private void EndLevel() {
+	public void EndLevel() {
 		if(JournalMgr.GetInstance()) {
 			JournalMgr.GetInstance().AdvanceJournal(JournalMgr.GetInstance().currentChapter);
 		}

@@ -23,10 +23,10 @@ public class GoogleAnalyticsMgr : MonoBehaviour {
     public bool logExceptions = true;
 
     /// <summary>
-    /// Starts true and keeps MenuMgr's last answer, so checks made while MenuMgr is absent use this
-    /// cached value.
+    /// Starts from the stored consent and keeps MenuMgr's last answer, so checks made while MenuMgr
+    /// is absent use this cached value.
     /// </summary>
-    private bool _analyticsAllowedCache = true;
+    private bool _analyticsAllowedCache = false;
     /// <summary>
     /// -1 matches no column, so the first Update with an InputManager logs the current control
     /// type.
@@ -58,6 +58,7 @@ public class GoogleAnalyticsMgr : MonoBehaviour {
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        _analyticsAllowedCache = PlayerPrefs.GetInt("set_analytics", 0) == 1;
         // In the editor nothing is initialised or logged from here unless logInEditor is set.
         if (Application.isEditor && !logInEditor) {
             return;

@@ -71,6 +71,7 @@ public class SavingInstance_Npc : SavingInstance_Base {
 		// sessions. For example, pauseEnd 12 at time 10 saves 2, and loading at time 50 gives 52.
 		saveData.pauseLeft = route.pauseEnd - Time.time;
 		saveData.freezePlay = route.playWithWorldFreeze;
+		saveData.usePathfind = route.usePathfindingIfAvailable;
 		return Serialize<SaveData_Npc>( saveData );
 	}
 	

@@ -73,7 +73,7 @@ public class IntroMgr : MonoBehaviour {
 		// Throws if no startupSettingMgr exists in the scene.
 		if(setMgr.hasSetAnalytics) {
 			analyticsPanel.SetActive(false);
-			analyticsPanel.GetComponentInChildren<Toggle>().isOn = true;
+			analyticsPanel.GetComponentInChildren<Toggle>(true).isOn = true;
 		} else {
 			analyticsPanel.SetActive(true);
 		}

@@ -688,6 +688,7 @@ public class JournalMgr : Menu_Base {
 		}
 
 		hook.journalUI.SetActive(isOpen);
+		CheckTempNotificationVisibility();
 
 		if (isOpen){
 			HandleTabsSelectionIndicators();

@@ -244,9 +244,9 @@ public class MenuMgr : Menu_Base
 		btnProfiles.SetActive(!inGame);
 		btnResume.SetActive(inGame);
 		btnMainMenu.SetActive(inGame);
-		uiProfileText.GetComponent<uiLocLine>().AssignVariables(new string[] { profData.GetProfileName(prof) });
 		ChainRows(ui_topPanel.transform);
 		ShowPanel(ui_topPanel);
+		uiProfileText.GetComponent<uiLocLine>().AssignVariables(new string[] { profData.GetProfileName(prof) });
 	}
 
 	void ShowPanel(GameObject panel)

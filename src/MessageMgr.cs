@@ -36,6 +36,7 @@ public class MessageMgr : MonoBehaviour {
 	}
 
 	public void ShowSkipMessage() {
+		StartCoroutine( internal_ShowSkipMessage() );
 	}
 
 	IEnumerator internal_ShowSkipMessage() {

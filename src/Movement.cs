@@ -196,7 +196,7 @@ public class Movement : MonoBehaviour
         this.pf_path = PlayerPathfinder.GetInstance().EasyGenPath(this.transform.position, pos);
         this._curPathfindCallback = cb;
         this._pfGoalDistance = goalDistance;
-        this.pathfindMode = mode;
+        this.pathfindMode = this.pf_path.Count > 0 ? mode : PathfindMode.None;
     }
 
     private bool _needRetargetingPass = false;

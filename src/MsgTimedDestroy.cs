@@ -13,7 +13,7 @@ public class MsgTimedDestroy : MonoBehaviour
 	
 	public float beginingTime { get { return bt; } }
 	
-	void Start ()
+	void Awake ()
 	{
 		bt = Time.time;
 		txt = GetComponentInChildren<Text>();

@@ -106,6 +106,7 @@ public class PlayerPathfinder : MonoBehaviour
     /// </summary>
     private int GetNodeIndex(int x, int y)
     {
+        if (x < 0 || x >= this.nodeGraphWidth) return -1;
         return y * this.nodeGraphWidth + x;
     }
 
@@ -452,44 +453,14 @@ public class PlayerPathfinder : MonoBehaviour
             Debug.Log("Couldn't calculate node graph since no room is active.");
             return;
         }
-        Vector2 bstart, bend;
-        Bounds tempBoundings = rooms[0].GetBoundings();
-        bstart = tempBoundings.min;
-        bend = tempBoundings.max;
-        for (int i = 1; i < rooms.Length; i++)
+        // Each room's corners may come in either order (CheckInside flips them to top-left first),
+        // so the box takes the least and greatest of both corners.
+        Vector2 bstart = new Vector2(Mathf.Infinity, Mathf.Infinity), bend = -bstart;
+        for (int i = 0; i < rooms.Length; i++)
         {
             Bounds s = rooms[i].GetBoundings();
-            //bstart
-            if (s.min.x < bstart.x)
-            {
-                bstart.x = s.min.x;
-            }
-            if (s.min.y < bstart.y)
-            {
-                bstart.y = s.min.y;
-            }
-
-            //bend
-            if (s.max.x > bend.x)
-            {
-                bend.x = s.max.x;
-            }
-            if (s.max.y > bend.y)
-            {
-                bend.y = s.max.y;
-            }
-        }
-        if (bstart.x > bend.x)
-        {
-            float swap = bstart.x;
-            bstart.x = bend.x;
-            bend.x = swap;
-        }
-        if (bstart.y > bend.y)
-        {
-            float swap = bstart.y;
-            bstart.y = bend.y;
-            bend.y = swap;
+            bstart = new Vector2(Mathf.Min(bstart.x, s.min.x, s.max.x), Mathf.Min(bstart.y, s.min.y, s.max.y));
+            bend = new Vector2(Mathf.Max(bend.x, s.min.x, s.max.x), Mathf.Max(bend.y, s.min.y, s.max.y));
         }
 
         // Ceil adds a column for a partial cell. Nodes sit at bstart + k * nodeSize, so a 10-unit

@@ -67,6 +67,7 @@ public class QuickReportMgr : MonoBehaviour
 		if (!companion) return;
 		description = string.Empty;
 		IsReportingActive = true;
+		GUI.FocusControl("qrmDescription");
 		companion.DisableEventSending();
 	}
 
@@ -100,6 +101,7 @@ public class QuickReportMgr : MonoBehaviour
 		if (!IsReportingActive) return;
 		GUILayout.BeginArea(new Rect(20, 20, Screen.width - 40, 160));
 		GUILayout.Label("Quick report (" + companion.GameState() + ", " + companion.PlayerPosition() + "): describe the issue");
+		GUI.SetNextControlName("qrmDescription");
 		description = GUILayout.TextField(description);
 		GUILayout.BeginHorizontal();
 		if (GUILayout.Button("Send")) Finish();

@@ -161,7 +161,7 @@ public class Route : U.MonoBehaviour {
 			pf_dest = targetPos;
 		}
 
-		if(pf_path == null || pf_path.Count == 0) return transform.position;
+		if(pf_path == null || pf_path.Count == 0) return targetPos;
 
 		float d = (transform.position - pf_path[0]).magnitude;
 		// Speed is used as an arrival radius here; the caller passes triggerRadius.

@@ -11,7 +11,7 @@ public class SetupActivation_Configurator : MonoBehaviour {
 	public string setupGraphicalName = string.Empty;
 	public int setupChapterIndex;
 	// Fired with OnTrigger when the setup starts, but not when a load restores it.
-	public GameObject[] startupTriggers;
+	public GameObject[] startupTriggers = new GameObject[0];
 
 	public string GetCurrentSetupSavename() {
 		return gameObject.name;

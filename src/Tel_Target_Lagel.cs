@@ -9,8 +9,8 @@ public class Tel_Target_Lagel : Tel_Target_Base {
 
 	public override void Interact(Telekinesis master) {
 		if (ai) {
-			// A priest that is still staggered cannot be thrown again.
-			if (ai.staggerSustainsLeft > 0) { return; }
+			// While his cross holds, the push only staggers the priest back, one sustain at a time.
+			if (ai.staggerSustainsLeft > 0) { ai.StaggerBack(transform.position - Movement.GetInstance().transform.position); return; }
 			// Throws away from the player; normalizing keeps the push at 5 units whatever the
 			// distance.
 			ai.Throw((transform.position - Movement.GetInstance().transform.position).normalized * 5F, 1F);

@@ -28,6 +28,7 @@ public class Tel_Target_Pillar : Tel_Target_Base {
 					Debug.Log ("pillar falls onto Lucius");
 				} else {
 					gameObject.SetActive(false);
+					if (FullMotionVideo.GetInstance()) FullMotionVideo.GetInstance().PlaySequence(killVid_pillarFall, CutsceneEnd);
 				}
 			}
 		}

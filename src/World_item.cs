@@ -188,7 +188,7 @@ public class World_Item : MonoBehaviour {
 			}
 			// We're far enough away to warrant an assisted pick up event.
 			// Do it now.
-			else
+			else if (goActiveTest)
 			{
 				Debug.Log("Initiating assisted item pick up event...");
 				

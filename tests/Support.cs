@@ -24,6 +24,7 @@ public abstract class EngineTest : IDisposable
         File.WriteAllText(Path.Combine(loc, "subtitles_fr_old.xml"), Rows(("ID0001", "ancien")));
         File.WriteAllText(Path.Combine(loc, "blacklist.txt"), "old");
         Engine.DataPath = DataRoot;
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(DataRoot, true); } catch (IOException) { } };
     }
 
     static string Rows(params (string id, string text)[] rows)
@@ -43,7 +44,11 @@ public abstract class EngineTest : IDisposable
         Engine.Log = Logged.Add;
     }
 
-    public virtual void Dispose() { Engine.Reset(); }
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(Persistent)) Directory.Delete(Persistent, true);
+    }
 
     /// <summary>Adds a GameObject with components; their Awake runs at once unless inside Engine.BeginScene.</summary>
     protected static GameObject Make(string name, params Type[] components) { return new GameObject(name, components); }

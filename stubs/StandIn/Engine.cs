@@ -64,9 +64,10 @@ namespace StandIn
         {
             foreach (var go in objects.ToArray()) if (go && go.tr.parent == null) DestroyNow(go);
             objects.Clear(); all.Clear(); invokes.Clear(); routines.Clear(); destroyQueue.Clear(); awakeQueue.Clear();
-            loading = 0; pendingScene = -1; QuitRequested = false; FrameCount = 0;
+            loading = 0; pendingScene = -1; QuitRequested = quitSent = false; FrameCount = 0;
             keys.Clear(); axes.Clear(); typed = ""; mouse = Vector3.zero;
             Input.Reset();
+            UniversalAnalytics.Sent.Clear(); SteamManager.Initialized = false; Steamworks.SteamUserStats.Achievements.Clear();
             Time.Reset();
             SceneManager.activeIndex = 0;
         }
@@ -95,6 +96,17 @@ namespace StandIn
             Resume(r => r.wait is WaitForEndOfFrame);
             foreach (var d in destroyQueue.ToArray()) if (d.at <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
             if (pendingScene >= 0) LoadScene();
+            if (QuitRequested) Quit();
+        }
+
+        static bool quitSent;
+        /// <summary>Ends the run as the engine does when the player quits: OnApplicationQuit reaches every script once.</summary>
+        public static void Quit()
+        {
+            QuitRequested = true;
+            if (quitSent) return;
+            quitSent = true;
+            foreach (var c in Live<MonoBehaviour>()) Send(c, "OnApplicationQuit");
         }
 
         /// <summary>Runs frames until the condition holds or the count runs out; true when it held.</summary>

@@ -1,0 +1,93 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class J02_MainMenuTests : EngineTest
+{
+    static GameObject Selected() { return Object.FindObjectOfType<EventSystem>().currentSelectedGameObject; }
+
+    [Fact]
+    public void J02_main_menu_moves_starts_loads_switches_profiles_and_quits()
+    {
+        var menu = J01_StartupTests.StartToMenu();
+        Assert.Equal("btnNewGame", Selected().name);
+        J01_StartupTests.Press(KeyCode.S);
+        Assert.Equal("btnProfiles", Selected().name);
+        J01_StartupTests.Press(KeyCode.W);
+        Assert.Equal("btnNewGame", Selected().name);
+        J01_StartupTests.Press(KeyCode.Return);
+        Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
+        Assert.False(menu.IsMenuOpen());
+        Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
+        Assert.True(SetupManager.GetInstance().transform.Find("Setup001").gameObject.activeSelf);
+        Engine.Frames(5);
+        Assert.Single(SaveFileMgr.GetSavesList(false));
+
+        menu.cb_LoadList();
+        Engine.Frames(10);
+        Assert.Equal(menu.uiSavesList.transform.GetChild(0).gameObject, Selected());
+        J01_StartupTests.Press(KeyCode.Return);
+        Assert.False(menu.IsMenuOpen());
+        menu.cb_RestartLevel();
+        menu.cb_LoadLastSessionSave();
+        Engine.Frames(5);
+        Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
+
+        menu.cb_MainMenu();
+        Engine.Frames(2);
+        menu = MenuMgr.GetInstance();
+        Assert.True(menu.IsMenuOpen() && menu.btnContinue.activeSelf && !menu.btnResume.activeSelf);
+        menu.cb_Continue();
+        Engine.Frames(2);
+        Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
+
+        menu.cb_MainMenu();
+        Engine.Frames(2);
+        menu = MenuMgr.GetInstance();
+        menu.cb_Profiles();
+        menu.uiProfilesContainer.GetChild(1).GetComponent<Button>().onClick.Invoke();
+        Assert.True(menu.ui_profileNamePanel.activeSelf);
+        menu.uiProfileNameField.text = "Second";
+        menu.cb_ProfileNameConfirm();
+        Assert.Equal(1, SaveFileMgr.GetProfileIndex());
+        Assert.Equal("Second", menu.uiProfileText.GetComponent<Text>().text);
+        Assert.False(menu.btnContinue.activeSelf);
+
+        menu.cb_Quit();
+        Engine.Frame();
+        Assert.Equal("btn1", Selected().name);
+        J01_StartupTests.Press(KeyCode.Return);
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void Credits_load_their_scene_and_return_to_the_game()
+    {
+        var menu = J01_StartupTests.StartToMenu();
+        menu.cb_Credits();
+        Engine.Frame();
+        Assert.Equal("credits", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Object.FindObjectOfType<CreditsMgr>());
+    }
+
+    [Fact]
+    public void Escape_opens_the_pause_menu_in_game_and_steps_back_from_a_panel()
+    {
+        var menu = J01_StartupTests.StartToMenu();
+        menu.cb_NewGame();
+        Engine.Frames(10);
+        J01_StartupTests.Press(KeyCode.Escape);
+        Assert.True(menu.IsMenuOpen() && menu.btnResume.activeSelf && !menu.btnNewGame.activeSelf);
+        menu.cb_Options();
+        Engine.Frames(10);
+        J01_StartupTests.Press(KeyCode.Escape);
+        Assert.True(menu.ui_topPanel.activeSelf);
+        Engine.Frames(10);
+        J01_StartupTests.Press(KeyCode.Escape);
+        Assert.False(menu.IsMenuOpen());
+    }
+}

@@ -1,0 +1,67 @@
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class J03_OptionsTests : EngineTest
+{
+    static GameObject Sfx()
+    {
+        Engine.BeginScene();
+        var go = Make("sfx", typeof(AudioSource), typeof(AudioVolumeSys));
+        go.GetComponent<AudioVolumeSys>().type = AudioVolumeSys.VolumeType.Sfx;
+        Engine.EndScene();
+        return go;
+    }
+
+    [Fact]
+    public void J03_changed_options_are_stored_read_back_on_the_next_start_and_used()
+    {
+        var menu = J01_StartupTests.StartToMenu();
+        menu.cb_Options();
+        Object.FindObjectOfType<EventSystem>().SetSelectedGameObject(menu.opt_soundVolume.gameObject);
+        Engine.Frames(10);
+        J01_StartupTests.Press(KeyCode.A);
+        Assert.Equal(0.9f, menu.opt_soundVolume.value, 3);
+        menu.opt_teddyBears.SelectLeft();
+        menu.opt_brightness.Set(0.5f);
+        menu.opt_retroCRT.SelectRight();
+        menu.cb_OptionsApply();
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("set_sound_volume"), 3);
+        Assert.Equal(0, PlayerPrefs.GetInt("set_teddyBears"));
+        Assert.Equal(1, PlayerPrefs.GetInt("set_retroCRT"));
+
+        var sfx = Sfx();
+        Engine.Frames(2);
+        Assert.Equal(0.9f, sfx.GetComponent<AudioSource>().volume, 3);
+        Assert.Equal(0.5f, Object.FindObjectOfType<BrightnessPostProcess>().brightness);
+        Assert.True(Object.FindObjectOfType<RetroPostProcess>().isEnabled);
+
+        Engine.Reset();
+        Engine.PersistentDataPath = Persistent;
+        J01_StartupTests.StartIntro();
+        Assert.True(Engine.RunUntil(() => MenuMgr.GetInstance() && MenuMgr.GetInstance().IsMenuOpen(), 2000));
+        Engine.Frame();
+        menu = MenuMgr.GetInstance();
+        Assert.Equal(0.5f, menu.Brightness);
+        Assert.False(menu.TeddyBears);
+        Assert.Equal(1, menu.RetroCRT);
+        Assert.Equal(0.9f, menu.opt_soundVolume.value, 3);
+        Assert.Equal(0, menu.opt_teddyBears.selectionIndex);
+    }
+
+    [Fact]
+    public void Switched_off_sound_mutes_its_readers_and_the_language_reloads()
+    {
+        var menu = J01_StartupTests.StartToMenu();
+        menu.cb_Options();
+        menu.opt_sound.SelectLeft();
+        menu.opt_language.SelectLeft();
+        menu.cb_OptionsApply();
+        var sfx = Sfx();
+        Engine.Frames(2);
+        Assert.False(sfx.GetComponent<AudioSource>().enabled);
+        Assert.Equal("de", PlayerPrefs.GetString("set_lang"));
+        Assert.Equal("Drücke [E]", LocalizationSys.GetWithKey("ID0001"));
+    }
+}

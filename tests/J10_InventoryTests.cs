@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class J10_InventoryTests : EngineTest
+{
+    static World_Item Pickup(string type, Vector3 at)
+    {
+        var go = new GameObject(type);
+        go.transform.position = at;
+        var wi = go.AddComponent<World_Item>();
+        wi.itemToAdd = type;
+        return wi;
+    }
+
+    static GridItemData Cell(int i) { return Inventory.GetInstance().inventoryContainer.transform.GetChild(i).GetComponent<GridItemData>(); }
+
+    static string[] Messages() { return MessageMgr.GetInstance().msgHost.GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
+
+    [Fact]
+    public void J10_an_item_is_picked_up_listed_holstered_and_used_in_its_area()
+    {
+        World_Item wrench = null;
+        var p = PlayerWorld.Game(() => wrench = Pickup("inv_item_1_2_wrench", new Vector3(0.5f, 0)));
+        var inv = Inventory.GetInstance();
+        Engine.SetKeys(KeyCode.D);
+        Engine.RunUntil(() => TargetingMgr.GetInstance().GetCurrentTarget() == wrench.gameObject, 20);
+        Engine.SetKeys(KeyCode.E);
+        Engine.Frame();
+        Engine.SetKeys();
+        Assert.True(Engine.RunUntil(() => !wrench.gameObject.activeSelf, 100));
+        var item = inv.GetHolsteredItemObject();
+        Assert.IsType<inv_item_1_2_wrench>(item);
+        Assert.True(MessageMgr.GetInstance().msgHostFullscreenIcon.gameObject.activeSelf);
+        Assert.Equal(item.GetName() + "\n\n" + item.GetDescription(), MessageMgr.GetInstance().msgTextFullscreenIcon.text);
+        MessageMgr.GetInstance().msgHostFullscreenIcon.gameObject.SetActive(false);
+
+        Engine.SetKeys(KeyCode.I);
+        Engine.Frame();
+        Engine.SetKeys();
+        Engine.Frame();
+        Assert.True(inv.IsMenuOpen());
+        Assert.Equal(1, inv.inventoryContainer.transform.childCount);
+        Assert.Equal(item.GetName(), inv.inventoryName.text);
+        Cell(0).InteractFromInventory();
+        Assert.False(inv.IsMenuOpen());
+        Assert.Equal(0, inv.HolsteredItem);
+
+        var area = new GameObject("vise").AddComponent<ItemUseArea>();
+        area.allowedItem = "inv_item_1_2_wrench";
+        area.areas = new[] { new ActivationTrigger.ActTrigger { min = new Vector3(-2, -2), max = new Vector3(2, 2) } };
+        var place = area.gameObject.AddComponent<ItemTrigger_PlaceItem>();
+        Engine.Frames(10);
+        Engine.SetKeys(KeyCode.E);
+        Engine.Frame();
+        Engine.SetKeys();
+        Engine.Frames(2);
+        Assert.True(area.used);
+        Assert.True(place.hasPlaced);
+        Assert.Empty(inv.inventory);
+    }
+
+    [Fact]
+    public void Each_recipe_combines_in_both_orders_and_a_wrong_pair_says_so()
+    {
+        PlayerWorld.Build(Vector3.zero);
+        var inv = Inventory.GetInstance();
+        var recipes = new (Type a, Type b, Type made)[]
+        {
+            (typeof(inv_item_Battery), typeof(inv_item_Flashlight), typeof(inv_item_ChargedFlashlight)),
+            (typeof(inv_item_Bloodbowl_broken), typeof(inv_item_Superglue), typeof(inv_item_Bloodbowl_red)),
+            (typeof(inv_item_Bullets), typeof(inv_item_Gun), typeof(inv_item_LoadedGun)),
+            (typeof(inv_item_Camera), typeof(inv_item_Photofilm), typeof(inv_item_ChargedCamera)),
+            (typeof(inv_item_DryRag), typeof(inv_item_PaintThinner), typeof(inv_item_WetRag)),
+            (typeof(inv_item_Nailgun), typeof(inv_item_Nails), typeof(inv_item_LoadedNailgun)),
+            (typeof(inv_item_StrangePoison), typeof(inv_item_Whisky), typeof(inv_item_PoisonedWhisky)),
+        };
+        foreach (var r in recipes)
+            foreach (var (first, second) in new[] { (r.a, r.b), (r.b, r.a) })
+            {
+                inv.inventory.Clear();
+                inv.AddItem(first);
+                inv.AddItem(second);
+                inv.RefreshUI(true);
+                Cell(0).InteractFromInventory();
+                Cell(1).InteractFromInventory();
+                Assert.Equal(new[] { r.made }, inv.inventory.Select(i => i.GetType()));
+                Assert.Equal(0, inv.HolsteredItem);
+            }
+
+        inv.inventory.Clear();
+        inv.AddItem(typeof(inv_item_Battery));
+        inv.AddItem(typeof(inv_item_Gun));
+        inv.RefreshUI(true);
+        Cell(0).InteractFromInventory();
+        Cell(1).InteractFromInventory();
+        Assert.Equal(2, inv.inventory.Count);
+        Assert.Equal(-1, inv.PendingCombine);
+        Assert.Contains(LocalizationSys.GetWithKey("ID0648"), Messages());
+    }
+
+    [Fact]
+    public void An_item_in_reach_is_taken_at_once_one_further_away_after_a_walk()
+    {
+        var p = PlayerWorld.Build(Vector3.zero);
+        var near = Pickup("inv_item_Battery", new Vector3(0.1f, 0));
+        var far = Pickup("inv_item_Gun", new Vector3(-3, 2));
+        foreach (var wi in new[] { near, far })
+        {
+            TargetingMgr.GetInstance().SetTarget(wi.gameObject);
+            Engine.SetKeys(KeyCode.E);
+            Engine.Frame();
+            Engine.SetKeys();
+            Engine.Frame();
+            Assert.Equal(wi == far, wi.gameObject.activeSelf);
+            MessageMgr.GetInstance().msgHostFullscreenIcon.gameObject.SetActive(false);
+        }
+        Assert.True(Engine.RunUntil(() => !far.gameObject.activeSelf, 200));
+        Assert.True((p.transform.position - far.transform.position).magnitude < 0.3f);
+        Assert.Equal(new[] { typeof(inv_item_Battery), typeof(inv_item_Gun) }, Inventory.GetInstance().inventory.Select(i => i.GetType()));
+
+        var locked = Pickup("inv_item_Camera", p.transform.position + new Vector3(2, 0));
+        locked.requireGOtoBeActiveForPickup = new GameObject("key");
+        locked.requireGOtoBeActiveForPickup.SetActive(false);
+        locked.cantPickupMsg = "ID0003";
+        var at = p.transform.position;
+        TargetingMgr.GetInstance().SetTarget(locked.gameObject);
+        Engine.SetKeys(KeyCode.E);
+        Engine.Frame();
+        Engine.SetKeys();
+        Engine.Frames(30);
+        Assert.Contains(LocalizationSys.GetWithKey("ID0003"), Messages());
+        Assert.True(locked.gameObject.activeSelf);
+        Assert.Equal(at, p.transform.position);
+    }
+
+    [Fact]
+    public void The_tricycle_is_mounted_the_music_box_taken_and_the_ouija_reads_the_riddle()
+    {
+        var p = PlayerWorld.Build(Vector3.zero);
+        Engine.BeginScene();
+        Scenes.AddFullMotionVideo(new GameObject("FullMotionVideo"));
+        var pages = new[] { new JournalMgr.KillPage { hints = new string[0] }, new JournalMgr.KillPage { hints = new string[0], riddle = "ID0003" } };
+        Scenes.AddJournal(null, pages, new JournalMgr.Chore[0]).choreProgress = 300;
+        var trike = new GameObject("tricycle").AddComponent<Tricycle_Item>();
+        var box = new GameObject("musicbox").AddComponent<Musicbox_Item>();
+        var ouija = new GameObject("ouija").AddComponent<Ouija_Item>();
+        foreach (var c in new Component[] { trike, box, ouija }) c.transform.position = new Vector3(0.1f, 0);
+        Engine.EndScene();
+        Engine.Frame();
+        void Press(GameObject target, KeyCode key)
+        {
+            TargetingMgr.GetInstance().SetTarget(target);
+            Engine.SetKeys(key);
+            Engine.Frame();
+            Engine.SetKeys();
+            Engine.Frames(2);
+        }
+        Press(trike.gameObject, KeyCode.R);
+        Assert.True(Movement.GetInstance().isUsingTricycle);
+        Assert.False(trike.gameObject.activeSelf);
+        Press(null, KeyCode.R);
+        Assert.False(Movement.GetInstance().isUsingTricycle);
+        Assert.True(trike.gameObject.activeSelf);
+
+        Press(box.gameObject, KeyCode.E);
+        Assert.False(box.gameObject.activeSelf);
+        Assert.IsType<inv_item_Musicbox>(Inventory.GetInstance().GetHolsteredItemObject());
+
+        Press(ouija.gameObject, KeyCode.E);
+        Assert.Equal(LocalizationSys.GetWithKey("ID0003"), MessageMgr.GetInstance().msgTextFullscreen.text);
+    }
+}

@@ -1,0 +1,300 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J17: NPCs walk their routes, say the waypoints' lines, interact, and guards spot the player.</summary>
+public class J17_RoutesTests : EngineTest
+{
+    /// <summary>The managers an NPC scene holds, and the player (with its powers) at a position. Call inside BeginScene.</summary>
+    internal static GameObject World(Vector3 playerPos)
+    {
+        var hud = new GameObject("HUD", typeof(Canvas)).transform;
+        var player = Scenes.Player(playerPos, hud);
+        foreach (var t in new[] { typeof(MindControl), typeof(Confusion), typeof(Combustion) }) ((Behaviour)player.AddComponent(t)).enabled = false;
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        Scenes.AddInputManager(new GameObject("InputManager"));
+        new GameObject("uiSoundSys").AddComponent<uiSoundSys>();
+        new GameObject("MenuStacking").AddComponent<MenuStacking>();
+        new GameObject("SavingManager").AddComponent<SavingManager>();
+        var rooms = Scenes.Rooms(player.transform);
+        Scenes.AddMap(hud, rooms.transform.Find("Floor1/Hall").GetComponent<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" }, new[] { "Floor1", "Floor2" });
+        Scenes.AddGameOver(hud);
+        Scenes.AddHealthBar(hud);
+        Scenes.AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx, "detect", "extinguisher", "charleshit");
+        Scenes.AddMusic(new AudioClip { name = "music", length = 60f });
+        Scenes.AddMainCamera(player.transform);
+        Scenes.AddDayNight();
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        Scenes.AddHudIconSpawner(hud, prefabs.transform);
+        Scenes.AddMessageMgr(hud);
+        Scenes.AddDialogMgr(hud);
+        new GameObject("GoogleAnalyticsMgr").AddComponent<GoogleAnalyticsMgr>().gameName = "game";
+        return player;
+    }
+
+    internal static WaypointData Waypoints(string name, bool loop, params WaypointData.Waypoint[] points)
+    {
+        var w = new GameObject(name).AddComponent<WaypointData>();
+        w.waypoints = points.ToList();
+        w.loop = loop;
+        return w;
+    }
+
+    internal static WaypointData.Waypoint Wp(float x, float y, float speed = 1f, float pause = 0f, GameObject interact = null, params string[] lines)
+    {
+        return new WaypointData.Waypoint { position = new Vector3(x, y), speedToNext = speed, pausePeriod = pause, interactObject = interact, lines = lines };
+    }
+
+    /// <summary>An NPC on Floor1 with its sprite, collider, speech and route.</summary>
+    internal static Route Npc(string name, Vector3 pos, WaypointData route)
+    {
+        var go = new GameObject(name);
+        go.transform.position = pos;
+        new GameObject("sprite", typeof(SpriteRenderer)).transform.SetParent(go.transform, false);
+        go.AddComponent<Collider2D>();
+        var dot = go.AddComponent<DialogOverTime>();
+        dot.lines = new string[0];
+        dot.initialDialog = new string[0];
+        var rt = go.AddComponent<Route>();
+        rt.rend = new Renderer[0];
+        rt.currentFloor = StaticRoomBinding.GetInstance().transform.Find("Floor1").gameObject;
+        rt.waypointsContainer = route;
+        return rt;
+    }
+
+    [Fact]
+    public void J17_npc_walks_waypoints_says_lines_pauses_and_interacts()
+    {
+        Engine.BeginScene();
+        World(new Vector3(-4, -4));
+        var piano = new GameObject("piano").AddComponent<WorldInteraction_PianoFix>();
+        var wpd = Waypoints("route_test", false, Wp(1, 0, 2f, 1f, null, "ID0003"), Wp(1, 1, 1f, 0f, piano.gameObject));
+        var npc = Npc("npc", Vector3.zero, wpd);
+        var asys = J18_EnemiesTests.Animated(npc.gameObject, "left", "right", "up", "down", "staticLeft", "staticRight");
+        Engine.EndScene();
+
+        Engine.Frames(20);
+        Assert.Equal(0.8f, npc.transform.position.x, 2);
+        Assert.Equal("right", asys.GetCurrentAnimationName());
+        Assert.True(Engine.RunUntil(() => npc.currentWaypoint == 1, 100));
+        var dot = npc.GetComponent<DialogOverTime>();
+        Assert.Equal(new[] { "ID0003" }, dot.lines);
+        Assert.True(DialogMgr.GetInstance().GetIsDialogOpen(npc.gameObject) || dot.IsSpeaking());
+        var at = npc.transform.position;
+        Engine.Seconds(0.5f);
+        Assert.Equal(at, npc.transform.position);
+        Assert.Equal("staticRight", asys.GetCurrentAnimationName());
+        Assert.True(Engine.RunUntil(() => !npc.IsInRoute(), 1000));
+        Assert.True(piano.isFixing);
+        Assert.Equal("up", asys.GetCurrentAnimationName());
+        Engine.Frames(2);
+        Assert.Equal("staticRight", asys.GetCurrentAnimationName());
+        Assert.Equal(2, npc.currentWaypoint);
+        Assert.InRange(npc.transform.position.y, 0.9f, 1f);
+        Assert.True(npc.GetComponentInChildren<SpriteRenderer>().enabled);
+        npc.transform.position = new Vector3(8, 0);
+        Engine.Frame();
+        Assert.False(npc.GetComponentInChildren<SpriteRenderer>().enabled);
+        Assert.False(npc.GetComponent<Collider2D>().enabled);
+        npc.transform.position = Vector3.zero;
+        StaticRoomBinding.GetInstance().transform.Find("Floor1").gameObject.SetActive(false);
+        Engine.Frame();
+        Assert.False(npc.GetVisible());
+        Assert.False(npc.GetComponentInChildren<SpriteRenderer>().enabled);
+    }
+
+    /// <summary>A guard standing still, looking right, with its flashlight cone at its feet.</summary>
+    static SpotOnSight Guard(Vector3 pos)
+    {
+        var rt = Npc("guard", pos, null);
+        var cone = new GameObject("cone", typeof(SpriteRenderer));
+        cone.transform.SetParent(rt.transform, false);
+        var sos = rt.gameObject.AddComponent<SpotOnSight>();
+        sos.FlashlightCone = cone;
+        sos.detectionLine = "ID0003";
+        return sos;
+    }
+
+    static SpotOnSight GuardScene(Vector3 playerPos, bool night)
+    {
+        Engine.BeginScene();
+        World(playerPos);
+        var sos = Guard(Vector3.zero);
+        Engine.EndScene();
+        DaynightMgr.GetInstance().currentState = night ? DaynightMgr.DayState.Night : DaynightMgr.DayState.Day;
+        return sos;
+    }
+
+    [Fact]
+    public void Guard_sees_the_player_at_night_within_cone_and_range_only()
+    {
+        foreach (var (pos, night, seen) in new[] { (new Vector3(1.5f, 0.3f), true, true), (new Vector3(1.5f, 0.3f), false, false),
+            (new Vector3(-1.5f, 0f), true, false), (new Vector3(2.5f, 0f), true, false), (new Vector3(-0.3f, 0.2f), true, true) })
+        {
+            var sos = GuardScene(pos, night);
+            Engine.Frames(3);
+            Assert.True(seen == sos.GetComponent<Confu_Trg_DelayedAlert>().alert, pos + " night " + night);
+            Assert.Equal(seen, sos.hasDetected);
+            Engine.Reset();
+        }
+    }
+
+    [Fact]
+    public void Confused_guard_raises_no_alert()
+    {
+        var sos = GuardScene(new Vector3(1.5f, 0f), false);
+        Engine.Frame();
+        sos.GetComponent<Confu_Trg_DelayedAlert>().Interact(Movement.GetInstance().GetComponent<Confusion>());
+        DaynightMgr.GetInstance().currentState = DaynightMgr.DayState.Night;
+        Engine.Frames(3);
+        Assert.False(sos.GetComponent<Confu_Trg_DelayedAlert>().alert);
+        Assert.False(sos.hasDetected);
+    }
+
+    [Fact]
+    public void Alert_countdown_pauses_in_a_menu_and_ends_in_game_over_unless_cleared()
+    {
+        var sos = GuardScene(new Vector3(1.5f, 0f), true);
+        var alert = sos.GetComponent<Confu_Trg_DelayedAlert>();
+        Engine.Frames(2);
+        Assert.True(alert.alert);
+        var map = Object.FindObjectOfType<MapMgr>();
+        map.OpenMap();
+        Engine.Seconds(CameraFollowing.DefaultAlertBustTime + 1f);
+        Assert.False(GameOverMgr.GetInstance().gameOverTriggered);
+        map.CloseMenu();
+        Assert.True(Engine.RunUntil(() => GameOverMgr.GetInstance().gameOverTriggered, 500));
+        Assert.False(alert.alert);
+
+        Engine.Reset();
+        sos = GuardScene(new Vector3(1.5f, 0f), true);
+        Engine.Frames(2);
+        sos.GetComponent<Confu_Trg_DelayedAlert>().ClearAlert();
+        Engine.Seconds(CameraFollowing.DefaultAlertBustTime + 1f);
+        Assert.False(GameOverMgr.GetInstance().gameOverTriggered);
+    }
+
+    [Fact]
+    public void Route_loops_only_when_both_flags_say_so()
+    {
+        foreach (var (npcFlag, dataFlag) in new[] { (true, true), (true, false), (false, true) })
+        {
+            Engine.BeginScene();
+            World(new Vector3(-4, -4));
+            var npc = Npc("npc", Vector3.zero, Waypoints("route_loop", dataFlag, Wp(0.5f, 0, 5f), Wp(0, 0, 5f)));
+            npc.loopWaypoints = npcFlag;
+            Engine.EndScene();
+            Engine.Seconds(1f);
+            Assert.Equal(npcFlag && dataFlag, npc.IsInRoute());
+            Engine.Reset();
+        }
+    }
+
+    [Fact]
+    public void Route_with_pathfinding_and_no_path_still_reaches_its_waypoint()
+    {
+        Engine.BeginScene();
+        var hud = new GameObject("HUD", typeof(Canvas)).transform;
+        var player = Scenes.Player(new Vector3(-4, -4), hud);
+        Scenes.Rooms(player.transform, ("Floor1", "Hall", new Vector2(-5, -5), new Vector2(0, 5)), ("Floor1", "Store", new Vector2(2, -5), new Vector2(5, 5)));
+        new GameObject("MenuStacking").AddComponent<MenuStacking>();
+        new GameObject("GoogleAnalyticsMgr").AddComponent<GoogleAnalyticsMgr>();
+        Scenes.AddDialogMgr(hud);
+        var npc = Npc("npc", new Vector3(-1, 0), Waypoints("route_pf", false, Wp(3, 0, 2f)));
+        npc.usePathfindingIfAvailable = true;
+        Engine.EndScene();
+        Engine.Frame();
+        Assert.True(Engine.RunUntil(() => !npc.IsInRoute(), 200), npc.transform.position.ToString());
+    }
+
+    [Fact]
+    public void Route_triggers_swap_routes_and_lines_as_they_say()
+    {
+        Engine.BeginScene();
+        World(new Vector3(-4, -4));
+        var first = Waypoints("route_first", false, Wp(2, 0, 1f));
+        var second = Waypoints("route_second", false, Wp(-2, 0), Wp(0, 2), Wp(3, 3));
+        var npc = Npc("npc", Vector3.zero, first);
+        var assign = new GameObject("assign").AddComponent<Trigger_AssignRoute>();
+        assign.target = npc; assign.waypoints = second; assign.onlyToIdle = true; assign.setToTheClosestPoint = true;
+        var swap = new GameObject("swap").AddComponent<Trigger_SetPendingRouteSwap>();
+        swap.target = npc; swap.waypoints = second;
+        var done = new GameObject("done");
+        done.SetActive(false);
+        var whenDown = new GameObject("whenDown").AddComponent<AssignRouteWhenItemsAreDown>();
+        whenDown.trg = npc; whenDown.wpd = first; whenDown.itemPlacements = new ItemTrigger_PlaceItem[0];
+        whenDown.requireActivated = new[] { done }; whenDown.requireDisabled = new GameObject[0];
+        var bump = npc.gameObject.AddComponent<BumpSpeak>();
+        bump.enabled = false;
+        bump.topics.Add(new BumpSpeak.Topic("normal", new[] { "ID0001" }));
+        var switcher = new GameObject("switcher").AddComponent<SwitchSpeechLinesIfRoute>();
+        switcher.target = npc; switcher.requiredRoute = second; switcher.resultSpeech = new[] { "ID0003" };
+        Engine.EndScene();
+
+        Engine.Frame();
+        assign.OnTrigger();
+        Assert.Same(first, npc.waypointsContainer);
+        swap.OnTrigger();
+        Engine.Frames(5);
+        Assert.Same(first, npc.waypointsContainer);
+        Assert.True(Engine.RunUntil(() => npc.waypointsContainer == second, 300));
+        Assert.False(swap.pending);
+        Assert.Equal(0, npc.currentWaypoint);
+        Engine.Frame();
+        Assert.Equal(new[] { "ID0003" }, bump.GetTopic("normal").lines);
+        Assert.False(switcher.gameObject.activeSelf);
+
+        npc.SetRoute(first);
+        npc.currentWaypoint = 1;
+        assign.OnTrigger();
+        Assert.Same(second, npc.waypointsContainer);
+        Assert.Equal(1, npc.currentWaypoint);
+        Assert.False(assign.gameObject.activeSelf);
+
+        Engine.Frames(2);
+        Assert.Same(second, npc.waypointsContainer);
+        done.SetActive(true);
+        Engine.Frame();
+        Assert.Same(first, npc.waypointsContainer);
+        Assert.False(whenDown.enabled);
+    }
+
+    [Fact]
+    public void World_interactions_toggle_lines_and_kill_only_when_rigged()
+    {
+        Engine.BeginScene();
+        World(new Vector3(-4, -4));
+        var toggle = new GameObject("toggle").AddComponent<WorldInteraction_ToggleSpeakLines>();
+        toggle.firstLines = new[] { "ID0001" };
+        toggle.secondLines = new[] { "ID0002" };
+        var stove = new GameObject("stove").AddComponent<WorldInteraction_GeneStove>();
+        stove.corpseObject = new GameObject("corpse");
+        stove.corpseObject.SetActive(false);
+        var bread = new GameObject("bread").AddComponent<WorldInteraction_KillByBread>();
+        var npc = Npc("npc", Vector3.zero, Waypoints("route_chores", false, Wp(0.5f, 0, 5f, 0f, toggle.gameObject), Wp(1, 0, 5f, 0f, toggle.gameObject),
+            Wp(1.5f, 0, 5f, 0f, stove.gameObject), Wp(2, 0, 5f, 0f, bread.gameObject), Wp(2.5f, 0, 5f, 0f, stove.gameObject)));
+        Engine.EndScene();
+
+        var dot = npc.GetComponent<DialogOverTime>();
+        Assert.True(Engine.RunUntil(() => npc.currentWaypoint == 1, 100));
+        Assert.Equal(new[] { "ID0001" }, dot.lines);
+        Assert.True(Engine.RunUntil(() => npc.currentWaypoint == 2, 500));
+        Assert.Equal(new[] { "ID0002" }, dot.lines);
+        Assert.True(toggle.firstActive);
+        Assert.True(Engine.RunUntil(() => npc.currentWaypoint == 4, 500));
+        Assert.True(npc.gameObject.activeSelf);
+        Assert.False(stove.corpseObject.activeSelf);
+
+        stove.stoveRigged = true;
+        Assert.True(Engine.RunUntil(() => !npc.gameObject.activeSelf, 200));
+        Assert.True(stove.corpseObject.activeSelf);
+        Assert.InRange(stove.corpseObject.transform.position.x, 2.4f, 2.6f);
+
+        bread.OnTrigger();
+        var eater = new GameObject("eater");
+        bread.Interact(eater);
+        Assert.False(eater.activeSelf);
+    }
+}

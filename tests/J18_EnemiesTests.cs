@@ -1,0 +1,274 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J18: the priests, Charles and Wayne chase, attack, are stunned and hurt, with the health bar.</summary>
+public class J18_EnemiesTests : EngineTest
+{
+    internal static AnimationSystem Animated(GameObject go, params string[] keys)
+    {
+        var sprite = new GameObject("sprite", typeof(SpriteRenderer));
+        sprite.transform.SetParent(go.transform, false);
+        var asys = sprite.AddComponent<AnimationSystem>();
+        asys.animationDB = ScriptableObject.CreateInstance<AnimationDatabase>();
+        foreach (var k in keys)
+        {
+            var clip = ScriptableObject.CreateInstance<AnimationDBclip>();
+            clip.spriteList.Add(new Sprite { name = k });
+            asys.animationDB.animationClips.Add(new AnimationDatabase.Entry { key = k, clip = clip });
+        }
+        go.AddComponent<NpcAnimationMgr>();
+        return asys;
+    }
+
+    static PriestAI Priest(Vector3 pos, Transform prefabs)
+    {
+        var go = new GameObject("priest");
+        go.transform.position = pos;
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<Pathfinding>().navPointContainer = new GameObject("nav").AddComponent<NavigationData>();
+        go.GetComponent<Pathfinding>().navPointContainer.points = new[] { new Vector3(-4, 4), new Vector3(4, -4) };
+        Animated(go, "left", "right", "up", "down", "staticLeft", "staticRight", "fallLeft", "fallRight", "attack", "attackLeft");
+        var ai = go.AddComponent<PriestAI>();
+        ai.droppableCross = new GameObject("cross");
+        ai.droppableCross.SetActive(false);
+        ai.Note = new GameObject("note", typeof(NoteProjectileMovement));
+        ai.Note.transform.SetParent(prefabs, false);
+        return ai;
+    }
+
+    [Fact]
+    public void J18_priest_chases_throws_notes_and_staggers_wayne_is_stunned_and_hurt_on_the_bar()
+    {
+        Engine.BeginScene();
+        var player = J17_RoutesTests.World(new Vector3(3, 0));
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        var priest = Priest(Vector3.zero, prefabs.transform);
+        var wayne = J17_RoutesTests.Npc("wayne", new Vector3(-3, 0), J17_RoutesTests.Waypoints("route_wayne", true, J17_RoutesTests.Wp(-3, 3), J17_RoutesTests.Wp(-3, 0)));
+        var ai = wayne.gameObject.AddComponent<WayneAI>();
+        var trg = wayne.gameObject.AddComponent<Combustion_Trg_Wayne>();
+        trg.hpBar = Object.FindObjectOfType<HealthBarSys>();
+        Engine.EndScene();
+
+        Engine.Seconds(0.5f);
+        Assert.InRange(priest.transform.position.x, 0.9f, 1.1f);
+        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<NoteProjectileMovement>().Length > 0, 200));
+        var note = Object.FindObjectsOfType<NoteProjectileMovement>()[0];
+        Assert.Equal(player.transform, note.target);
+        float noteX = note.transform.position.x;
+        Engine.Frame();
+        var at = priest.transform.position;
+        Engine.Seconds(1f);
+        Assert.Equal(at, priest.transform.position);
+        Assert.True(note.transform.position.x > noteX);
+
+        for (int i = 0; i < 5; i++) priest.StaggerBack(Vector3.left);
+        Assert.Equal("fallLeft", priest.GetComponent<NpcAnimationMgr>().overrideAnimation);
+        Assert.True(priest.droppableCross.activeSelf);
+        Assert.Equal(priest.transform.position, priest.droppableCross.transform.position);
+        Engine.Seconds(1.5f);
+        Assert.True(priest.transform.position.x < priest.droppableCross.transform.position.x - 0.5f);
+
+        var combustion = player.GetComponent<Combustion>();
+        Engine.Frames(5);
+        var wayneAt = wayne.transform.position;
+        var color = wayne.GetComponentInChildren<SpriteRenderer>().color;
+        for (int i = 0; i < 3; i++) trg.Interact(combustion);
+        Engine.Frames(3);
+        Assert.Equal(wayneAt, wayne.transform.position);
+        Assert.NotEqual(color, wayne.GetComponentInChildren<SpriteRenderer>().color);
+        Assert.Equal(1f, trg.hpBar.Health);
+        Engine.Seconds(2.5f);
+        Assert.NotEqual(wayneAt, wayne.transform.position);
+        Assert.Equal(color, wayne.GetComponentInChildren<SpriteRenderer>().color);
+    }
+
+    static CharlesAI Charles(Vector3 pos, Transform prefabs)
+    {
+        var rt = J17_RoutesTests.Npc("charles", pos, J17_RoutesTests.Waypoints("route_charles", true, J17_RoutesTests.Wp(pos.x, pos.y)));
+        rt.gameObject.AddComponent<Rigidbody2D>();
+        Animated(rt.gameObject, "staticRight", "hitLeft", "hitRight");
+        var ai = rt.gameObject.AddComponent<CharlesAI>();
+        var cloud = new GameObject("cloud", typeof(Collider2D), typeof(CloudArea));
+        cloud.transform.SetParent(prefabs, false);
+        ai.splashPref = cloud.transform;
+        ai.Chandeliers = Enumerable.Range(0, 4).Select(i => new GameObject("chandelier" + i)).ToArray();
+        foreach (var c in ai.Chandeliers) c.SetActive(false);
+        ai.DieTarget = new GameObject("dieTarget");
+        ai.DieTarget.SetActive(false);
+        return ai;
+    }
+
+    [Fact]
+    public void Clouds_drift_show_the_cloud_face_and_end_on_their_timer_or_when_removed()
+    {
+        Engine.BeginScene();
+        var player = J17_RoutesTests.World(new Vector3(3, 0));
+        var col = player.AddComponent<Collider2D>();
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        var charles = Charles(Vector3.zero, prefabs.transform);
+        Engine.EndScene();
+        Engine.Frame();
+        charles.SpawnSingleSplash(0, 5, new Vector3(0.4f, 0.25f), 0.1f, Vector3.zero, 2f);
+        charles.SpawnSingleSplash(1, 5, new Vector3(0.4f, 0.25f), 0.1f, Vector3.zero, 0f);
+        var timed = charles.cloudList[0].GetComponent<CloudArea>();
+        var lasting = charles.cloudList[1];
+        Assert.Equal(new Vector3(0f, 0.5f), timed.targetPos);
+        Engine.Contact(lasting, "OnTriggerEnter2D", col);
+        Assert.True(Movement.GetInstance().CloudFace.activeSelf);
+        Engine.Seconds(2.1f);
+        Assert.False(timed);
+        Assert.False(Movement.GetInstance().CloudFace.activeSelf);
+        Assert.True((lasting.transform.position - lasting.GetComponent<CloudArea>().targetPos).magnitude < 0.2f);
+        Engine.Seconds(3f);
+        Assert.True(lasting);
+        new GameObject("remover").AddComponent<Trigger_RemoveClouds>().OnTrigger();
+        Engine.Seconds(2.1f);
+        Assert.False(lasting);
+    }
+
+    [Fact]
+    public void Charles_pushes_away_each_near_cloud_even_after_a_gone_one()
+    {
+        Engine.BeginScene();
+        J17_RoutesTests.World(new Vector3(3, 0));
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        var charles = Charles(Vector3.zero, prefabs.transform);
+        Engine.EndScene();
+        charles.mystate = CharlesAI.MainStates.ExtinquishRoom;
+        charles.SpawnSingleSplash(0, 5, new Vector3(0.2f, 0f), 0.1f, new Vector3(0.2f, 0f), 0f);
+        charles.SpawnSingleSplash(0, 5, new Vector3(0.2f, 0f), 0.1f, new Vector3(0.2f, 0f), 0f);
+        Object.Destroy(charles.cloudList[0]);
+        Engine.Frame();
+        var near = charles.cloudList.Last().GetComponent<CloudArea>();
+        typeof(CharlesAI).GetField("removeClouds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(charles, true);
+        charles.AddStun(10f);
+        Engine.Frame();
+        Assert.True(near.targetPos.x > 0.2f);
+    }
+
+    [Fact]
+    public void Shooting_fight_and_health_parts_drive_the_health_bar()
+    {
+        Engine.BeginScene();
+        var player = J17_RoutesTests.World(new Vector3(3, 0));
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        var bullet = new GameObject("bullet", typeof(ObjectMovementSys));
+        bullet.transform.SetParent(prefabs.transform, false);
+        var terrence = new GameObject("terrence").AddComponent<SpawnBullets>();
+        terrence.spawnableobject = bullet;
+        terrence.target = player;
+        terrence.extraMessagetarget = new GameObject("extra");
+        terrence.allowShooting = true;
+        var hit = new GameObject("hit").AddComponent<Trigger_RemoveEnemyHealth>();
+        hit.bulletscript = terrence.gameObject;
+        var door = new GameObject("door");
+        var blocker = new GameObject("blocker");
+        blocker.SetActive(false);
+        var detect = new GameObject("detect").AddComponent<DetectHealthAndActivateObject>();
+        detect.health = 50; detect.targetObject = door; detect.requireAtLeastOneDisabled = new[] { blocker };
+        var notes = new GameObject("organ").AddComponent<SpawnNotes>();
+        notes.spawnableobject = new GameObject("note", typeof(ObjectMovementSys));
+        notes.spawnableobject.transform.SetParent(prefabs.transform, false);
+        notes.target = player;
+        Engine.EndScene();
+
+        var bar = HealthBarSys.GetInstance();
+        Engine.Seconds(1.5f);
+        Assert.False(door.activeSelf);
+        int shots(string name) => Object.FindObjectsOfType<ObjectMovementSys>().Count(o => o.gameObject.name.StartsWith(name));
+        Assert.Equal(0, shots("bullet"));
+        Assert.InRange(shots("note"), 3, 4);
+        hit.OnTrigger();
+        hit.OnTrigger();
+        Engine.Seconds(1.5f);
+        Assert.Equal(50f, bar.Health);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.True(door.activeSelf);
+        Assert.Equal(1, shots("bullet"));
+        Assert.Contains(Object.FindObjectsOfType<ObjectMovementSys>(), o => o.target == player.transform && o.gameObject.name.StartsWith("bullet"));
+        hit.OnTrigger();
+        hit.OnTrigger();
+        Engine.Frame();
+        Assert.Equal(0f, bar.Health);
+        Engine.Seconds(3f);
+        Assert.Equal(1, shots("bullet"));
+
+        var set = new GameObject("set").AddComponent<SetHealth>();
+        set.OnTrigger();
+        Assert.Equal(100f, bar.Health);
+        terrence.gameObject.SetActive(false);
+        Assert.False(bar.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Route_left_shows_as_health_and_dead_priests_open_the_way_when_the_player_enters()
+    {
+        Engine.BeginScene();
+        var player = J17_RoutesTests.World(new Vector3(3, 0));
+        var runner = J17_RoutesTests.Npc("runner", Vector3.zero, J17_RoutesTests.Waypoints("route_run", false, J17_RoutesTests.Wp(3, 4, 5f), J17_RoutesTests.Wp(3, 10, 5f)));
+        runner.gameObject.AddComponent<ShowRouteDurationAsHealth>();
+        var priests = new[] { new GameObject("priest1"), new GameObject("priest2") };
+        var check = new GameObject("check");
+        check.AddComponent<ItemUseArea>().areas = new[] { new ActivationTrigger.ActTrigger { min = new Vector3(-1, 1), max = new Vector3(1, -1) } };
+        var cpd = check.AddComponent<CheckPriestsDead>();
+        cpd.priest1 = priests[0]; cpd.priest2 = priests[1];
+        cpd.father = new GameObject("father"); cpd.blockage = new GameObject("blockage"); cpd.pillarTrg = new GameObject("pillar");
+        foreach (var g in new[] { cpd.father, cpd.blockage, cpd.pillarTrg }) g.SetActive(false);
+        Engine.EndScene();
+
+        var bar = HealthBarSys.GetInstance();
+        Assert.Equal(11f, bar.maxHealth, 3);
+        Engine.Frames(10);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.InRange(bar.Health, 9.5f, 10.5f);
+        Assert.True(Engine.RunUntil(() => !runner.IsInRoute(), 300));
+        Engine.Frame();
+        Assert.False(bar.gameObject.activeSelf);
+
+        priests[0].SetActive(false);
+        player.transform.position = Vector3.zero;
+        Engine.Frame();
+        Assert.False(cpd.father.activeSelf);
+        priests[1].SetActive(false);
+        Engine.Frame();
+        Assert.True(cpd.father.activeSelf && cpd.blockage.activeSelf && cpd.pillarTrg.activeSelf);
+        Assert.False(check.activeSelf);
+    }
+
+    [Fact]
+    public void Charles_cleans_his_route_hits_the_player_returns_and_goes_to_die()
+    {
+        Engine.BeginScene();
+        var player = J17_RoutesTests.World(new Vector3(3, 0));
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        var charles = Charles(Vector3.zero, prefabs.transform);
+        charles.GetComponent<Route>().waypointsContainer = J17_RoutesTests.Waypoints("route_clean", false, J17_RoutesTests.Wp(1, 0, 1f, 0.5f));
+        charles.EndObject = new GameObject("end");
+        charles.EndObject.SetActive(false);
+        Engine.EndScene();
+
+        Engine.Seconds(1.1f);
+        Assert.Equal(CharlesAI.MainStates.ExtinquishRoom, charles.mystate);
+        Assert.True(Engine.RunUntil(() => charles.cloudList.Count > 0, 200));
+        Assert.Equal(5, charles.cloudList.Count);
+        charles.Chandeliers[0].SetActive(true);
+        Assert.True(Engine.RunUntil(() => charles.mystate == CharlesAI.MainStates.DoLuciusHits, 300));
+        Assert.True(Engine.RunUntil(() => charles.hitList.Count == 1, 300));
+        Assert.True(Engine.RunUntil(() => GameOverMgr.GetInstance().gameOverTriggered, 200));
+        Assert.Equal("death", player.GetComponent<avatarAnimationMgr>().overrideAnimation);
+        GameOverMgr.GetInstance().gameOverTriggered = false;
+        Assert.True(Engine.RunUntil(() => charles.mystate == CharlesAI.MainStates.ReturnToStart, 300));
+
+        charles.DieTarget.transform.position = new Vector3(-2, 0);
+        charles.DieTarget.SetActive(true);
+        Assert.True(Engine.RunUntil(() => !charles.gameObject.activeSelf, 600), charles.mystate + " " + charles.transform.position);
+        Assert.True(charles.EndObject.activeSelf);
+    }
+}

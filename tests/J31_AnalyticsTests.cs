@@ -1,0 +1,36 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class J31_AnalyticsTests : EngineTest
+{
+    static void StartAnalytics()
+    {
+        Engine.BeginScene();
+        Scenes.AddInputManager(new GameObject("InputManager"));
+        new GameObject("Analytics", typeof(GoogleAnalyticsMgr), typeof(SetAnalyticsInitialData));
+        Engine.EndScene();
+        Engine.Seconds(1.1f);
+        Engine.Quit();
+    }
+
+    [Fact]
+    public void J31_with_consent_the_events_reach_analytics_and_without_it_none_do()
+    {
+        PlayerPrefs.SetInt("set_analytics", 1);
+        StartAnalytics();
+        Assert.True(UniversalAnalytics.Initialized);
+        Assert.Contains("event Game/Lifetime/Start/0", UniversalAnalytics.Sent);
+        Assert.Contains("event Steam_inited/False//0", UniversalAnalytics.Sent);
+        Assert.Contains("event controller_type_swap/Keyboard/NULL/0", UniversalAnalytics.Sent);
+        Assert.Contains(UniversalAnalytics.Sent, e => e.StartsWith("timing Game/Lifetime/End/"));
+        Assert.Equal(UnityEngine.Analytics.Gender.Male, UnityEngine.Analytics.Analytics.LastGender);
+
+        Engine.Reset();
+        Engine.PersistentDataPath = Persistent + "-refused";
+        PlayerPrefs.SetInt("set_analytics", 0);
+        StartAnalytics();
+        Assert.Empty(UniversalAnalytics.Sent);
+    }
+}
