@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -14,7 +15,6 @@ public static class Program
     {
         Engine.Log = line => Console.WriteLine("[log] " + line);
         Engine.SceneLoader = Scenes.Build;
-        var shown = new Dictionary<UnityEngine.UI.Text, string>();
         Scenes.Start();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -31,14 +31,39 @@ public static class Program
             {
                 Engine.SetKeys(i == 0 || hold ? keys.ToArray() : new KeyCode[0]);
                 Engine.Frame();
-                foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
-                    if (t.isActiveAndEnabled && (!shown.TryGetValue(t, out var old) || old != t.text) && (shown[t] = t.text).Length > 0)
-                        Console.WriteLine("[text] " + t.name + ": " + t.text.Replace("\n", " | "));
+                ShowTexts(false);
             }
         }
+        bool quit = Engine.QuitRequested;
         Engine.SetKeys();
         Engine.Quit();
-        Console.WriteLine(Engine.QuitRequested ? "[host] the game quit" : "[host] input ended");
+        ShowTexts(true);
+        Console.WriteLine(quit ? "[host] the game quit" : "[host] input ended");
         return 0;
+    }
+
+    static readonly Dictionary<Text, string> shown = new Dictionary<Text, string>();
+    static readonly Dictionary<Text, (string text, int frames)> pending = new Dictionary<Text, (string, int)>();
+
+    /// <summary>Prints each on-screen text once it has changed: text being typed out letter by letter is printed once
+    /// whole, that is when it stops growing for half a second, changes otherwise or leaves the screen.</summary>
+    static void ShowTexts(bool flush)
+    {
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (!t.isActiveAndEnabled) continue;
+            bool typing = pending.TryGetValue(t, out var p);
+            if (typing && t.text == p.text) pending[t] = (p.text, p.frames + 1);
+            else if (typing && t.text.StartsWith(p.text)) pending[t] = (t.text, 0);
+            else if (t.text != (typing ? p.text : shown.GetValueOrDefault(t, ""))) { if (typing) Print(t, p.text); pending[t] = (t.text, 0); }
+        }
+        foreach (var entry in pending.ToArray())
+            if (flush || entry.Value.frames >= 25 || !entry.Key || !entry.Key.isActiveAndEnabled) { pending.Remove(entry.Key); Print(entry.Key, entry.Value.text); }
+    }
+
+    static void Print(Text t, string text)
+    {
+        if (text.Length > 0 && shown.GetValueOrDefault(t) != text) Console.WriteLine("[text] " + t.name + ": " + text.Replace("\n", " | "));
+        shown[t] = text;
     }
 }

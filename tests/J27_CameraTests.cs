@@ -32,6 +32,7 @@ public class J27_CameraTests : EngineTest
     public void J27_camera_follows_the_player_and_a_temporary_target_zooms_fades_and_switches_day_and_night()
     {
         Engine.BeginScene();
+        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
         Scenes.Build(1, "1_game");
         Engine.EndScene();
         Engine.Frame();

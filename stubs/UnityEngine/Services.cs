@@ -27,7 +27,7 @@ namespace UnityEngine
     public static class Application
     {
         internal static string dataPathValue = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
-        internal static string persistentPathValue = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "StandInGame");
+        internal static string persistentPathValue = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify) is var d && d != "" ? d : System.IO.Path.GetTempPath(), "StandInGame");
         public static string dataPath { get { return dataPathValue; } }
         public static string persistentDataPath { get { System.IO.Directory.CreateDirectory(persistentPathValue); return persistentPathValue; } }
         public static bool isEditor { get { return false; } }
