@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the game on the stand-in engine. Each input line is one frame's held keys by
 // KeyCode name (e.g. "W Return"), held for N frames when the line ends with "*N" (e.g. "D *30"); "wait N" lets N frames
 // pass without keys and an empty line one frame. Prints the
-// game's Debug.Log lines and the text it puts on screen; ends when the game quits or the input ends.
+// game's Debug.Log lines, the text it puts on screen and the selected menu item; ends when the game quits or the input ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,8 +47,13 @@ public static class Program
 
     /// <summary>Prints each on-screen text once it has changed: text being typed out letter by letter is printed once
     /// whole, that is when it stops growing for half a second, changes otherwise or leaves the screen.</summary>
+    static GameObject selected;
+
     static void ShowTexts(bool flush)
     {
+        var es = UnityEngine.EventSystems.EventSystem.current;
+        if (es && es.currentSelectedGameObject != selected && (selected = es.currentSelectedGameObject))
+            Console.WriteLine("[selected] " + selected.name);
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             if (!t.isActiveAndEnabled) continue;
