@@ -16,7 +16,7 @@ public static partial class Scenes
         cloud.SetActive(false);
         var sprite = new GameObject("chr_sprite", typeof(SpriteRenderer));
         sprite.transform.SetParent(p.transform, false);
-        sprite.AddComponent<AnimationSystem>().animationDB = ScriptableObject.CreateInstance<AnimationDatabase>();
+        sprite.AddComponent<AnimationSystem>().animationDB = BlankAnimations("left", "up", "right", "down", "levelup", "tricycle_left", "tricycle_up", "tricycle_right", "tricycle_down");
         p.AddComponent<Telekinesis>();
         p.AddComponent<Movement>();
         p.AddComponent<avatarAnimationMgr>();
@@ -27,6 +27,21 @@ public static partial class Scenes
         tm.ui_hook_targetIcon = Ui<Image>("ui_targetIcon", hud).rectTransform;
         tm.ui_hook_targetText = Ui<Text>("ui_targetText", hud);
         return p;
+    }
+
+    /// <summary>A clip database whose clips have one blank frame each (the art is missing).</summary>
+    public static AnimationDatabase BlankAnimations(params string[] keys)
+    {
+        var db = ScriptableObject.CreateInstance<AnimationDatabase>();
+        foreach (var key in keys)
+        {
+            var clip = ScriptableObject.CreateInstance<AnimationDBclip>();
+            clip.name = key;
+            clip.spriteList.Add(new Sprite());
+            clip.looping = true;
+            db.animationClips.Add(new AnimationDatabase.Entry { key = key, clip = clip });
+        }
+        return db;
     }
 
     static T Ui<T>(string name, Transform parent) where T : Component

@@ -133,7 +133,8 @@ public static partial class Scenes
         AddDayNight();
         AddMessageMgr(hud);
         AddDialogMgr(hud);
-        AddJournal(hud, new JournalMgr.KillPage[0], new JournalMgr.Chore[0]);
+        // A blank kill page for each chapter: the journal opens on the current chapter's page.
+        AddJournal(hud, SetupNames.Select(n => new JournalMgr.KillPage { victimName = "", hints = new string[0], riddle = "" }).ToArray(), new JournalMgr.Chore[0]);
         AddAchievements(managers);
         AddHealthBar(hud);
         AddMap(hud, rooms.GetComponentInChildren<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" }, new[] { "Floor1", "Floor2", "Floor3" });

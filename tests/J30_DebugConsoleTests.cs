@@ -5,12 +5,16 @@ using Xunit;
 
 public class J30_DebugConsoleTests : EngineTest
 {
+    /// <summary>The unlock holds for the rest of the process, as in the game: each test here starts and ends locked.</summary>
+    static void Lock() { typeof(DebugMgr).GetField("_debugAllowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); }
+    public J30_DebugConsoleTests() { Lock(); }
+    public override void Dispose() { Lock(); base.Dispose(); }
+
     static void Type(string word) { foreach (char c in word) J01_StartupTests.Press((KeyCode)c); }
 
     [Fact]
     public void J30_the_unlock_word_opens_the_console_whose_keys_switch_setups_resolution_cursor_panel_and_walk()
     {
-        typeof(DebugMgr).GetField("_debugAllowed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         J01_StartupTests.StartToMenu().cb_NewGame();
         Engine.Frames(2);
         var debug = DebugMgr.GetInstance();

@@ -44,10 +44,13 @@ public abstract class EngineTest : IDisposable
         Engine.Log = Logged.Add;
     }
 
+    /// <summary>Fails the test when a script threw during it (the engine logs such an exception and goes on).</summary>
     public virtual void Dispose()
     {
+        var thrown = Engine.Exceptions.ToArray();
         Engine.Reset();
         if (Directory.Exists(Persistent)) Directory.Delete(Persistent, true);
+        Assert.Empty(thrown);
     }
 
     /// <summary>Adds a GameObject with components; their Awake runs at once unless inside Engine.BeginScene.</summary>

@@ -63,7 +63,7 @@ namespace StandIn
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) if (go && go.tr.parent == null) DestroyNow(go);
-            objects.Clear(); all.Clear(); invokes.Clear(); routines.Clear(); destroyQueue.Clear(); awakeQueue.Clear();
+            objects.Clear(); all.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); destroyQueue.Clear(); awakeQueue.Clear();
             loading = 0; pendingScene = -1; QuitRequested = quitSent = false; FrameCount = 0;
             keys.Clear(); axes.Clear(); typed = ""; mouse = Vector3.zero;
             Input.Reset();
@@ -245,7 +245,8 @@ namespace StandIn
             return methods[key] = m;
         }
 
-        /// <summary>Calls a message on an object by name at any access level, the way the engine does; returns what it returned.</summary>
+        /// <summary>Calls a message on an object by name at any access level, the way the engine does; returns what it returned.
+        /// An exception it throws is reported (see Exceptions).</summary>
         public static object Send(object target, string name, object[] args = null)
         {
             var m = Method(target.GetType(), name, args?.Length ?? 0);
@@ -253,7 +254,16 @@ namespace StandIn
             if (m == null) return null;
             if (args == null && m.GetParameters().Length == 1) args = new[] { Type.Missing };
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+        }
+
+        /// <summary>The exceptions the game's scripts threw since the last Reset. As in the engine, each is logged and the
+        /// frame goes on.</summary>
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+        static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
         // ---- coroutines ----
@@ -291,7 +301,10 @@ namespace StandIn
             while (r.stack.Count > 0)
             {
                 var e = r.stack.Peek();
-                if (!e.MoveNext()) { r.stack.Pop(); continue; }
+                bool more;
+                try { more = e.MoveNext(); }
+                catch (Exception ex) { Report(ex); break; }
+                if (!more) { r.stack.Pop(); continue; }
                 var y = e.Current;
                 if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
                 if (y is WaitForSeconds ws) r.wait = new Wait { until = Time.time + ws.seconds };
