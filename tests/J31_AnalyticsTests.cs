@@ -33,4 +33,25 @@ public class J31_AnalyticsTests : EngineTest
         StartAnalytics();
         Assert.Empty(UniversalAnalytics.Sent);
     }
+
+    [Fact]
+    public void The_game_events_in_play_reach_analytics_with_the_consent_given_in_the_intro()
+    {
+        J01_StartupTests.StartToMenu().cb_NewGame();
+        Engine.Frames(2);
+        Assert.Contains("screen  >> Hall", UniversalAnalytics.Sent);
+
+        new GameObject("Finish").AddComponent<Trigger_SendGameFinishAnalytics>().OnTrigger();
+        Assert.Contains("event Game/finished", UniversalAnalytics.Sent);
+        Assert.Contains(UniversalAnalytics.Sent, e => e.StartsWith("event GameFinishes/finish_0/"));
+
+        GameOverMgr.GetInstance().gameOverTriggered = true;
+        Engine.Frames(2);
+        Assert.Contains("event game_over/Setup001//0", UniversalAnalytics.Sent);
+
+        MenuMgr.GetInstance().cb_Credits();
+        Engine.Frames(2);
+        J01_StartupTests.Press(KeyCode.Escape);
+        Assert.Contains("event credits/credits_skipped//0", UniversalAnalytics.Sent);
+    }
 }
