@@ -112,7 +112,10 @@ public static partial class Scenes
         Add<MenuStacking>("MenuStacking", managers);
         Add<SavingManager>("SavingManager", managers);
         var setupMgr = AddSetups(managers);
-        AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx);
+        // A set (blank clips) for each sound name the game's code plays.
+        AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx, "invalid_action", "item_use_correct", "detect", "fireballhit", "button", "victimZoom", "use",
+            "telekinesis", "telekDone", "speech_Normal", "pickup", "notification", "mindcontrol1", "mindcontrol2", "memoryerase", "lock_open",
+            "inspect", "heartbeat", "flashlight", "extinguisher", "cross_turn", "combustion", "combine", "charleshit", "camera", "break_generic", "Gunshot");
         AddMusic(new AudioClip { name = "music" });
         var sounds = Add<uiSoundSys>("uiSoundSys", managers);
         sounds.selectionChangeClip = new AudioClip { name = "ui_select" };
@@ -124,6 +127,7 @@ public static partial class Scenes
         var prefabs = Obj("prefabs", null, false).transform;
         var player = Player(Vector3.zero, hud);
         AddPowers(player, prefabs, hud);
+        AddPlayerSaving(player);
         var rooms = Rooms(player.transform);
         var cam = AddMainCamera(player.transform).gameObject;
         cam.AddComponent<BrightnessPostProcess>();

@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,31 +5,6 @@ using Xunit;
 
 public class J01_StartupTests : EngineTest
 {
-    /// <summary>Starts the host's intro scene and runs until the consent panel asks (first run) or the intro plays.</summary>
-    public static IntroMgr StartIntro()
-    {
-        Engine.SceneLoader = Scenes.Build;
-        Scenes.Start();
-        var intro = Object.FindObjectOfType<IntroMgr>();
-        Engine.Seconds(1.1f);
-        return intro;
-    }
-
-    public static void Press(KeyCode key) { Engine.SetKeys(key); Engine.Frame(); Engine.SetKeys(); Engine.Frames(12); }
-
-    /// <summary>From a first start to the game scene's main menu, consent given and profile 1 named.</summary>
-    public static MenuMgr StartToMenu()
-    {
-        StartIntro();
-        Press(KeyCode.Return);
-        Assert.True(Engine.RunUntil(() => MenuMgr.GetInstance() && MenuMgr.GetInstance().IsMenuOpen(), 2000));
-        Engine.Frames(2);
-        Press(KeyCode.Return);
-        Press(KeyCode.DownArrow);
-        Press(KeyCode.Return);
-        return MenuMgr.GetInstance();
-    }
-
     [Fact]
     public void J01_first_start_writes_defaults_asks_consent_plays_intro_and_loads_the_game()
     {

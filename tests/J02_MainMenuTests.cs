@@ -1,8 +1,6 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,16 +11,15 @@ public class J02_MainMenuTests : EngineTest
     [Fact]
     public void J02_main_menu_moves_starts_loads_switches_profiles_and_quits()
     {
-        var menu = J01_StartupTests.StartToMenu();
+        var menu = StartToMenu();
         Assert.Equal("btnNewGame", Selected().name);
-        J01_StartupTests.Press(KeyCode.S);
+        Press(KeyCode.S, 12);
         Assert.Equal("btnProfiles", Selected().name);
-        J01_StartupTests.Press(KeyCode.W);
+        Press(KeyCode.W, 12);
         Assert.Equal("btnNewGame", Selected().name);
-        J01_StartupTests.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
         Assert.False(menu.IsMenuOpen());
-        Assert.Equal("Setup001", SetupManager.GetInstance().currentSetup);
         Assert.True(SetupManager.GetInstance().transform.Find("Setup001").gameObject.activeSelf);
         Engine.Frames(5);
         Assert.Single(SaveFileMgr.GetSavesList(false));
@@ -30,7 +27,7 @@ public class J02_MainMenuTests : EngineTest
         menu.cb_LoadList();
         Engine.Frames(10);
         Assert.Equal(menu.uiSavesList.transform.GetChild(0).gameObject, Selected());
-        J01_StartupTests.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         Assert.False(menu.IsMenuOpen());
         menu.cb_RestartLevel();
         menu.cb_LoadLastSessionSave();
@@ -60,34 +57,23 @@ public class J02_MainMenuTests : EngineTest
         menu.cb_Quit();
         Engine.Frame();
         Assert.Equal("btn1", Selected().name);
-        J01_StartupTests.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void Credits_load_their_scene_and_return_to_the_game()
-    {
-        var menu = J01_StartupTests.StartToMenu();
-        menu.cb_Credits();
-        Engine.Frame();
-        Assert.Equal("credits", SceneManager.GetActiveScene().name);
-        Assert.NotNull(Object.FindObjectOfType<CreditsMgr>());
     }
 
     [Fact]
     public void Escape_opens_the_pause_menu_in_game_and_steps_back_from_a_panel()
     {
-        var menu = J01_StartupTests.StartToMenu();
-        menu.cb_NewGame();
-        Engine.Frames(10);
-        J01_StartupTests.Press(KeyCode.Escape);
+        Game();
+        var menu = MenuMgr.GetInstance();
+        Press(KeyCode.Escape);
         Assert.True(menu.IsMenuOpen() && menu.btnResume.activeSelf && !menu.btnNewGame.activeSelf);
         menu.cb_Options();
         Engine.Frames(10);
-        J01_StartupTests.Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
         Assert.True(menu.ui_topPanel.activeSelf);
         Engine.Frames(10);
-        J01_StartupTests.Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
         Assert.False(menu.IsMenuOpen());
     }
 }

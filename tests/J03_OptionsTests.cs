@@ -17,11 +17,11 @@ public class J03_OptionsTests : EngineTest
     [Fact]
     public void J03_changed_options_are_stored_read_back_on_the_next_start_and_used()
     {
-        var menu = J01_StartupTests.StartToMenu();
+        var menu = StartToMenu();
         menu.cb_Options();
         Object.FindObjectOfType<EventSystem>().SetSelectedGameObject(menu.opt_soundVolume.gameObject);
         Engine.Frames(10);
-        J01_StartupTests.Press(KeyCode.A);
+        Press(KeyCode.A);
         Assert.Equal(0.9f, menu.opt_soundVolume.value, 3);
         menu.opt_teddyBears.SelectLeft();
         menu.opt_brightness.Set(0.5f);
@@ -37,12 +37,7 @@ public class J03_OptionsTests : EngineTest
         Assert.Equal(0.5f, Object.FindObjectOfType<BrightnessPostProcess>().brightness);
         Assert.True(Object.FindObjectOfType<RetroPostProcess>().isEnabled);
 
-        Engine.Reset();
-        Engine.PersistentDataPath = Persistent;
-        J01_StartupTests.StartIntro();
-        Assert.True(Engine.RunUntil(() => MenuMgr.GetInstance() && MenuMgr.GetInstance().IsMenuOpen(), 2000));
-        Engine.Frame();
-        menu = MenuMgr.GetInstance();
+        menu = Restart();
         Assert.Equal(0.5f, menu.Brightness);
         Assert.False(menu.TeddyBears);
         Assert.Equal(1, menu.RetroCRT);
@@ -53,7 +48,7 @@ public class J03_OptionsTests : EngineTest
     [Fact]
     public void Switched_off_sound_mutes_its_readers_and_the_language_reloads()
     {
-        var menu = J01_StartupTests.StartToMenu();
+        var menu = StartToMenu();
         menu.cb_Options();
         menu.opt_sound.SelectLeft();
         menu.opt_language.SelectLeft();

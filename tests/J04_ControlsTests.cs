@@ -8,14 +8,14 @@ public class J04_ControlsTests : EngineTest
     [Fact]
     public void J04_a_rebound_button_takes_its_new_key_persists_shows_and_resets()
     {
-        var menu = J01_StartupTests.StartToMenu();
+        var menu = StartToMenu();
         menu.cb_Controls();
-        J01_StartupTests.Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow);
         var row = menu.uiControlsContainer.GetChild(0).GetComponent<InputElementContainer>();
         Assert.Equal("Use", row.GetData().name);
-        J01_StartupTests.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         Assert.Equal("...", row.keyField[0].text);
-        J01_StartupTests.Press(KeyCode.Q);
+        Press(KeyCode.Q);
         var im = InputManager.GetInstance();
         Assert.Equal(KeyCode.Q, im.GetButtonObject("Use").bcode[0]);
         Assert.Equal(InputManager.GetKeyName(KeyCode.Q), row.keyField[0].text);
@@ -34,11 +34,7 @@ public class J04_ControlsTests : EngineTest
         Engine.Frame();
         Assert.Equal(InputManager.GetKeyName(KeyCode.Q), label.GetComponent<Text>().text);
 
-        Engine.Reset();
-        Engine.PersistentDataPath = Persistent;
-        J01_StartupTests.StartIntro();
-        Assert.True(Engine.RunUntil(() => MenuMgr.GetInstance() && MenuMgr.GetInstance().IsMenuOpen(), 2000));
-        Engine.Frame();
+        Restart();
         Assert.Equal(KeyCode.Q, InputManager.GetInstance().GetButtonObject("Use").bcode[0]);
 
         MenuMgr.GetInstance().cb_ResetControls();
@@ -49,17 +45,17 @@ public class J04_ControlsTests : EngineTest
     [Fact]
     public void Escape_keeps_the_old_key_and_a_pad_button_goes_to_the_pad_column()
     {
-        var menu = J01_StartupTests.StartToMenu();
+        var menu = StartToMenu();
         menu.cb_Controls();
         var row = menu.uiControlsContainer.GetChild(0).GetComponent<InputElementContainer>();
         row.GetComponent<Button>().onClick.Invoke();
         Engine.Frame();
-        J01_StartupTests.Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
         Assert.Equal(KeyCode.E, InputManager.GetInstance().GetButtonObject("Use").bcode[0]);
         Assert.True(menu.ui_controlsPanel.activeSelf);
         row.GetComponent<Button>().onClick.Invoke();
         Engine.Frame();
-        J01_StartupTests.Press(KeyCode.JoystickButton3);
+        Press(KeyCode.JoystickButton3);
         Assert.Equal(new[] { KeyCode.E, KeyCode.JoystickButton3 }, InputManager.GetInstance().GetButtonObject("Use").bcode);
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -8,10 +7,8 @@ public class J05_LanguagesTests : EngineTest
     [Fact]
     public void J05_language_files_are_listed_loaded_and_give_lines_by_key()
     {
-        Engine.BeginScene();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        Engine.EndScene();
         PlayerPrefs.SetString("set_lang", "de");
+        StartIntro();
         LocalizationSys.Reload();
 
         Assert.Equal(new[] { "subtitles_de.xml", "subtitles_en.xml" }, LocalizationSys.GetLocalizationFileList());

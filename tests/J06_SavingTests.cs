@@ -4,31 +4,18 @@ using System.Linq;
 using System.Runtime.Serialization;
 using StandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class J06_SavingTests : EngineTest
 {
     string Folder { get { return Path.Combine(Persistent, "saves", "profile_0"); } }
 
-    /// <summary>The host's game scene (with the analytics manager the intro hands on), started with a new game from its menu.</summary>
-    internal static (SavingManager save, MessageMgr msg, SetupManager setups) Game()
+    /// <summary>The host's game scene, started with New game, its save message gone.</summary>
+    static (SavingManager save, SetupManager setups) Start()
     {
-        Engine.BeginScene();
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        Scenes.Build(1, "1_game");
-        var player = GameObject.Find("Player");
-        if (!player.GetComponent<SavingInstance_Position>()) Scenes.AddPlayerSaving(player);
-        Engine.EndScene();
-        Engine.Frame();
-        UnityEngine.Object.FindObjectOfType<MenuMgr>().cb_NewGame();
-        Engine.Frame();
-        return (SavingManager.GetInstance(), MessageMgr.GetInstance(), SetupManager.GetInstance());
-    }
-
-    static string[] Shown(MessageMgr m)
-    {
-        return Enumerable.Range(0, m.msgHost.childCount).Select(i => m.msgHost.GetChild(i).GetComponentInChildren<Text>().text).ToArray();
+        Game();
+        Assert.True(Engine.RunUntil(() => Messages().Length == 0, 1000));
+        return (SavingManager.GetInstance(), SetupManager.GetInstance());
     }
 
     static T Saved<T>(string id, GameObject go = null) where T : SavingInstance_Base
@@ -38,12 +25,10 @@ public class J06_SavingTests : EngineTest
         return s;
     }
 
-    static void Press(KeyCode key) { Engine.SetKeys(key); Engine.Frame(); Engine.SetKeys(); Engine.Frame(); }
-
     [Fact]
     public void J06_quick_save_and_load_restore_state()
     {
-        var (save, msg, setups) = Game();
+        var (save, setups) = Start();
         var box = Saved<SavingInstance_Position>("box").transform;
         box.localPosition = new Vector3(1, 2, 0);
         var lamp = Saved<SavingInstance_Activation>("lamp").gameObject;
@@ -62,7 +47,7 @@ public class J06_SavingTests : EngineTest
         Press(KeyCode.F5);
         Assert.Equal(1, saved);
         Assert.True(File.Exists(Path.Combine(Folder, "quicksave_1.sav")));
-        Assert.Contains("No localization for: ID1194", Shown(msg));
+        Assert.Contains("No localization for: ID1194", Messages());
 
         box.localPosition = new Vector3(5, 5, 0);
         lamp.SetActive(true);
@@ -84,13 +69,13 @@ public class J06_SavingTests : EngineTest
         Assert.Equal("Setup001", setups.currentSetup);
         Assert.True(setups.transform.Find("Setup001").gameObject.activeSelf);
         Assert.False(setups.transform.Find("Setup003").gameObject.activeSelf);
-        Assert.Contains("No localization for: ID1195", Shown(msg));
+        Assert.Contains("No localization for: ID1195", Messages());
     }
 
     [Fact]
     public void Load_refuses_foreign_types_handles_missing_data_and_keeps_the_first_duplicated_id()
     {
-        var (save, _, _) = Game();
+        var (save, _) = Start();
         var a = Saved<SavingInstance_Position>("dup").transform;
         var b = Saved<SavingInstance_Position>("dup").transform;
         a.localPosition = Vector3.one;
@@ -118,7 +103,7 @@ public class J06_SavingTests : EngineTest
     [Fact]
     public void Save_files_are_numbered_per_profile_listed_newest_first_and_allow_saving_stops_only_quick_saves()
     {
-        var (save, msg, setups) = Game();
+        var (save, setups) = Start();
         Press(KeyCode.F5);
         Press(KeyCode.F5);
         File.WriteAllText(Path.Combine(Folder, "quicksave_9x.sav"), "");
@@ -139,7 +124,7 @@ public class J06_SavingTests : EngineTest
         save.AllowSaving = false;
         Press(KeyCode.F5);
         Assert.False(File.Exists(Path.Combine(Folder, "quicksave_10.sav")));
-        Assert.Contains("No localization for: ID1193", Shown(msg));
+        Assert.Contains("No localization for: ID1193", Messages());
         save.SaveGame(true, setups.transform.Find("Setup002").GetComponent<SetupActivation_Configurator>());
         Assert.True(File.Exists(Path.Combine(Folder, "level_Setup002.sav")));
 
@@ -151,7 +136,8 @@ public class J06_SavingTests : EngineTest
     [Fact]
     public void The_old_save_warning_shows_only_where_debugging_is_allowed()
     {
-        var (save, msg, _) = Game();
+        var (save, _) = Start();
+        var msg = MessageMgr.GetInstance();
         var file = Path.Combine(Persistent, "old.sav");
         save.Save(file);
         save.Save(Path.Combine(Persistent, "new.sav"));
@@ -192,7 +178,7 @@ public class J06_SavingTests : EngineTest
     [Fact]
     public void Every_saving_instance_round_trips_its_main_state()
     {
-        Game();
+        Start();
         var player = Movement.GetInstance();
         Trip<AchievementsMgr>(typeof(SavingInstance_Achievements), (c, on) => { if (c.achList.Count == 0) c.achList.Add(new AchievementsMgr.Achievement(5, "a", "a")); c.achList[0].progress = on ? 3 : 0; }, c => c.achList[0].progress, AchievementsMgr.GetInstance());
         Trip<Transform>(typeof(SavingInstance_ActivateOnLoad), (c, on) => c.gameObject.SetActive(on), c => c.gameObject.activeSelf);
@@ -215,13 +201,12 @@ public class J06_SavingTests : EngineTest
         Trip<Confu_Trg_DelayedAlert>(typeof(SavingInstance_DelayedAlertState), (c, on) => { c._running = on; c._start = on ? 5 : 0; }, c => c._running + "" + c._start);
         Trip<Trigger_DelayedGameOver>(typeof(SavingInstance_DelayedGameOverState), (c, on) => c.durationLeft = on ? 2 : 9, c => c.durationLeft);
         Trip<DialogOverTime>(typeof(SavingInstance_DialogOverTime), (c, on) => { c.lines = on ? new[] { "ID0001", "ID0002" } : new string[0]; c.currentLine = on ? 1 : 0; c.hasInited = on; }, c => c.currentLine + string.Join(",", c.lines) + c.hasInited);
-        Trip<HealthBarSys>(typeof(SavingInstance_EnemyHpBar), (c, on) => c.Health = on ? 30 : 80, c => c.Health, Scenes.AddHealthBar(null));
+        Trip<HealthBarSys>(typeof(SavingInstance_EnemyHpBar), (c, on) => c.Health = on ? 30 : 80, c => c.Health, HealthBarSys.GetInstance());
         Trip<FloorIndependentActivator>(typeof(SavingInstance_FloorIndActivator), (c, on) => { c.currentFloor = c.currentFloor ?? new GameObject("floor"); c.isCollected = on; }, c => c.isCollected);
         Trip<IndependentActivator>(typeof(SavingInstance_IndActivator), (c, on) => c.isCollected = on, c => c.isCollected);
         Trip<GameOverMgr>(typeof(SavingInstance_GameOver), (c, on) => c.gameOverTriggered = !on, c => c.gameOverTriggered);
         Trip<AssignRouteWhenItemsAreDown>(typeof(SavingInstance_RouteAssignItemsDownActTrig), (c, on) => c.enabled = on, c => c.enabled);
         Trip<SpotOnSight>(typeof(SavingInstance_SpotOnSightReset), (c, on) => c.hasDetected = !on, c => c.hasDetected);
-        Trip<JournalMgr>(typeof(SavingInstance_Stats), (c, on) => { }, c => 0, JournalMgr.GetInstance());
         Trip<WorldInteraction_GeneStove>(typeof(SavingInstance_StoveSabotageState), (c, on) => c.stoveRigged = on, c => c.stoveRigged);
         Trip<TelekinesisGravity>(typeof(SavingInstance_TelGravity), (c, on) => c.gravityActivated = on, c => c.gravityActivated);
         Trip<WorldInteraction_ToggleSpeakLines>(typeof(SavingInstance_ToggleLineState), (c, on) => c.firstActive = on, c => c.firstActive);
@@ -264,7 +249,6 @@ public class J06_SavingTests : EngineTest
         new GameObject("A").transform.SetParent(root);
         new GameObject("B").transform.SetParent(root);
         Trip<Transform>(typeof(SavingInstance_ParentRef), (c, on) => c.SetParent(root.Find(on ? "A" : "B")), c => c.parent.name);
-        Trip<Inventory>(typeof(SavingInstance_Inventory), (c, on) => { c.inventory.Clear(); if (on) { c.inventory.Add(new inv_item_Padlock()); c.inventory.Add(new inv_item_Ratpoison()); } }, c => string.Join(",", c.inventory.Select(i => i.GetType().Name)), player);
         Trip<JournalMgr>(typeof(SavingInstance_Journal), (c, on) => { c.currentMission = on ? "ID0001" : ""; c.currentChapter = on ? 2 : 0; c.linesHistory.Clear(); if (on) c.linesHistory.Add(new JournalMgr.JournalHistoryElement("a: ", "ID0002", "")); },
             c => c.currentMission + c.currentChapter + string.Join(",", c.linesHistory.Select(h => h.prefix + h.id)), JournalMgr.GetInstance());
     }

@@ -10,16 +10,16 @@ public class J07_SetupTests : EngineTest
     [Fact]
     public void J07_activating_a_setup_shows_it_sets_day_and_season_saves_and_tells()
     {
-        var (save, _, setups) = J06_SavingTests.Game();
+        Game();
+        var (save, setups) = (SavingManager.GetInstance(), SetupManager.GetInstance());
         var conf = setups.transform.Find("Setup002").GetComponent<SetupActivation_Configurator>();
         conf.setupSeason = EnvironmentSeasonSys.Season.Winter;
-        var snow = new GameObject("snow").AddComponent<EnvironmentSeasonSys>();
+        var snow = Add<EnvironmentSeasonSys>("snow");
         snow.objectSeason = EnvironmentSeasonSys.Season.Winter;
         snow.gameObject.SetActive(false);
-        var grass = new GameObject("grass").AddComponent<EnvironmentSeasonSys>();
-        var door = new GameObject("door");
-        door.SetActive(false);
-        var start = new GameObject("start").AddComponent<Trigger_ActivateObjects>();
+        var grass = Add<EnvironmentSeasonSys>("grass");
+        var door = Obj("door", null, false);
+        var start = Add<Trigger_ActivateObjects>("start");
         start.objectList = new[] { door };
         conf.startupTriggers = new[] { start.gameObject };
         int told = 0, saved = 0;
@@ -56,7 +56,8 @@ public class J07_SetupTests : EngineTest
     [Fact]
     public void End_of_level_triggers_reach_their_next_setup_only_when_their_condition_holds()
     {
-        var (_, _, setups) = J06_SavingTests.Game();
+        Game();
+        var setups = SetupManager.GetInstance();
         var inv = Inventory.GetInstance();
         var go = new GameObject("triggers");
 
@@ -72,9 +73,9 @@ public class J07_SetupTests : EngineTest
         Assert.Equal("Setup003", setups.currentSetup);
 
         setups.ActivateSetup("Setup005_night");
-        var t5 = new GameObject("t5").AddComponent<Trigger_EndLevel005_night>();
+        var t5 = Add<Trigger_EndLevel005_night>("t5");
         t5.disableObject = new GameObject("door");
-        var guard = new GameObject("guard").AddComponent<Confu_Trg_DelayedAlert>();
+        var guard = Add<Confu_Trg_DelayedAlert>("guard");
         guard.enabled = false;
         t5.OnTrigger();
         inv.AddItem(typeof(inv_item_Ratpoison));
@@ -92,8 +93,8 @@ public class J07_SetupTests : EngineTest
         Assert.Equal(DaynightMgr.DayState.Day, DaynightMgr.GetInstance().currentState);
 
         var t7 = go.AddComponent<Trigger_EndLevel007>();
-        t7.placeItem1 = new GameObject("p1").AddComponent<ItemTrigger_PlaceItem>();
-        t7.placeItem2 = new GameObject("p2").AddComponent<ItemTrigger_PlaceItem>();
+        t7.placeItem1 = Add<ItemTrigger_PlaceItem>("p1");
+        t7.placeItem2 = Add<ItemTrigger_PlaceItem>("p2");
         t7.placeItem1.hasPlaced = true;
         t7.OnTrigger();
         Assert.Equal("Setup005_day", setups.currentSetup);

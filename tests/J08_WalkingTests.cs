@@ -3,67 +3,20 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The managers the game scene holds around the player (input, HUD, messages, menus, dialogs, game over,
-/// setups, camera), then the host's player and rooms.</summary>
-public static class PlayerWorld
-{
-    public static GameObject Build(Vector3 player, params (string floor, string name, Vector2 min, Vector2 max)[] rooms)
-    {
-        Engine.BeginScene();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-        var hud = new GameObject("ui_mainhud", typeof(RectTransform), typeof(Canvas)).transform;
-        new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        var setups = new GameObject("Setups", typeof(SetupManager));
-        new GameObject("Setup1").transform.SetParent(setups.transform, false);
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        Scenes.AddGameOver(null);
-        Scenes.AddDialogMgr(hud);
-        Scenes.AddMessageMgr(hud);
-        var p = Scenes.Player(player, hud);
-        Scenes.Rooms(p.transform, rooms);
-        Engine.EndScene();
-        SetupManager.GetInstance().initialSetupActivationDone = true;
-        return p;
-    }
-
-    /// <summary>The host's game scene (with the analytics object the intro hands on and the level objects given) after New game, the player at the origin.</summary>
-    public static GameObject Game(System.Action level = null)
-    {
-        Engine.BeginScene();
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        Scenes.Build(1, "1_game");
-        level?.Invoke();
-        Engine.EndScene();
-        Engine.Frame();
-        MenuMgr.GetInstance().cb_NewGame();
-        Engine.Frames(10);
-        var p = Movement.GetInstance().gameObject;
-        p.transform.position = Vector3.zero;
-        return p;
-    }
-}
-
 public class J08_WalkingTests : EngineTest
 {
-    static readonly (string, string, Vector2, Vector2)[] LShape = { ("Floor1", "Corridor", new Vector2(0, 0), new Vector2(4, 1)), ("Floor1", "Hall", new Vector2(0, 0), new Vector2(1, 4)) };
-
-    static AnimationDBclip Clip(AnimationDatabase db, string key)
+    /// <summary>The host's game scene with an L of two rooms on Floor1, the player in its corner.</summary>
+    static void LShape()
     {
-        var c = ScriptableObject.CreateInstance<AnimationDBclip>();
-        c.name = key;
-        c.spriteList.Add(new Sprite());
-        db.animationClips.Add(new AnimationDatabase.Entry { key = key, clip = c });
-        return c;
+        Game(new Vector3(0.5f, 0.5f), () => { Room("Floor1", "Corridor", new Vector2(0, 0), new Vector2(4, 1)); Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(1, 4)); });
+        Engine.Frames(2);
     }
 
     [Fact]
     public void J08_keys_walk_assisted_walk_arrives_and_the_tricycle_rides_faster()
     {
-        var p = PlayerWorld.Game();
+        var p = Game();
         var asys = p.GetComponentInChildren<AnimationSystem>();
-        var right = Clip(asys.animationDB, "right");
         Engine.SetKeys(KeyCode.D);
         Engine.Frames(10);
         Assert.Equal(0.6f, p.transform.position.x, 3);
@@ -104,9 +57,9 @@ public class J08_WalkingTests : EngineTest
     {
         Engine.BeginScene();
         Scenes.AddSavingManager(new GameObject("SavingManager"));
-        var pf = new GameObject("priest").AddComponent<Pathfinding>();
+        var pf = Add<Pathfinding>("priest");
         pf.navType = Pathfinding.NavigationType.Pathfinding;
-        pf.navPointContainer = new GameObject("nav").AddComponent<NavigationData>();
+        pf.navPointContainer = Add<NavigationData>("nav");
         pf.navPointContainer.points = new[] { new Vector3(2, 0), new Vector3(6, 6) };
         Engine.EndScene();
         Engine.Frame();
@@ -120,7 +73,7 @@ public class J08_WalkingTests : EngineTest
     [Fact]
     public void The_world_freezes_the_player_while_a_menu_a_fullscreen_message_or_a_ban_holds()
     {
-        var p = PlayerWorld.Build(Vector3.zero);
+        var p = Game();
         var holds = new System.Action<bool>[]
         {
             on => Inventory.GetInstance().invActive = on,
@@ -144,8 +97,7 @@ public class J08_WalkingTests : EngineTest
     [Fact]
     public void Paths_go_around_cells_outside_the_rooms_and_never_jump_a_row_end()
     {
-        PlayerWorld.Build(new Vector3(0.5f, 0.5f), LShape);
-        Engine.Frames(2);
+        LShape();
         var pf = PlayerPathfinder.GetInstance();
         pf.filterPathCorners = false;
         var path = pf.EasyGenPath(new Vector3(0.5f, 3.5f), new Vector3(3.5f, 0.5f));
@@ -163,8 +115,7 @@ public class J08_WalkingTests : EngineTest
     [Fact]
     public void A_walk_with_no_path_leaves_later_walks_free()
     {
-        var p = PlayerWorld.Build(new Vector3(0.5f, 0.5f), LShape);
-        Engine.Frames(2);
+        LShape();
         var mov = Movement.GetInstance();
         mov.SetPathfindDestination(new Vector3(10, 10), Movement.PathfindMode.Normal);
         Engine.Frames(2);

@@ -5,12 +5,6 @@ using Xunit;
 
 public class J09_RoomsTests : EngineTest
 {
-    static readonly (string, string, Vector2, Vector2)[] House =
-    {
-        ("Floor1", "Hall", new Vector2(-5, -5), new Vector2(5, 5)), ("Floor1", "Kitchen", new Vector2(5.5f, -5), new Vector2(15, 5)),
-        ("Floor2", "Attic", new Vector2(-5, -5), new Vector2(5, 5)),
-    };
-
     static T Item<T>(string floor, Vector3 at) where T : IndependentActivator
     {
         var go = new GameObject(typeof(T).Name);
@@ -24,7 +18,7 @@ public class J09_RoomsTests : EngineTest
     [Fact]
     public void J09_the_players_room_is_active_floors_switch_and_persistent_items_follow()
     {
-        var p = PlayerWorld.Build(Vector3.zero, House);
+        var p = Game(() => Room("Floor1", "Kitchen", new Vector2(5.5f, -5), new Vector2(15, 5)));
         var srb = StaticRoomBinding.GetInstance();
         var hallFloor = srb.dynamicEnvContainer.GetChild(0).Find("Floor1");
         var wood = hallFloor.Find("Kitchen").gameObject.AddComponent<FootstepMaterialSys>();
@@ -34,8 +28,9 @@ public class J09_RoomsTests : EngineTest
         var plate = Item<IndependentActivator>("Floor1", new Vector3(8, 1));
         var lamp = new GameObject("lamp", typeof(SpriteRenderer)).AddComponent<VisibilityFromRoom>();
         lamp.room = srb.transform.Find("Floor1/Kitchen").gameObject;
-        var stairs = new GameObject("stairs").AddComponent<Trigger_SetFloor>();
+        var stairs = Add<Trigger_SetFloor>("stairs");
         stairs.targetFloor = "Floor2";
+        srb.RefreshConnections();
         Engine.Frames(2);
         Assert.False(lamp.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(new[] { "Hall" }, srb.activeActivationTriggers.Select(t => t.name));
@@ -44,10 +39,6 @@ public class J09_RoomsTests : EngineTest
         Assert.False(plate.gameObject.activeSelf);
         Assert.Equal("null", FootstepMaterialSys.GetCurrentMaterialAtPosition(p.transform.position));
 
-        Engine.BeginScene();
-        Camera.main.gameObject.AddComponent<CameraFadeSys>();
-        new GameObject("MainMenu").AddComponent<MenuMgr>().enabled = false;
-        Engine.EndScene();
         p.transform.position = new Vector3(8, 0);
         Engine.Frame();
         Assert.True(srb.IsChangeEffectPlaying());
@@ -84,8 +75,7 @@ public class J09_RoomsTests : EngineTest
     [Fact]
     public void Floor_items_show_only_on_their_floor_in_their_setup_and_not_once_collected()
     {
-        PlayerWorld.Build(Vector3.zero, House);
-        Engine.Frames(2);
+        Game();
         var srb = StaticRoomBinding.GetInstance();
         var box = Item<FloorIndependentActivator>("Floor1", new Vector3(1, 1));
         box.currentFloor = srb.transform.Find("Floor1").gameObject;

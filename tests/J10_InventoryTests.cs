@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using StandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class J10_InventoryTests : EngineTest
@@ -18,13 +17,11 @@ public class J10_InventoryTests : EngineTest
 
     static GridItemData Cell(int i) { return Inventory.GetInstance().inventoryContainer.transform.GetChild(i).GetComponent<GridItemData>(); }
 
-    static string[] Messages() { return MessageMgr.GetInstance().msgHost.GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
-
     [Fact]
     public void J10_an_item_is_picked_up_listed_holstered_and_used_in_its_area()
     {
         World_Item wrench = null;
-        var p = PlayerWorld.Game(() => wrench = Pickup("inv_item_1_2_wrench", new Vector3(0.5f, 0)));
+        var p = Game(() => wrench = Pickup("inv_item_1_2_wrench", new Vector3(0.5f, 0)));
         var inv = Inventory.GetInstance();
         Engine.SetKeys(KeyCode.D);
         Engine.RunUntil(() => TargetingMgr.GetInstance().GetCurrentTarget() == wrench.gameObject, 20);
@@ -49,7 +46,7 @@ public class J10_InventoryTests : EngineTest
         Assert.False(inv.IsMenuOpen());
         Assert.Equal(0, inv.HolsteredItem);
 
-        var area = new GameObject("vise").AddComponent<ItemUseArea>();
+        var area = Add<ItemUseArea>("vise");
         area.allowedItem = "inv_item_1_2_wrench";
         area.areas = new[] { new ActivationTrigger.ActTrigger { min = new Vector3(-2, -2), max = new Vector3(2, 2) } };
         var place = area.gameObject.AddComponent<ItemTrigger_PlaceItem>();
@@ -66,7 +63,7 @@ public class J10_InventoryTests : EngineTest
     [Fact]
     public void Each_recipe_combines_in_both_orders_and_a_wrong_pair_says_so()
     {
-        PlayerWorld.Build(Vector3.zero);
+        Game();
         var inv = Inventory.GetInstance();
         var recipes = new (Type a, Type b, Type made)[]
         {
@@ -105,16 +102,13 @@ public class J10_InventoryTests : EngineTest
     [Fact]
     public void An_item_in_reach_is_taken_at_once_one_further_away_after_a_walk()
     {
-        var p = PlayerWorld.Build(Vector3.zero);
+        var p = Game();
         var near = Pickup("inv_item_Battery", new Vector3(0.1f, 0));
         var far = Pickup("inv_item_Gun", new Vector3(-3, 2));
         foreach (var wi in new[] { near, far })
         {
             TargetingMgr.GetInstance().SetTarget(wi.gameObject);
-            Engine.SetKeys(KeyCode.E);
-            Engine.Frame();
-            Engine.SetKeys();
-            Engine.Frame();
+            Press(KeyCode.E);
             Assert.Equal(wi == far, wi.gameObject.activeSelf);
             MessageMgr.GetInstance().msgHostFullscreenIcon.gameObject.SetActive(false);
         }
@@ -123,15 +117,11 @@ public class J10_InventoryTests : EngineTest
         Assert.Equal(new[] { typeof(inv_item_Battery), typeof(inv_item_Gun) }, Inventory.GetInstance().inventory.Select(i => i.GetType()));
 
         var locked = Pickup("inv_item_Camera", p.transform.position + new Vector3(2, 0));
-        locked.requireGOtoBeActiveForPickup = new GameObject("key");
-        locked.requireGOtoBeActiveForPickup.SetActive(false);
+        locked.requireGOtoBeActiveForPickup = Obj("key", null, false);
         locked.cantPickupMsg = "ID0003";
         var at = p.transform.position;
         TargetingMgr.GetInstance().SetTarget(locked.gameObject);
-        Engine.SetKeys(KeyCode.E);
-        Engine.Frame();
-        Engine.SetKeys();
-        Engine.Frames(30);
+        Press(KeyCode.E, 30);
         Assert.Contains(LocalizationSys.GetWithKey("ID0003"), Messages());
         Assert.True(locked.gameObject.activeSelf);
         Assert.Equal(at, p.transform.position);
@@ -140,37 +130,29 @@ public class J10_InventoryTests : EngineTest
     [Fact]
     public void The_tricycle_is_mounted_the_music_box_taken_and_the_ouija_reads_the_riddle()
     {
-        var p = PlayerWorld.Build(Vector3.zero);
+        Game();
+        var jm = JournalMgr.GetInstance();
+        jm.choreProgress = 300;
+        for (int i = 0; i < jm.killPages.Length; i++) jm.killPages[i].riddle = "ID0003";
         Engine.BeginScene();
-        Scenes.AddFullMotionVideo(new GameObject("FullMotionVideo"));
-        var pages = new[] { new JournalMgr.KillPage { hints = new string[0] }, new JournalMgr.KillPage { hints = new string[0], riddle = "ID0003" } };
-        Scenes.AddJournal(null, pages, new JournalMgr.Chore[0]).choreProgress = 300;
-        var trike = new GameObject("tricycle").AddComponent<Tricycle_Item>();
-        var box = new GameObject("musicbox").AddComponent<Musicbox_Item>();
-        var ouija = new GameObject("ouija").AddComponent<Ouija_Item>();
-        foreach (var c in new Component[] { trike, box, ouija }) c.transform.position = new Vector3(0.1f, 0);
+        var trike = Add<Tricycle_Item>("tricycle", 0.1f);
+        var box = Add<Musicbox_Item>("musicbox", 0.1f);
+        var ouija = Add<Ouija_Item>("ouija", 0.1f);
         Engine.EndScene();
         Engine.Frame();
-        void Press(GameObject target, KeyCode key)
-        {
-            TargetingMgr.GetInstance().SetTarget(target);
-            Engine.SetKeys(key);
-            Engine.Frame();
-            Engine.SetKeys();
-            Engine.Frames(2);
-        }
-        Press(trike.gameObject, KeyCode.R);
+        void Use(GameObject target, KeyCode key) { TargetingMgr.GetInstance().SetTarget(target); Press(key, 2); }
+        Use(trike.gameObject, KeyCode.R);
         Assert.True(Movement.GetInstance().isUsingTricycle);
         Assert.False(trike.gameObject.activeSelf);
-        Press(null, KeyCode.R);
+        Use(null, KeyCode.R);
         Assert.False(Movement.GetInstance().isUsingTricycle);
         Assert.True(trike.gameObject.activeSelf);
 
-        Press(box.gameObject, KeyCode.E);
+        Use(box.gameObject, KeyCode.E);
         Assert.False(box.gameObject.activeSelf);
         Assert.IsType<inv_item_Musicbox>(Inventory.GetInstance().GetHolsteredItemObject());
 
-        Press(ouija.gameObject, KeyCode.E);
+        Use(ouija.gameObject, KeyCode.E);
         Assert.Equal(LocalizationSys.GetWithKey("ID0003"), MessageMgr.GetInstance().msgTextFullscreen.text);
     }
 }

@@ -21,12 +21,12 @@ public class J11_TargetingTests : EngineTest
         TargetingItem near = null;
         Trigger_Inspect inspect = null;
         Trigger_ChangeDescriptionToUsed change = null;
-        PlayerWorld.Game(() =>
+        Game(() =>
         {
             near = Target("ID0003", new Vector3(1, 0), "ID0001", "ID0002");
             Target("ID0001", new Vector3(1.4f, 0));
             inspect = near.gameObject.AddComponent<Trigger_Inspect>();
-            change = new GameObject("used").AddComponent<Trigger_ChangeDescriptionToUsed>();
+            change = Add<Trigger_ChangeDescriptionToUsed>("used");
             change.target = inspect;
         });
         var tm = TargetingMgr.GetInstance();

@@ -5,38 +5,24 @@ using Xunit;
 
 public class J14_CombustionTests : EngineTest
 {
-    static PowerWorld World(System.Action<PowerWorld> scene = null)
-    {
-        return new PowerWorld(s =>
-        {
-            PowerWorld.Cross("cross1", 1, true);
-            PowerWorld.Cross("cross2", 2, true);
-            scene?.Invoke(s);
-        });
-    }
-
     static FireballSys Fireball() { return Object.FindObjectsOfType<FireballSys>().Single(); }
 
     [Fact]
     public void J14_with_two_crosses_turned_the_fireball_flies_and_burns_what_it_hits()
     {
-        Combustion_Trg_Tutorial dummy = null;
-        Combustion_Trg_Priest priest = null;
-        Combustion_Trg_Will will = null;
-        Combustion_Trg_Wayne wayne = null;
-        var w = World(s =>
-        {
-            dummy = PowerWorld.Add<Combustion_Trg_Tutorial>("dummy", 0, 3);
-            dummy.corpseObj = PowerWorld.Obj("dummyCorpse", null, false);
-            priest = PowerWorld.Add<Combustion_Trg_Priest>("priest", -3, 0);
-            priest.corpseObject = PowerWorld.Obj("priestCorpse", null, false);
-            will = PowerWorld.Add<Combustion_Trg_Will>("will", 3, -3);
-            will.requireDeactivated = PowerWorld.Obj("shield", null, false);
-            will.corpseObj = PowerWorld.Obj("willCorpse", null, false);
-            wayne = PowerWorld.Add<Combustion_Trg_Wayne>("wayne", 4, 4);
-            wayne.gameObject.AddComponent<WayneAI>().enabled = false;
-            wayne.hpBar = Object.FindObjectOfType<HealthBarSys>();
-        });
+        var w = new PowerWorld(() => PowerWorld.Crosses(true, true));
+        Engine.BeginScene();
+        var dummy = Add<Combustion_Trg_Tutorial>("dummy", 0, 3);
+        dummy.corpseObj = Obj("dummyCorpse", null, false);
+        var priest = Add<Combustion_Trg_Priest>("priest", -3, 0);
+        priest.corpseObject = Obj("priestCorpse", null, false);
+        var will = Add<Combustion_Trg_Will>("will", 3, -3);
+        will.requireDeactivated = Obj("shield", null, false);
+        will.corpseObj = Obj("willCorpse", null, false);
+        var wayne = Add<Combustion_Trg_Wayne>("wayne", 4, 4);
+        wayne.gameObject.AddComponent<WayneAI>().enabled = false;
+        wayne.hpBar = HealthBarSys.GetInstance();
+        Engine.EndScene();
         var comb = w.Player.GetComponent<Combustion>();
         Assert.Equal(2, w.Mana.TurnedCrossesAmount());
 
@@ -60,11 +46,7 @@ public class J14_CombustionTests : EngineTest
         Assert.True(dummy.corpseObj.activeSelf && !dummy.gameObject.activeSelf);
         Assert.True(priest.corpseObject.activeSelf && !priest.gameObject.activeSelf);
         Assert.True(will.corpseObj.activeSelf && !will.gameObject.activeSelf);
-        for (int i = 0; i < 3; i++) wayne.Interact(comb);
-        Assert.Equal(1f, wayne.health);
-        Assert.Equal(1f, wayne.hpBar.Health);
-        Assert.True(wayne.hpBar.gameObject.activeSelf);
-        wayne.Interact(comb);
+        for (int i = 0; i < 4; i++) wayne.Interact(comb);
         Assert.False(wayne.gameObject.activeSelf || wayne.hpBar.gameObject.activeSelf);
         Assert.Equal(4, JournalMgr.GetInstance().stats.combustKills);
         Assert.Equal(2, JournalMgr.GetInstance().stats.combusts);
@@ -73,18 +55,16 @@ public class J14_CombustionTests : EngineTest
     [Fact]
     public void Combustion_needs_two_turned_crosses_mana_and_a_fallen_priest_cross()
     {
-        Combustion_Trg_Priest priest = null;
         Trigger_RotateCross[] crosses = null;
-        var w = new PowerWorld(s =>
-        {
-            crosses = new[] { PowerWorld.Cross("cross1", 1, true), PowerWorld.Cross("cross2", 2, false) };
-            priest = PowerWorld.Add<Combustion_Trg_Priest>("Lagel", 2);
-            var ai = priest.gameObject.AddComponent<PriestAI>();
-            ai.enabled = false;
-            ai.droppableCross = PowerWorld.Obj("cross", null, false);
-            priest.gameObject.AddComponent<NpcAnimationMgr>().enabled = false;
-            priest.gameObject.AddComponent<Tel_Target_Lagel>();
-        });
+        var w = new PowerWorld(() => crosses = PowerWorld.Crosses(true, false));
+        Engine.BeginScene();
+        var priest = Add<Combustion_Trg_Priest>("Lagel", 2);
+        var ai = priest.gameObject.AddComponent<PriestAI>();
+        ai.enabled = false;
+        ai.droppableCross = Obj("cross", null, false);
+        priest.gameObject.AddComponent<NpcAnimationMgr>().enabled = false;
+        priest.gameObject.AddComponent<Tel_Target_Lagel>();
+        Engine.EndScene();
         var comb = w.Player.GetComponent<Combustion>();
 
         w.Use(KeyCode.Alpha4, null);

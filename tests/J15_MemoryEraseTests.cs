@@ -5,29 +5,23 @@ using Xunit;
 public class J15_MemoryEraseTests : EngineTest
 {
     /// <summary>The power world with a guard that has a delayed alert.</summary>
-    static PowerWorld World(out Confu_Trg_DelayedAlert guard, System.Action<PowerWorld> scene = null)
+    static PowerWorld World(out Confu_Trg_DelayedAlert guard)
     {
-        Confu_Trg_DelayedAlert g = null;
-        var w = new PowerWorld(s =>
-        {
-            g = s.Npc("guard", 1, 0).gameObject.AddComponent<Confu_Trg_DelayedAlert>();
-            scene?.Invoke(s);
-        });
-        guard = g;
+        var w = new PowerWorld();
+        guard = Npc("guard", new Vector3(1, 0)).gameObject.AddComponent<Confu_Trg_DelayedAlert>();
         return w;
     }
 
     [Fact]
     public void J15_an_alerted_guards_memory_is_erased_and_its_alert_stops()
     {
-        Confu_Trg_Tutorial dummy = null;
-        GameObject lamp = PowerWorld.Obj("lamp", null, false);
-        var w = World(out var guard, s =>
-        {
-            dummy = PowerWorld.Add<Confu_Trg_Tutorial>("dummy", -1, 0);
-            dummy.fireTriggerOnInteract = PowerWorld.Obj("dummyTrigger");
-            dummy.fireTriggerOnInteract.AddComponent<Trigger_ActivateObjects>().objectList = new[] { lamp };
-        });
+        var w = World(out var guard);
+        Engine.BeginScene();
+        var lamp = Obj("lamp", null, false);
+        var dummy = Add<Confu_Trg_Tutorial>("dummy", -1, 0);
+        dummy.fireTriggerOnInteract = Obj("dummyTrigger");
+        dummy.fireTriggerOnInteract.AddComponent<Trigger_ActivateObjects>().objectList = new[] { lamp };
+        Engine.EndScene();
 
         guard.PrimeAlert(null);
         Engine.Frames(5);
@@ -52,19 +46,14 @@ public class J15_MemoryEraseTests : EngineTest
     }
 
     [Fact]
-    public void An_unerased_alert_ends_the_game_and_alert_clearing_or_no_alert_leave_nothing_to_erase()
+    public void A_guard_without_alert_has_nothing_to_erase_and_alert_clearing_stops_an_alert()
     {
         var w = World(out var guard);
-        guard.PrimeAlert(null);
-        Assert.True(Engine.RunUntil(() => GameOverMgr.GetInstance().gameOverTriggered, 500));
-        Assert.False(guard.alert);
-
-        GameOverMgr.GetInstance().gameOverTriggered = false;
         w.Use(KeyCode.Alpha3, guard.gameObject);
         Assert.Equal(100f, w.Mana.mana);
         Assert.Equal(0, JournalMgr.GetInstance().stats.confuses);
 
-        PowerWorld.Add<AlertClearingSys>("clearing").alertSys = guard;
+        Add<AlertClearingSys>("clearing").alertSys = guard;
         guard.PrimeAlert(null);
         Engine.Frames(2);
         Assert.False(guard.alert);

@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -6,73 +5,15 @@ using Xunit;
 /// <summary>J17: NPCs walk their routes, say the waypoints' lines, interact, and guards spot the player.</summary>
 public class J17_RoutesTests : EngineTest
 {
-    /// <summary>The managers an NPC scene holds, and the player (with its powers) at a position. Call inside BeginScene.</summary>
-    internal static GameObject World(Vector3 playerPos)
-    {
-        var hud = new GameObject("HUD", typeof(Canvas)).transform;
-        var player = Scenes.Player(playerPos, hud);
-        foreach (var t in new[] { typeof(MindControl), typeof(Confusion), typeof(Combustion) }) ((Behaviour)player.AddComponent(t)).enabled = false;
-        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        new GameObject("uiSoundSys").AddComponent<uiSoundSys>();
-        new GameObject("MenuStacking").AddComponent<MenuStacking>();
-        new GameObject("SavingManager").AddComponent<SavingManager>();
-        var rooms = Scenes.Rooms(player.transform);
-        Scenes.AddMap(hud, rooms.transform.Find("Floor1/Hall").GetComponent<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" }, new[] { "Floor1", "Floor2" });
-        Scenes.AddGameOver(hud);
-        Scenes.AddHealthBar(hud);
-        Scenes.AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx, "detect", "extinguisher", "charleshit");
-        Scenes.AddMusic(new AudioClip { name = "music", length = 60f });
-        Scenes.AddMainCamera(player.transform);
-        Scenes.AddDayNight();
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        Scenes.AddHudIconSpawner(hud, prefabs.transform);
-        Scenes.AddMessageMgr(hud);
-        Scenes.AddDialogMgr(hud);
-        new GameObject("GoogleAnalyticsMgr").AddComponent<GoogleAnalyticsMgr>().gameName = "game";
-        return player;
-    }
-
-    internal static WaypointData Waypoints(string name, bool loop, params WaypointData.Waypoint[] points)
-    {
-        var w = new GameObject(name).AddComponent<WaypointData>();
-        w.waypoints = points.ToList();
-        w.loop = loop;
-        return w;
-    }
-
-    internal static WaypointData.Waypoint Wp(float x, float y, float speed = 1f, float pause = 0f, GameObject interact = null, params string[] lines)
-    {
-        return new WaypointData.Waypoint { position = new Vector3(x, y), speedToNext = speed, pausePeriod = pause, interactObject = interact, lines = lines };
-    }
-
-    /// <summary>An NPC on Floor1 with its sprite, collider, speech and route.</summary>
-    internal static Route Npc(string name, Vector3 pos, WaypointData route)
-    {
-        var go = new GameObject(name);
-        go.transform.position = pos;
-        new GameObject("sprite", typeof(SpriteRenderer)).transform.SetParent(go.transform, false);
-        go.AddComponent<Collider2D>();
-        var dot = go.AddComponent<DialogOverTime>();
-        dot.lines = new string[0];
-        dot.initialDialog = new string[0];
-        var rt = go.AddComponent<Route>();
-        rt.rend = new Renderer[0];
-        rt.currentFloor = StaticRoomBinding.GetInstance().transform.Find("Floor1").gameObject;
-        rt.waypointsContainer = route;
-        return rt;
-    }
-
     [Fact]
     public void J17_npc_walks_waypoints_says_lines_pauses_and_interacts()
     {
+        Game(new Vector3(-4, -4));
         Engine.BeginScene();
-        World(new Vector3(-4, -4));
-        var piano = new GameObject("piano").AddComponent<WorldInteraction_PianoFix>();
+        var piano = Add<WorldInteraction_PianoFix>("piano");
         var wpd = Waypoints("route_test", false, Wp(1, 0, 2f, 1f, null, "ID0003"), Wp(1, 1, 1f, 0f, piano.gameObject));
         var npc = Npc("npc", Vector3.zero, wpd);
-        var asys = J18_EnemiesTests.Animated(npc.gameObject, "left", "right", "up", "down", "staticLeft", "staticRight");
+        var asys = Animated(npc.gameObject, "left", "right", "up", "down", "staticLeft", "staticRight");
         Engine.EndScene();
 
         Engine.Frames(20);
@@ -119,8 +60,8 @@ public class J17_RoutesTests : EngineTest
 
     static SpotOnSight GuardScene(Vector3 playerPos, bool night)
     {
+        Game(playerPos);
         Engine.BeginScene();
-        World(playerPos);
         var sos = Guard(Vector3.zero);
         Engine.EndScene();
         DaynightMgr.GetInstance().currentState = night ? DaynightMgr.DayState.Night : DaynightMgr.DayState.Day;
@@ -181,8 +122,8 @@ public class J17_RoutesTests : EngineTest
     {
         foreach (var (npcFlag, dataFlag) in new[] { (true, true), (true, false), (false, true) })
         {
+            Game(new Vector3(-4, -4));
             Engine.BeginScene();
-            World(new Vector3(-4, -4));
             var npc = Npc("npc", Vector3.zero, Waypoints("route_loop", dataFlag, Wp(0.5f, 0, 5f), Wp(0, 0, 5f)));
             npc.loopWaypoints = npcFlag;
             Engine.EndScene();
@@ -195,13 +136,8 @@ public class J17_RoutesTests : EngineTest
     [Fact]
     public void Route_with_pathfinding_and_no_path_still_reaches_its_waypoint()
     {
+        Game(new Vector3(-4, -4), () => { Room("Floor1", "Hall", new Vector2(-5, -5), new Vector2(0, 5)); Room("Floor1", "Store", new Vector2(2, -5), new Vector2(5, 5)); });
         Engine.BeginScene();
-        var hud = new GameObject("HUD", typeof(Canvas)).transform;
-        var player = Scenes.Player(new Vector3(-4, -4), hud);
-        Scenes.Rooms(player.transform, ("Floor1", "Hall", new Vector2(-5, -5), new Vector2(0, 5)), ("Floor1", "Store", new Vector2(2, -5), new Vector2(5, 5)));
-        new GameObject("MenuStacking").AddComponent<MenuStacking>();
-        new GameObject("GoogleAnalyticsMgr").AddComponent<GoogleAnalyticsMgr>();
-        Scenes.AddDialogMgr(hud);
         var npc = Npc("npc", new Vector3(-1, 0), Waypoints("route_pf", false, Wp(3, 0, 2f)));
         npc.usePathfindingIfAvailable = true;
         Engine.EndScene();
@@ -212,24 +148,23 @@ public class J17_RoutesTests : EngineTest
     [Fact]
     public void Route_triggers_swap_routes_and_lines_as_they_say()
     {
+        Game(new Vector3(-4, -4));
         Engine.BeginScene();
-        World(new Vector3(-4, -4));
         var first = Waypoints("route_first", false, Wp(2, 0, 1f));
         var second = Waypoints("route_second", false, Wp(-2, 0), Wp(0, 2), Wp(3, 3));
         var npc = Npc("npc", Vector3.zero, first);
-        var assign = new GameObject("assign").AddComponent<Trigger_AssignRoute>();
+        var assign = Add<Trigger_AssignRoute>("assign");
         assign.target = npc; assign.waypoints = second; assign.onlyToIdle = true; assign.setToTheClosestPoint = true;
-        var swap = new GameObject("swap").AddComponent<Trigger_SetPendingRouteSwap>();
+        var swap = Add<Trigger_SetPendingRouteSwap>("swap");
         swap.target = npc; swap.waypoints = second;
-        var done = new GameObject("done");
-        done.SetActive(false);
-        var whenDown = new GameObject("whenDown").AddComponent<AssignRouteWhenItemsAreDown>();
+        var done = Obj("done", null, false);
+        var whenDown = Add<AssignRouteWhenItemsAreDown>("whenDown");
         whenDown.trg = npc; whenDown.wpd = first; whenDown.itemPlacements = new ItemTrigger_PlaceItem[0];
         whenDown.requireActivated = new[] { done }; whenDown.requireDisabled = new GameObject[0];
         var bump = npc.gameObject.AddComponent<BumpSpeak>();
         bump.enabled = false;
         bump.topics.Add(new BumpSpeak.Topic("normal", new[] { "ID0001" }));
-        var switcher = new GameObject("switcher").AddComponent<SwitchSpeechLinesIfRoute>();
+        var switcher = Add<SwitchSpeechLinesIfRoute>("switcher");
         switcher.target = npc; switcher.requiredRoute = second; switcher.resultSpeech = new[] { "ID0003" };
         Engine.EndScene();
 
@@ -264,15 +199,14 @@ public class J17_RoutesTests : EngineTest
     [Fact]
     public void World_interactions_toggle_lines_and_kill_only_when_rigged()
     {
+        Game(new Vector3(-4, -4));
         Engine.BeginScene();
-        World(new Vector3(-4, -4));
-        var toggle = new GameObject("toggle").AddComponent<WorldInteraction_ToggleSpeakLines>();
+        var toggle = Add<WorldInteraction_ToggleSpeakLines>("toggle");
         toggle.firstLines = new[] { "ID0001" };
         toggle.secondLines = new[] { "ID0002" };
-        var stove = new GameObject("stove").AddComponent<WorldInteraction_GeneStove>();
-        stove.corpseObject = new GameObject("corpse");
-        stove.corpseObject.SetActive(false);
-        var bread = new GameObject("bread").AddComponent<WorldInteraction_KillByBread>();
+        var stove = Add<WorldInteraction_GeneStove>("stove");
+        stove.corpseObject = Obj("corpse", null, false);
+        var bread = Add<WorldInteraction_KillByBread>("bread");
         var npc = Npc("npc", Vector3.zero, Waypoints("route_chores", false, Wp(0.5f, 0, 5f, 0f, toggle.gameObject), Wp(1, 0, 5f, 0f, toggle.gameObject),
             Wp(1.5f, 0, 5f, 0f, stove.gameObject), Wp(2, 0, 5f, 0f, bread.gameObject), Wp(2.5f, 0, 5f, 0f, stove.gameObject)));
         Engine.EndScene();

@@ -6,50 +6,30 @@ using Xunit;
 /// <summary>J18: the priests, Charles and Wayne chase, attack, are stunned and hurt, with the health bar.</summary>
 public class J18_EnemiesTests : EngineTest
 {
-    internal static AnimationSystem Animated(GameObject go, params string[] keys)
+    static PriestAI Priest(Vector3 pos)
     {
-        var sprite = new GameObject("sprite", typeof(SpriteRenderer));
-        sprite.transform.SetParent(go.transform, false);
-        var asys = sprite.AddComponent<AnimationSystem>();
-        asys.animationDB = ScriptableObject.CreateInstance<AnimationDatabase>();
-        foreach (var k in keys)
-        {
-            var clip = ScriptableObject.CreateInstance<AnimationDBclip>();
-            clip.spriteList.Add(new Sprite { name = k });
-            asys.animationDB.animationClips.Add(new AnimationDatabase.Entry { key = k, clip = clip });
-        }
-        go.AddComponent<NpcAnimationMgr>();
-        return asys;
-    }
-
-    static PriestAI Priest(Vector3 pos, Transform prefabs)
-    {
-        var go = new GameObject("priest");
-        go.transform.position = pos;
+        var go = Obj("priest", null, true, pos.x, pos.y);
         go.AddComponent<Rigidbody2D>();
-        go.AddComponent<Pathfinding>().navPointContainer = new GameObject("nav").AddComponent<NavigationData>();
+        go.AddComponent<Pathfinding>().navPointContainer = Add<NavigationData>("nav");
         go.GetComponent<Pathfinding>().navPointContainer.points = new[] { new Vector3(-4, 4), new Vector3(4, -4) };
         Animated(go, "left", "right", "up", "down", "staticLeft", "staticRight", "fallLeft", "fallRight", "attack", "attackLeft");
         var ai = go.AddComponent<PriestAI>();
-        ai.droppableCross = new GameObject("cross");
-        ai.droppableCross.SetActive(false);
-        ai.Note = new GameObject("note", typeof(NoteProjectileMovement));
-        ai.Note.transform.SetParent(prefabs, false);
+        ai.droppableCross = Obj("cross", null, false);
+        ai.Note = Obj("note", Obj("prefabs", null, false).transform);
+        ai.Note.AddComponent<NoteProjectileMovement>();
         return ai;
     }
 
     [Fact]
     public void J18_priest_chases_throws_notes_and_staggers_wayne_is_stunned_and_hurt_on_the_bar()
     {
+        var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var player = J17_RoutesTests.World(new Vector3(3, 0));
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        var priest = Priest(Vector3.zero, prefabs.transform);
-        var wayne = J17_RoutesTests.Npc("wayne", new Vector3(-3, 0), J17_RoutesTests.Waypoints("route_wayne", true, J17_RoutesTests.Wp(-3, 3), J17_RoutesTests.Wp(-3, 0)));
+        var priest = Priest(Vector3.zero);
+        var wayne = Npc("wayne", new Vector3(-3, 0), Waypoints("route_wayne", true, Wp(-3, 3), Wp(-3, 0)));
         var ai = wayne.gameObject.AddComponent<WayneAI>();
         var trg = wayne.gameObject.AddComponent<Combustion_Trg_Wayne>();
-        trg.hpBar = Object.FindObjectOfType<HealthBarSys>();
+        trg.hpBar = HealthBarSys.GetInstance();
         Engine.EndScene();
 
         Engine.Seconds(0.5f);
@@ -85,31 +65,27 @@ public class J18_EnemiesTests : EngineTest
         Assert.Equal(color, wayne.GetComponentInChildren<SpriteRenderer>().color);
     }
 
-    static CharlesAI Charles(Vector3 pos, Transform prefabs)
+    static CharlesAI Charles(Vector3 pos)
     {
-        var rt = J17_RoutesTests.Npc("charles", pos, J17_RoutesTests.Waypoints("route_charles", true, J17_RoutesTests.Wp(pos.x, pos.y)));
+        var rt = Npc("charles", pos, Waypoints("route_charles", true, Wp(pos.x, pos.y)));
         rt.gameObject.AddComponent<Rigidbody2D>();
         Animated(rt.gameObject, "staticRight", "hitLeft", "hitRight");
         var ai = rt.gameObject.AddComponent<CharlesAI>();
-        var cloud = new GameObject("cloud", typeof(Collider2D), typeof(CloudArea));
-        cloud.transform.SetParent(prefabs, false);
-        ai.splashPref = cloud.transform;
-        ai.Chandeliers = Enumerable.Range(0, 4).Select(i => new GameObject("chandelier" + i)).ToArray();
-        foreach (var c in ai.Chandeliers) c.SetActive(false);
-        ai.DieTarget = new GameObject("dieTarget");
-        ai.DieTarget.SetActive(false);
+        ai.splashPref = Obj("cloud", Obj("prefabs", null, false).transform).transform;
+        ai.splashPref.gameObject.AddComponent<Collider2D>();
+        ai.splashPref.gameObject.AddComponent<CloudArea>();
+        ai.Chandeliers = Enumerable.Range(0, 4).Select(i => Obj("chandelier" + i, null, false)).ToArray();
+        ai.DieTarget = Obj("dieTarget", null, false);
         return ai;
     }
 
     [Fact]
     public void Clouds_drift_show_the_cloud_face_and_end_on_their_timer_or_when_removed()
     {
+        var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var player = J17_RoutesTests.World(new Vector3(3, 0));
         var col = player.AddComponent<Collider2D>();
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        var charles = Charles(Vector3.zero, prefabs.transform);
+        var charles = Charles(Vector3.zero);
         Engine.EndScene();
         Engine.Frame();
         charles.SpawnSingleSplash(0, 5, new Vector3(0.4f, 0.25f), 0.1f, Vector3.zero, 2f);
@@ -125,7 +101,7 @@ public class J18_EnemiesTests : EngineTest
         Assert.True((lasting.transform.position - lasting.GetComponent<CloudArea>().targetPos).magnitude < 0.2f);
         Engine.Seconds(3f);
         Assert.True(lasting);
-        new GameObject("remover").AddComponent<Trigger_RemoveClouds>().OnTrigger();
+        Add<Trigger_RemoveClouds>("remover").OnTrigger();
         Engine.Seconds(2.1f);
         Assert.False(lasting);
     }
@@ -133,11 +109,9 @@ public class J18_EnemiesTests : EngineTest
     [Fact]
     public void Charles_pushes_away_each_near_cloud_even_after_a_gone_one()
     {
+        Game(new Vector3(3, 0));
         Engine.BeginScene();
-        J17_RoutesTests.World(new Vector3(3, 0));
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        var charles = Charles(Vector3.zero, prefabs.transform);
+        var charles = Charles(Vector3.zero);
         Engine.EndScene();
         charles.mystate = CharlesAI.MainStates.ExtinquishRoom;
         charles.SpawnSingleSplash(0, 5, new Vector3(0.2f, 0f), 0.1f, new Vector3(0.2f, 0f), 0f);
@@ -154,25 +128,23 @@ public class J18_EnemiesTests : EngineTest
     [Fact]
     public void Shooting_fight_and_health_parts_drive_the_health_bar()
     {
+        var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var player = J17_RoutesTests.World(new Vector3(3, 0));
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
+        var prefabs = Obj("prefabs", null, false);
         var bullet = new GameObject("bullet", typeof(ObjectMovementSys));
         bullet.transform.SetParent(prefabs.transform, false);
-        var terrence = new GameObject("terrence").AddComponent<SpawnBullets>();
+        var terrence = Add<SpawnBullets>("terrence");
         terrence.spawnableobject = bullet;
         terrence.target = player;
         terrence.extraMessagetarget = new GameObject("extra");
         terrence.allowShooting = true;
-        var hit = new GameObject("hit").AddComponent<Trigger_RemoveEnemyHealth>();
+        var hit = Add<Trigger_RemoveEnemyHealth>("hit");
         hit.bulletscript = terrence.gameObject;
         var door = new GameObject("door");
-        var blocker = new GameObject("blocker");
-        blocker.SetActive(false);
-        var detect = new GameObject("detect").AddComponent<DetectHealthAndActivateObject>();
+        var blocker = Obj("blocker", null, false);
+        var detect = Add<DetectHealthAndActivateObject>("detect");
         detect.health = 50; detect.targetObject = door; detect.requireAtLeastOneDisabled = new[] { blocker };
-        var notes = new GameObject("organ").AddComponent<SpawnNotes>();
+        var notes = Add<SpawnNotes>("organ");
         notes.spawnableobject = new GameObject("note", typeof(ObjectMovementSys));
         notes.spawnableobject.transform.SetParent(prefabs.transform, false);
         notes.target = player;
@@ -199,7 +171,7 @@ public class J18_EnemiesTests : EngineTest
         Engine.Seconds(3f);
         Assert.Equal(1, shots("bullet"));
 
-        var set = new GameObject("set").AddComponent<SetHealth>();
+        var set = Add<SetHealth>("set");
         set.OnTrigger();
         Assert.Equal(100f, bar.Health);
         terrence.gameObject.SetActive(false);
@@ -209,9 +181,9 @@ public class J18_EnemiesTests : EngineTest
     [Fact]
     public void Route_left_shows_as_health_and_dead_priests_open_the_way_when_the_player_enters()
     {
+        var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var player = J17_RoutesTests.World(new Vector3(3, 0));
-        var runner = J17_RoutesTests.Npc("runner", Vector3.zero, J17_RoutesTests.Waypoints("route_run", false, J17_RoutesTests.Wp(3, 4, 5f), J17_RoutesTests.Wp(3, 10, 5f)));
+        var runner = Npc("runner", Vector3.zero, Waypoints("route_run", false, Wp(3, 4, 5f), Wp(3, 10, 5f)));
         runner.gameObject.AddComponent<ShowRouteDurationAsHealth>();
         var priests = new[] { new GameObject("priest1"), new GameObject("priest2") };
         var check = new GameObject("check");
@@ -244,14 +216,11 @@ public class J18_EnemiesTests : EngineTest
     [Fact]
     public void Charles_cleans_his_route_hits_the_player_returns_and_goes_to_die()
     {
+        var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var player = J17_RoutesTests.World(new Vector3(3, 0));
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        var charles = Charles(Vector3.zero, prefabs.transform);
-        charles.GetComponent<Route>().waypointsContainer = J17_RoutesTests.Waypoints("route_clean", false, J17_RoutesTests.Wp(1, 0, 1f, 0.5f));
-        charles.EndObject = new GameObject("end");
-        charles.EndObject.SetActive(false);
+        var charles = Charles(Vector3.zero);
+        charles.GetComponent<Route>().waypointsContainer = Waypoints("route_clean", false, Wp(1, 0, 1f, 0.5f));
+        charles.EndObject = Obj("end", null, false);
         Engine.EndScene();
 
         Engine.Seconds(1.1f);

@@ -1,42 +1,10 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game scene's parts that speech, the journal and achievements need: input, menus, the cutscene player,
-/// the camera, the dialog box, messages, journal and achievements from the host's builders, and the host's player.</summary>
+/// <summary>A speaking NPC and the dialog box's line, for the speech and journal tests.</summary>
 public static class DialogWorld
 {
-    public static GameObject Build(Vector3 playerAt, JournalMgr.Chore[] chores = null, JournalMgr.KillPage[] pages = null)
-    {
-        LocalizationSys.Reload();
-        Engine.BeginScene();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
-        var setups = new GameObject("Setups", typeof(SetupManager));
-        new GameObject("Setup1").transform.SetParent(setups.transform, false);
-        Scenes.AddFullMotionVideo(new GameObject("FullMotionVideo"));
-        Scenes.AddSavingManager(new GameObject("SavingManager"));
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        var hud = new GameObject("ui_mainhud", typeof(RectTransform)).transform;
-        Scenes.AddDialogMgr(hud);
-        Scenes.AddMessageMgr(hud);
-        Scenes.AddJournal(hud, pages ?? new[] { Page(2) }, chores ?? new JournalMgr.Chore[0]);
-        Scenes.AddAchievements(hud);
-        Scenes.AddGameOver(hud);
-        var p = Scenes.Player(playerAt, hud);
-        Scenes.Rooms(p.transform);
-        Scenes.AddMainCamera(p.transform);
-        Engine.EndScene();
-        SetupManager.GetInstance().initialSetupActivationDone = true;
-        Engine.Frame();
-        return p;
-    }
-
-    public static JournalMgr.KillPage Page(int hints) { return new JournalMgr.KillPage { hints = Enumerable.Repeat("ID0003", hints).ToArray(), riddle = "ID0002" }; }
-
     /// <summary>An NPC with a DialogOverTime speaker called name and a BumpSpeak holding one topic.</summary>
     public static BumpSpeak Npc(string name, Vector3 at, params string[] lines)
     {
@@ -52,9 +20,7 @@ public static class DialogWorld
         return bs;
     }
 
-    public static void Press(KeyCode key) { Engine.SetKeys(key); Engine.Frame(); Engine.SetKeys(); }
     public static string Line { get { return DialogMgr.GetInstance().dialogBox.activeSelf ? DialogMgr.GetInstance().nameText.text + DialogMgr.GetInstance().lineText.text : null; } }
-    public static string[] Messages { get { var h = MessageMgr.GetInstance().msgHost; return Enumerable.Range(0, h.childCount).Select(i => h.GetChild(i).GetComponentInChildren<Text>().text).ToArray(); } }
 }
 
 public class DialogEndFired : MonoBehaviour { public int count; public void OnTrigger() { count++; } }
@@ -66,13 +32,13 @@ public class J19_DialogTests : EngineTest
     [Fact]
     public void J19_use_near_an_npc_plays_its_topic_line_by_line_and_logs_it_in_the_journal()
     {
-        DialogWorld.Build(Vector3.zero);
+        Game();
         var npc = DialogWorld.Npc("Bob", new Vector3(3, 0), "ID0001", "ID0003");
         Engine.Frame();
         TargetingMgr.GetInstance().SetTarget(npc.gameObject);
 
         // Far away: the player walks to the NPC first, then the first line opens and waits for the player.
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Assert.True(Engine.RunUntil(() => DialogMgr.GetInstance().IsActive, 300));
         Assert.True((Movement.GetInstance().transform.position - npc.transform.position).magnitude < 1f);
         Assert.Equal("Bob: Press [E] to use", DialogWorld.Line);
@@ -82,10 +48,10 @@ public class J19_DialogTests : EngineTest
         Assert.Equal("Bob: Press [E] to use", DialogWorld.Line);
 
         // Use closes it; the next line follows, and the journal's speech log holds both, newest first.
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Engine.Frame();
         Assert.Equal("Bob: English only", DialogWorld.Line);
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Engine.Frames(10);
         Assert.False(DialogMgr.GetInstance().IsPlaying());
         Assert.False(npc.IsCurrentlySpeaking());
@@ -94,11 +60,11 @@ public class J19_DialogTests : EngineTest
     }
 
     [Fact]
-    public void J19_multi_dialog_tutorial_text_and_add_topic_work()
+    public void Multi_dialog_tutorial_text_and_add_topic_work()
     {
-        DialogWorld.Build(Vector3.zero);
+        Game();
         var bob = DialogWorld.Npc("Bob", new Vector3(0.2f, 0), "ID0001");
-        var add = new GameObject("addTopic").AddComponent<Trigger_AddTopic>();
+        var add = Add<Trigger_AddTopic>("addTopic");
         add.target = bob;
         add.newDialog = new[] { "ID0003" };
         add.newTopic = "news";
@@ -107,7 +73,7 @@ public class J19_DialogTests : EngineTest
         Assert.Equal(new[] { "ID0003" }, bob.GetTopic("news").lines);
         Assert.Equal(BumpSpeak.Topic.TopicType.Important, bob.GetTopic("news").type);
 
-        var tut = new GameObject("tutorial").AddComponent<TutorialText>();
+        var tut = Add<TutorialText>("tutorial");
         tut.charName = "Lucifer";
         tut.charAvatar = DialogMgr.CharacterName.Lucifer;
         tut.line = "ID0002";
@@ -119,7 +85,7 @@ public class J19_DialogTests : EngineTest
         Assert.Null(DialogWorld.Line);
 
         // The multi dialog plays its lines for their durations, holds the speaker's own speech, then fires its end trigger.
-        var multi = new GameObject("multi").AddComponent<Trigger_MultiDialog>();
+        var multi = Add<Trigger_MultiDialog>("multi");
         multi.dialogs = new[] { new Trigger_MultiDialog.DialogLine { charName = "Bob", speakerHandle = bob.gameObject, line = "ID0001" },
             new Trigger_MultiDialog.DialogLine { charName = "", line = "ID0003" } };
         multi.endTriggerObject = new GameObject("end", typeof(DialogEndFired));
@@ -139,20 +105,20 @@ public class J19_DialogTests : EngineTest
     }
 
     [Fact]
-    public void J19_system_fullscreen_and_icon_messages_show_and_time_out()
+    public void System_fullscreen_and_icon_messages_show_and_time_out()
     {
-        DialogWorld.Build(Vector3.zero);
+        Game();
         var mm = MessageMgr.GetInstance();
         Engine.Seconds(5);
         // Two messages in one frame: the second waits for the first, and neither vanishes at once.
         mm.AddMessage(new MessageMgr.Message("first", MessageMgr.MessageType.System));
         mm.AddMessage(new MessageMgr.Message("second", MessageMgr.MessageType.System));
         Engine.Frame();
-        Assert.Equal(new[] { "first", "second" }, DialogWorld.Messages);
+        Assert.Equal(new[] { "first", "second" }, Messages());
         Engine.Seconds(1.4f);
-        Assert.Equal(new[] { "second" }, DialogWorld.Messages);
+        Assert.Equal(new[] { "second" }, Messages());
         Engine.Seconds(1.4f);
-        Assert.Empty(DialogWorld.Messages);
+        Assert.Empty(Messages());
 
         mm.AddMessage(new MessageMgr.Message("wide", MessageMgr.MessageType.Fullscreen, Color.white, 2f, false, false, true));
         Assert.True(mm.IsFullscreenActive() && mm.GetIfTypingTextNotCompleted());
@@ -170,13 +136,13 @@ public class J19_DialogTests : EngineTest
 
         mm.ShowSkipMessage();
         Engine.Frame();
-        Assert.Equal(new[] { "No localization for: ID2342" }, DialogWorld.Messages);
+        Assert.Equal(new[] { "No localization for: ID2342" }, Messages());
     }
 
     [Fact]
     public void Timed_lines_last_their_english_duration_and_queue_in_order()
     {
-        DialogWorld.Build(Vector3.zero);
+        Game();
         var dm = DialogMgr.GetInstance();
         PlayerPrefs.SetString("set_lang", "de");
         LocalizationSys.Reload();
@@ -198,11 +164,11 @@ public class J19_DialogTests : EngineTest
         dm.AddToQueue(locked);
         dm.AddToQueue(new DialogMgr.DialogData(DialogMgr.CharacterName.Lucius, "D: ", "ID0003", "", null, false));
         Engine.Frame();
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Assert.StartsWith("C: ", DialogWorld.Line);
         Engine.Seconds(Dur("ID0003"));
         Assert.StartsWith("C: ", DialogWorld.Line);
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Assert.StartsWith("D: ", DialogWorld.Line);
         Assert.True(dm.IsActiveOrJustSkipped);
         dm.EndDialog();

@@ -1,3 +1,4 @@
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,13 +8,27 @@ public class J20_JournalTests : EngineTest
 {
     static JournalMgr.Chore Chore(string name, int gain) { return new JournalMgr.Chore { choreName = name, progressGain = gain, itemsRequired = 1, choreGive = "ID0003", thanksLine = "" }; }
     static JournalMgr Jm { get { return JournalMgr.GetInstance(); } }
+    static JournalMgr.KillPage Page(int hints) { return new JournalMgr.KillPage { hints = Enumerable.Repeat("ID0003", hints).ToArray(), riddle = "ID0002" }; }
+
+    /// <summary>The host's game scene, its blank journal replaced by one with the level's chores and kill pages.</summary>
+    static void Start(JournalMgr.Chore[] chores, params JournalMgr.KillPage[] pages)
+    {
+        Game(() =>
+        {
+            var hud = GameObject.Find("ui_mainhud").transform;
+            Object.DestroyImmediate(Object.FindObjectOfType<JournalMgr>().gameObject);
+            Object.DestroyImmediate(hud.Find("ui_journalNotification").gameObject);
+            Scenes.AddJournal(hud, pages.Length > 0 ? pages : new[] { Page(2) }, chores);
+        });
+        Assert.True(Engine.RunUntil(() => Messages().Length == 0, 1000));
+    }
 
     [Fact]
     public void J20_chores_are_given_progressed_finished_and_unlock_the_journal_items()
     {
         var chores = new[] { Chore("Clean room", 100), Chore("Find earrings", 100), Chore("Third", 100) };
         chores[1].choreGive = "ID0001";
-        DialogWorld.Build(Vector3.zero, chores);
+        Start(chores);
         var ouija = new GameObject("ouija", typeof(SpriteRenderer), typeof(Ouija_Item));
         ouija.SetActive(false);
         var mom = DialogWorld.Npc("Mom", new Vector3(0.2f, 0));
@@ -25,24 +40,24 @@ public class J20_JournalTests : EngineTest
 
         // Talking to her gives the chore: it starts and the journal notification shows.
         TargetingMgr.GetInstance().SetTarget(mom.gameObject);
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Engine.Frame();
         Assert.Equal("Mom: English only", DialogWorld.Line);
         Assert.True(Jm.chores[0].started && !Jm.chores[1].started && Jm.hook.notificationIcon.gameObject.activeSelf);
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
 
         // The cleaning trigger finishes it: a band is full and the ouija is unlocked and shown on Floor3; she gives the next chore.
         var clean = mom.gameObject.AddComponent<Trigger_CleaningChore>();
         clean.removeItem = false;
         clean.OnTrigger();
         Assert.True(Jm.chores[0].finished && Jm.hasOuija && !Jm.hasMusicBox);
-        Assert.Contains("No localization for: ID2338", DialogWorld.Messages);
+        Assert.Contains("No localization for: ID2338", Messages());
         Assert.Equal("Floor3", StaticRoomBinding.GetInstance().CurrentFloor);
         Engine.Seconds(5.1f);
         Assert.Equal("Floor1", StaticRoomBinding.GetInstance().CurrentFloor);
         Assert.True(ouija.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(new[] { "ID0001" }, mom.GetTopic("chore").lines);
-        DialogWorld.Press(KeyCode.E);
+        Press(KeyCode.E);
         Engine.Frame();
         Assert.Equal("Mom: Press [E] to use", DialogWorld.Line);
         Assert.True(Jm.chores[1].started);
@@ -57,7 +72,7 @@ public class J20_JournalTests : EngineTest
         // A chore given by a trigger, finished by another cleaning trigger, unlocks the tricycle.
         new GameObject("add", typeof(Trigger_AddChore)).GetComponent<Trigger_AddChore>().choreName = "Third";
         Object.FindObjectOfType<Trigger_AddChore>().OnTrigger();
-        var third = new GameObject("third").AddComponent<Trigger_CleaningChore>();
+        var third = Add<Trigger_CleaningChore>("third");
         third.choreNam = "Third";
         third.removeItem = false;
         third.OnTrigger();
@@ -66,19 +81,19 @@ public class J20_JournalTests : EngineTest
     }
 
     [Fact]
-    public void J20_journal_opens_shows_its_pages_and_highlights_new_entries()
+    public void Journal_opens_shows_its_pages_and_highlights_new_entries()
     {
-        DialogWorld.Build(Vector3.zero, new[] { Chore("Clean room", 50), Chore("Other", 50) }, new[] { DialogWorld.Page(2), DialogWorld.Page(3) });
+        Start(new[] { Chore("Clean room", 50), Chore("Other", 50) }, Page(2), Page(3));
         var h = Jm.hook;
         Jm.StartChore(0);
         Jm.chores[0].finished = true;
         Jm.IncrementChoreProgress(150);
-        var adv = new GameObject("advance").AddComponent<Trigger_AdvanceJournal>();
+        var adv = Add<Trigger_AdvanceJournal>("advance");
         adv.OnTrigger();
         Assert.Equal(2, Jm.killPages[1].hintsVisible);
 
         // Opened through the notification: the kill page of the chapter, its new hint revealed letter by letter.
-        DialogWorld.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Engine.Frame();
         Assert.True(Jm.IsMenuOpen() && h.journalUI.activeSelf && h.killPage.activeSelf);
         Assert.False(h.notificationIcon.gameObject.activeSelf);
@@ -104,7 +119,7 @@ public class J20_JournalTests : EngineTest
         Assert.Null(h.choreCompleteIcons[0].GetComponent<ChoreTickmarkHighlighter>());
         Assert.Equal(Vector3.one, h.choreCompleteIcons[0].transform.localScale);
 
-        DialogWorld.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Engine.Frame();
         Assert.False(Jm.IsMenuOpen() || h.journalUI.activeSelf);
 
@@ -113,22 +128,22 @@ public class J20_JournalTests : EngineTest
         MessageMgr.GetInstance().AddMessage(new MessageMgr.Message("hi", MessageMgr.MessageType.System));
         Engine.Frame();
         Assert.False(h.notificationIcon.gameObject.activeSelf);
-        Engine.RunUntil(() => DialogWorld.Messages.Length == 0, 300);
+        Engine.RunUntil(() => Messages().Length == 0, 300);
         Engine.Frame();
         Assert.True(h.notificationIcon.gameObject.activeSelf);
     }
 
     [Fact]
-    public void J20_statistics_are_kept_and_come_back_on_the_next_start()
+    public void Statistics_are_kept_and_come_back_on_the_next_start()
     {
-        DialogWorld.Build(Vector3.zero);
+        Game();
         Jm.stats.AddCollectedItem();
         Jm.stats.IncreaseTravelOnFoot(12.7f);
         Jm.stats.AddSpokenPerson("Bob");
         Engine.Seconds(10.5f);
         Engine.Reset();
 
-        DialogWorld.Build(Vector3.zero);
+        Game();
         Assert.Equal(1, Jm.stats.itemsCollected);
         Assert.Equal(12f, Jm.stats.distanceTravelledOnFoot);
         Assert.Equal(new[] { "Bob" }, Jm.stats.peopleSpokenTo);

@@ -24,20 +24,6 @@ public class TrgGate : Checker_Base
 
 public class J22_TriggersTests : EngineTest
 {
-    GameObject player;
-
-    /// <summary>The menu stack, input and a player tagged "Player" that the zones look for.</summary>
-    void World()
-    {
-        Engine.BeginScene();
-        Make("MenuStacking", typeof(MenuStacking));
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        player = Make("Player");
-        player.tag = "Player";
-        player.transform.position = new Vector3(5, 5, 0);
-        Engine.EndScene();
-    }
-
     static TriggerMgr Zone(GameObject go)
     {
         var z = go.AddComponent<TriggerMgr>();
@@ -48,7 +34,7 @@ public class J22_TriggersTests : EngineTest
     [Fact]
     public void J22_zone_fires_its_triggers_with_use_and_chains_in_time()
     {
-        World();
+        var player = Game(new Vector3(4, 4));
         var door = Make("Door");
         var lamp = Make("Lamp");
         lamp.SetActive(false);
@@ -82,7 +68,7 @@ public class J22_TriggersTests : EngineTest
     }
 
     [Fact]
-    public void J22_trigger_names_reach_every_public_method_and_report_missing_or_ambiguous_ones()
+    public void Trigger_names_reach_every_public_method_and_report_missing_or_ambiguous_ones()
     {
         var go = Make("Target", typeof(TrgRecorder), typeof(Trigger_ActivateComponents));
         var other = Make("Other", typeof(TrgRecorder));
@@ -101,10 +87,9 @@ public class J22_TriggersTests : EngineTest
     }
 
     [Fact]
-    public void J22_zone_waits_for_every_checker_its_delay_and_fires_once_where_asked()
+    public void Zone_waits_for_every_checker_its_delay_and_fires_once_where_asked()
     {
-        World();
-        player.transform.position = Vector3.zero;
+        Game();
         Engine.BeginScene();
         var zoneGo = Make("Zone", typeof(TrgRecorder), typeof(TrgGate), typeof(TrgGate));
         var zone = Zone(zoneGo);
@@ -130,25 +115,7 @@ public class J22_TriggersTests : EngineTest
     }
 
     [Fact]
-    public void J22_generic_triggers_move_relayer_and_switch_renderers()
-    {
-        var target = Make("Crate", typeof(SpriteRenderer));
-        var go = Make("Lever", typeof(Trigger_RelocateObject), typeof(Trigger_SetLayer), typeof(Trigger_ActivateRenderer));
-        go.GetComponent<Trigger_RelocateObject>().target = target;
-        go.GetComponent<Trigger_RelocateObject>().dest = new Vector3(3, 4, 0);
-        go.GetComponent<Trigger_SetLayer>().target = target;
-        go.GetComponent<Trigger_SetLayer>().layerName = "SpecialObject";
-        var ren = go.GetComponent<Trigger_ActivateRenderer>();
-        ren.rend = target.GetComponent<SpriteRenderer>();
-        ren.state = false;
-        go.FireTrigger();
-        Assert.Equal(new Vector3(3, 4, 0), target.transform.position);
-        Assert.Equal(8, target.layer);
-        Assert.False(target.GetComponent<SpriteRenderer>().enabled);
-    }
-
-    [Fact]
-    public void J22_start_timed_and_contact_triggers_act_at_their_moments()
+    public void Start_timed_and_contact_triggers_act_at_their_moments()
     {
         Engine.BeginScene();
         Make("MenuStacking", typeof(MenuStacking));

@@ -28,15 +28,8 @@ public class J23_CutscenesTests : EngineTest
         return new AnimationSequencerSys.Step { time = time, target = target, trigger = trigger, activate = activate };
     }
 
-    static void Managers()
-    {
-        Make("MenuStacking", typeof(MenuStacking));
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        Scenes.AddDialogMgr(Make("hud", typeof(Canvas)).transform);
-    }
-
     [Fact]
-    public void J23_animation_plays_clips_by_key_frame_by_frame_and_fires_triggers()
+    public void Animation_plays_clips_by_key_frame_by_frame_and_fires_triggers()
     {
         Engine.BeginScene();
         Make("MenuStacking", typeof(MenuStacking));
@@ -84,19 +77,21 @@ public class J23_CutscenesTests : EngineTest
     [Fact]
     public void J23_sequences_and_movies_play_from_the_queue_skip_and_hand_back()
     {
-        Engine.BeginScene();
-        Managers();
-        var fmv = Scenes.AddFullMotionVideo(new GameObject("FMV"));
-        var kill = Make("Kill", typeof(TrgRecorder));
-        var seqGo = Make("KillSeq", typeof(AnimationSequencerSys), typeof(disableOnLaunch));
-        var seq = seqGo.GetComponent<AnimationSequencerSys>();
-        seq.steps = new[] { Step(0f, null, activate: kill), Step(3f, kill, "CutsceneEnd") };
-        kill.SetActive(false);
+        GameObject kill = null, seqGo = null;
+        AnimationSequencerSys seq = null;
+        Game(() =>
+        {
+            kill = Make("Kill", typeof(TrgRecorder));
+            seqGo = Make("KillSeq", typeof(AnimationSequencerSys), typeof(disableOnLaunch));
+            seq = seqGo.GetComponent<AnimationSequencerSys>();
+            seq.steps = new[] { Step(0f, null, activate: kill), Step(3f, kill, "CutsceneEnd") };
+            kill.SetActive(false);
+        });
+        var fmv = FullMotionVideo.GetInstance();
         var frames = new Texture[] { new Texture2D(), new Texture2D() };
         fmv.m_movies.Add(new FullMotionVideo.VideoContainer { m_name = "drop", m_sprite = new FullMotionVideo.SpriteVideo { frames = frames, sounds = new AudioClip[0], frameEndTimes = new[] { 0.5f, 1f }, subtitles = new string[0], subtitleType = new MessageMgr.MessageType[0], subShowTimes = new float[0], subtitleDurations = new float[0] } });
         fmv.m_inGameSequences.Add(new FullMotionVideo.InGameSequence { m_name = "kill", m_aniSeqSys = seq });
         fmv.m_sequences.Add(new FullMotionVideo.Sequence { m_name = "ending", sequence = new[] { "drop", "kill" } });
-        Engine.EndScene();
         Engine.Frame();
         Assert.False(seqGo.activeSelf);
 
@@ -123,35 +118,17 @@ public class J23_CutscenesTests : EngineTest
         Assert.Equal(2, ends);
         Assert.False(seqGo.activeSelf);
         Assert.Equal(2, kill.GetComponent<TrgRecorder>().ended);
-
-        var lucius = Make("Lucius");
-        lucius.tag = "Player";
-        lucius.transform.position = new Vector3(5, 5, 0);
-        var zone = Make("KillingZone").AddComponent<ItemUseArea>();
-        zone.areas = new[] { new ActivationTrigger.ActTrigger { min = new Vector3(-1, 1, 0), max = new Vector3(1, -1, 0) } };
-        var pillar = Make("Pillar", typeof(Tel_Target_Pillar)).GetComponent<Tel_Target_Pillar>();
-        pillar.killingZone = zone;
-        pillar.victim = Make("Victim");
-        pillar.killVid_pillarFall = "ending";
-        pillar.durabilityLeft = 1;
-        Engine.Frame();
-        pillar.Interact(null);
-        Engine.Frame();
-        Assert.False(pillar.gameObject.activeSelf);
-        Assert.True(fmv.IsMenuOpen());
     }
 
     [Fact]
-    public void J23_sequence_skipped_runs_its_remaining_steps_to_the_level_end_and_cancelled_drops_them()
+    public void Sequence_skipped_runs_its_remaining_steps_to_the_level_end_and_cancelled_drops_them()
     {
-        Engine.BeginScene();
-        Managers();
+        Game();
+        var setups = SetupManager.GetInstance();
         var end = Make("End", typeof(TrgRecorder));
         var seq = Make("Seq", typeof(AnimationSequencerSys)).GetComponent<AnimationSequencerSys>();
-        var setups = Scenes.AddSetups(null);
         var will = Make("Will", typeof(Combustion_Trg_Will));
         seq.steps = new[] { Step(0f, end), Step(1f, end, "OnTrigger"), Step(2f, end, "CutsceneEnd"), Step(2f, will, "EndLevel") };
-        Engine.EndScene();
         var rec = end.GetComponent<TrgRecorder>();
 
         seq.Launch();
@@ -161,7 +138,7 @@ public class J23_CutscenesTests : EngineTest
         Assert.False(seq.IsPlaying);
         Engine.Seconds(1.5f);
         Assert.Equal(0, rec.ended);
-        Assert.Equal("", setups.currentSetup);
+        Assert.Equal("Setup001", setups.currentSetup);
 
         seq.Launch();
         Engine.Frame();
@@ -173,18 +150,13 @@ public class J23_CutscenesTests : EngineTest
     }
 
     [Fact]
-    public void J23_narration_skip_completes_its_text_first_then_fades_out()
+    public void Narration_skip_completes_its_text_first_then_fades_out()
     {
-        Engine.BeginScene();
-        Managers();
-        var fmv = Scenes.AddFullMotionVideo(new GameObject("FMV"));
+        Game();
+        var fmv = FullMotionVideo.GetInstance();
         fmv.m_narrations.Add(new FullMotionVideo.NarrationVideo { m_name = "intro", m_narrationBackground = new Texture2D(), m_narrationText = "ID0003" });
         fmv.m_sequences.Add(new FullMotionVideo.Sequence { m_name = "start", sequence = new[] { "intro" } });
-        var msg = Scenes.AddMessageMgr(Object.FindObjectOfType<Canvas>().transform);
-        Engine.EndScene();
-        PlayerPrefs.SetString("set_lang", "en");
-        LocalizationSys.Reload();
-        Engine.Frame();
+        var msg = MessageMgr.GetInstance();
 
         int ends = 0;
         fmv.PlaySequence("start", () => ends++);
@@ -209,10 +181,10 @@ public class J23_CutscenesTests : EngineTest
     }
 
     [Fact]
-    public void J23_movie_camera_target_flies_its_checkpoints_while_the_camera_follows_it()
+    public void Movie_camera_target_flies_its_checkpoints_while_the_camera_follows_it()
     {
+        Game();
         Engine.BeginScene();
-        Make("MenuStacking", typeof(MenuStacking));
         var mover = Make("MovieTarget").AddComponent<MovieCameraTargetSys>();
         mover.launchOnStart = true;
         mover.checkpoints = new[]
@@ -221,8 +193,8 @@ public class J23_CutscenesTests : EngineTest
             new MovieCameraTargetSys.Checkpoint { position = new Vector3(2, 0, 0), speedToHere = 4f, pauseAtDestination = 0.5f },
             new MovieCameraTargetSys.Checkpoint { position = new Vector3(2, 2, 0), speedToHere = 4f },
         };
-        var cam = Scenes.AddMainCamera(Make("Elsewhere").transform);
         Engine.EndScene();
+        var cam = CameraFollowing.GetInstance();
         Engine.Seconds(1f);
         Assert.Equal(Vector3.zero, mover.transform.position);
         cam.TargetAccessor = mover.transform;

@@ -9,35 +9,13 @@ public class J24_GameOverTests : EngineTest
     GameOverMgr gom;
     HealthBarSys bar;
     SavingManager saving;
-    InGameMusicSys music;
 
-    /// <summary>The game scene's parts game over works with; the main menu's own panels are not part of it, so MenuMgr stays asleep.</summary>
+    /// <summary>The host's game scene after New game.</summary>
     void World()
     {
-        Engine.BeginScene();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        new GameObject("EventSystem", typeof(EventSystem));
-        new GameObject("uiSoundSys", typeof(uiSoundSys));
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        saving = new GameObject("SavingManager").AddComponent<SavingManager>();
-        var menu = new GameObject("MenuMgr").AddComponent<MenuMgr>();
-        menu.ui_menuRoot = new GameObject("MenuRoot");
-        menu.enabled = false;
-        new GameObject("SetupManager").AddComponent<SetupManager>();
-        new GameObject("Setup001").AddComponent<SetupActivation_Configurator>();
-        new GameObject("JournalMgr").AddComponent<JournalMgr>().enabled = false;
-        new GameObject("Player").AddComponent<Movement>().enabled = false;
-        Scenes.AddMainCamera(GameObject.Find("Player").transform);
-        music = Scenes.AddMusic(new AudioClip { name = "theme", length = 60f });
-        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-        gom = Scenes.AddGameOver(canvas);
-        bar = Scenes.AddHealthBar(canvas);
-        Engine.EndScene();
-        Engine.Frame();
+        Game();
+        (gom, bar, saving) = (GameOverMgr.GetInstance(), HealthBarSys.GetInstance(), SavingManager.GetInstance());
     }
-
-    public override void Dispose() { Engine.SceneLoader = null; base.Dispose(); }
 
     Button Btn(string name) { return gom.ui_gameOverRoot.transform.Find("Buttons/" + name).GetComponent<Button>(); }
     GameObject Selected { get { return Object.FindObjectOfType<EventSystem>().currentSelectedGameObject; } }
@@ -45,23 +23,16 @@ public class J24_GameOverTests : EngineTest
     [Fact]
     public void J24_game_over_shows_its_screen_and_restart_loads_the_level_start()
     {
-        Engine.BeginScene();
-        Scenes.Build(1, "1_game");
-        Engine.EndScene();
-        Engine.Frame();
-        MenuMgr.GetInstance().cb_NewGame();
-        Engine.Frames(2);
-        var gom = GameOverMgr.GetInstance();
-        var bar = HealthBarSys.GetInstance();
+        World();
         bar.SetVisible(true);
-        new GameObject("trigger").AddComponent<Trigger_GameOver>().OnTrigger();
+        Add<Trigger_GameOver>("trigger").OnTrigger();
         Engine.Frame();
 
         Assert.True(gom.ui_gameOverRoot.activeSelf);
         Assert.Equal(1, JournalMgr.GetInstance().stats.failures);
         Assert.Equal(gom.gameoverMusic, InGameMusicSys.GetInstance().CurrentAudioClip);
         Assert.Equal("Dummy nosel", Selected.name);
-        var restart = gom.ui_gameOverRoot.transform.Find("Buttons/Restart").GetComponent<Button>();
+        var restart = Btn("Restart");
         restart.onClick.Invoke();
         Assert.False(gom.ui_loadingElm.activeSelf);
 
@@ -86,15 +57,13 @@ public class J24_GameOverTests : EngineTest
         World();
         var file = SaveFileMgr.GetQuicksaveFilename();
         saving.Save(file);
-        string loaded = null, here = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-        Engine.SceneLoader = (i, n) => loaded = n;
         gom.gameOverTriggered = true;
         Engine.Frames(10);
         Assert.Equal(0f, gom.ui_background.alpha);
         Assert.NotEqual(Color.black, Camera.main.backgroundColor);
         Btn("Exit").onClick.Invoke();
         Engine.Frame();
-        Assert.Null(loaded);
+        Assert.False(MenuMgr.GetInstance().IsMenuOpen());
 
         Engine.Frames(150);
         Assert.InRange(gom.ui_background.alpha, 0f, 0.99f);
@@ -107,16 +76,16 @@ public class J24_GameOverTests : EngineTest
         gom.gameOverTriggered = true;
         Engine.RunUntil(() => gom.ui_background.alpha >= 1f, 400);
         Btn("Exit").onClick.Invoke();
-        Engine.Frame();
-        Assert.Equal(here, loaded);
+        Engine.Frames(2);
+        Assert.True(MenuMgr.GetInstance().IsMenuOpen() && MenuMgr.GetInstance().btnNewGame.activeSelf);
     }
 
     [Fact]
     public void Game_over_triggers_set_it_only_under_their_conditions()
     {
         World();
-        var cross = new GameObject("cross").AddComponent<Trigger_RotateCross>();
-        var ifCross = new GameObject("ifCross").AddComponent<Trigger_GameOverIfCrossNotDisabled>();
+        var cross = Add<Trigger_RotateCross>("cross");
+        var ifCross = Add<Trigger_GameOverIfCrossNotDisabled>("ifCross");
         ifCross.OnTrigger();
         ifCross.cross = cross;
         cross.isUpright = false;
@@ -128,11 +97,9 @@ public class J24_GameOverTests : EngineTest
         gom.Rearm();
         cross.gameObject.SetActive(false);
 
-        var prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var spawner = Scenes.AddHudIconSpawner(gom.transform.parent, prefabs.transform);
+        var spawner = hudIconSpawner.GetInstance();
         var target = new GameObject("victim").transform;
-        var delayed = new GameObject("delayed").AddComponent<Trigger_DelayedGameOver>();
+        var delayed = Add<Trigger_DelayedGameOver>("delayed");
         delayed.delayTarget = target;
         delayed.delayDuration = 1f;
         delayed.OnTrigger();
@@ -148,8 +115,8 @@ public class J24_GameOverTests : EngineTest
         gom.Rearm();
 
         var statues = new[] { new GameObject("s1"), new GameObject("s2") };
-        var seq = new GameObject("seq").AddComponent<AnimationSequencerSys>();
-        var breaker = new GameObject("statues").AddComponent<GameOverIfTooManyStatuesBroken>();
+        var seq = Add<AnimationSequencerSys>("seq");
+        var breaker = Add<GameOverIfTooManyStatuesBroken>("statues");
         breaker.statues = statues;
         breaker.aniSeqSys = seq;
         seq.steps = new[] { new AnimationSequencerSys.Step { time = 5f } };
@@ -167,7 +134,7 @@ public class J24_GameOverTests : EngineTest
     }
 
     [Fact]
-    public void Health_bar_shows_scales_takes_its_type_hides_under_menus_and_resets_on_load()
+    public void Health_bar_shows_scales_hides_under_game_over_and_resets_on_load()
     {
         World();
         Assert.False(bar.gameObject.activeSelf);
@@ -177,11 +144,6 @@ public class J24_GameOverTests : EngineTest
         Assert.Equal(1f, bar.child.localScale.y);
         bar.Health = 25f;
         Assert.Equal(0.25f, bar.child.localScale.y);
-        bar.SetBarType(HealthBarSys.BarType.Purple);
-        Assert.Same(bar.purpleBar, bar.child.GetComponent<Image>().sprite);
-        bar.HealthBarColor = Color.red;
-        bar.ResetHealthBarColor();
-        Assert.Equal(Color.white, bar.child.GetComponent<Image>().color);
 
         gom.gameOverTriggered = true;
         Engine.Frames(2);

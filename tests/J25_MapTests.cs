@@ -9,22 +9,15 @@ public class J25_MapTests : EngineTest
     StaticRoomBinding srb;
     GameObject player, victim;
 
-    /// <summary>The player in the hall (Floor1), the victim in the attic (Floor2) named by the setup, and a marker for each room on the map.</summary>
+    /// <summary>The host's game scene with a lobby beside the hall and the blueprint locking navigation; the player at a
+    /// position, the victim in the attic (Floor2) named by the setup, and a marker for the hall and the attic on the map.</summary>
     void World(Vector3 playerAt)
     {
-        Engine.BeginScene();
-        Scenes.AddInputManager(new GameObject("InputManager"));
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-        Scenes.AddMessageMgr(canvas);
-        player = new GameObject("Player");
-        player.AddComponent<Movement>().enabled = false;
-        player.transform.position = playerAt;
-        srb = Scenes.Rooms(player.transform, ("Floor1", "Hall", new Vector2(-5, -5), new Vector2(5, 5)), ("Floor1", "Lobby", new Vector2(10, -5), new Vector2(20, 5)),
-            ("Floor2", "Attic", new Vector2(-5, -5), new Vector2(5, 5)));
-        map = Scenes.AddMap(canvas, srb.transform.Find("Floor1/Lobby").GetComponent<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" },
-            new[] { "Floor1", "Floor2", "Floor3" }, "Blueprint");
+        player = Game(playerAt, () => Room("Floor1", "Lobby", new Vector2(10, -5), new Vector2(20, 5)));
+        map = MapMgr.GetInstance();
+        srb = StaticRoomBinding.GetInstance();
+        map.lobbyActivation = srb.transform.Find("Floor1/Lobby").GetComponent<ActivationTrigger>();
+        map.floorsThatLockNavigation = new[] { "Blueprint" };
         Marker("Floor1", "Hall");
         Marker("Floor2", "Attic");
         victim = new GameObject("Victim");
@@ -32,9 +25,7 @@ public class J25_MapTests : EngineTest
         var route = victim.AddComponent<Route>();
         route.currentFloor = srb.transform.Find("Floor2").gameObject;
         route.enabled = false;
-        new GameObject("Setup001").AddComponent<SetupActivation_Configurator>().victimObject = victim;
-        Engine.EndScene();
-        Engine.Frame();
+        SetupManager.GetInstance().transform.Find("Setup001").GetComponent<SetupActivation_Configurator>().victimObject = victim;
     }
 
     void Marker(string floor, string room)
@@ -44,29 +35,13 @@ public class J25_MapTests : EngineTest
         m.AddComponent<uiMapHighlightObject>().targetRoom = srb.transform.Find(floor + "/" + room).gameObject;
     }
 
-    void Press(params KeyCode[] keys) { Engine.SetKeys(keys); Engine.Frame(); Engine.SetKeys(); Engine.Frame(); }
     GameObject Page(string floor) { return map.mapContainer.transform.Find(floor).gameObject; }
     GameObject MarkerOf(string floor, string room) { return Page(floor).transform.Find(room + "Marker").gameObject; }
 
     [Fact]
     public void J25_map_opens_on_the_players_floor_browses_marks_rooms_and_closes()
     {
-        Engine.BeginScene();
-        Scenes.Build(1, "1_game");
-        Engine.EndScene();
-        Engine.Frame();
-        MenuMgr.GetInstance().cb_NewGame();
-        Engine.Frames(2);
-        map = MapMgr.GetInstance();
-        srb = StaticRoomBinding.GetInstance();
-        Marker("Floor1", "Hall");
-        Marker("Floor2", "Attic");
-        victim = new GameObject("Victim");
-        victim.transform.position = new Vector3(1, 1, 0);
-        var route = victim.AddComponent<Route>();
-        route.currentFloor = srb.transform.Find("Floor2").gameObject;
-        route.enabled = false;
-        Object.FindObjectOfType<SetupActivation_Configurator>().victimObject = victim;
+        World(Vector3.zero);
 
         Press(KeyCode.M);
         Assert.True(map.IsMenuOpen());
@@ -96,7 +71,7 @@ public class J25_MapTests : EngineTest
     public void Map_opened_by_trigger_or_blueprint_closes_on_use_after_a_moment_and_locks_the_blueprint()
     {
         World(Vector3.zero);
-        new GameObject("t").AddComponent<Trigger_OpenMap>().OnTrigger();
+        Add<Trigger_OpenMap>("t").OnTrigger();
         Assert.True(map.mapContainer.activeSelf);
         Press(KeyCode.E);
         Assert.True(map.IsMenuOpen());
@@ -113,9 +88,8 @@ public class J25_MapTests : EngineTest
         Press(KeyCode.Escape);
         Assert.False(map.IsMenuOpen());
 
-        var gameOver = Scenes.AddGameOver(null);
-        gameOver.enabled = false;
-        gameOver.gameOverTriggered = true;
+        GameOverMgr.GetInstance().gameOverTriggered = true;
+        Engine.Frame();
         Press(KeyCode.M);
         Assert.False(map.IsMenuOpen());
     }

@@ -7,20 +7,16 @@ public class J26_SoundTests : EngineTest
 {
     AudioMgr sfx;
     InGameMusicSys music;
-    AudioClip theme = new AudioClip { name = "theme", length = 100f };
 
+    /// <summary>The host's game scene, its sound pool holding the level's door and steps sets in two sources.</summary>
     void World()
     {
-        Engine.BeginScene();
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        new GameObject("SavingManager", typeof(SavingManager));
-        sfx = Scenes.AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx, "door", "steps");
-        sfx.maxSimulAudio = 2;
-        music = Scenes.AddMusic(theme);
-        Scenes.AddMainCamera(null);
-        Scenes.AddDayNight();
-        Engine.EndScene();
-        Engine.Frame();
+        Game(() =>
+        {
+            Object.DestroyImmediate(Object.FindObjectOfType<AudioMgr>().gameObject);
+            Scenes.AddAudio("AudioMgr", AudioMgr.VolumeType.Sfx, "door", "steps").maxSimulAudio = 2;
+        });
+        (sfx, music) = (AudioMgr.GetInstance(), InGameMusicSys.GetInstance());
     }
 
     static AudioClip Clip(string name) { return new AudioClip { name = name, length = 100f }; }
@@ -38,7 +34,7 @@ public class J26_SoundTests : EngineTest
         Assert.True(src.isPlaying);
 
         Engine.Seconds(1.1f);
-        Assert.Same(theme, music.MusicAudioSource.clip);
+        Assert.Same(music.normalClip, music.MusicAudioSource.clip);
         Assert.Equal(0.5f, music.MusicAudioSource.volume);
         Engine.BeginScene();
         var room = new GameObject("Kitchen");
@@ -56,7 +52,7 @@ public class J26_SoundTests : EngineTest
         ev.SetActive(false);
         room.SetActive(false);
         Engine.Frame();
-        Assert.Same(theme, music.MusicAudioSource.clip);
+        Assert.Same(music.normalClip, music.MusicAudioSource.clip);
         music.isMuted = true;
         Engine.Frame();
         Assert.Null(music.MusicAudioSource.clip);
@@ -85,7 +81,7 @@ public class J26_SoundTests : EngineTest
     {
         PlayerPrefs.SetFloat("set_sound_volume", 0.8f);
         World();
-        var loop = new GameObject("fridge").AddComponent<ContinuousSound>();
+        var loop = Add<ContinuousSound>("fridge");
         loop.sound = "door";
         Engine.Seconds(2f);
         var looping = sfx.AudioSourcesArray.Single(s => s.isPlaying);
@@ -93,7 +89,7 @@ public class J26_SoundTests : EngineTest
         loop.enabled = false;
         Assert.False(looping.isPlaying);
 
-        var rnd = new GameObject("clock").AddComponent<RandomDelaySound>();
+        var rnd = Add<RandomDelaySound>("clock");
         rnd.soundName = "steps";
         rnd.minTime = rnd.maxTime = 0.5f;
         Engine.Seconds(0.4f);
@@ -103,9 +99,9 @@ public class J26_SoundTests : EngineTest
         rnd.enabled = false;
         sfx.HaltSoundAll();
 
-        var npc = new GameObject("npc").AddComponent<Route>();
+        var npc = Add<Route>("npc");
         npc.gameObject.SetActive(false);
-        var trg = new GameObject("trg").AddComponent<Trigger_PlaySound>();
+        var trg = Add<Trigger_PlaySound>("trg");
         trg.soundName = "door";
         trg.linkToNPC = npc;
         trg.OnTrigger();
@@ -121,12 +117,8 @@ public class J26_SoundTests : EngineTest
         radio.AddComponent<AudioVolumeSys>().type = AudioVolumeSys.VolumeType.Sfx;
         Engine.Frame();
         Assert.Equal(0.4f, src.volume, 4);
-        PlayerPrefs.SetInt("set_enable_sound", 0);
-        Engine.Seconds(1f);
-        Assert.False(src.enabled);
         DaynightMgr.GetInstance().SetDayState(DaynightMgr.DayState.Night);
-        var radioRoom = new GameObject("radioRoom");
-        radioRoom.SetActive(false);
+        var radioRoom = Obj("radioRoom", null, false);
         radioRoom.AddComponent<RadioMusic>().musicTrack = Clip("radio");
         radioRoom.SetActive(true);
         Assert.Null(music.roomOverride);

@@ -9,20 +9,11 @@ public class J27_CameraTests : EngineTest
     GameObject player;
     SavingManager saving;
 
-    /// <summary>The player, the main camera on it and day and night; the main menu's panels are not part of this, so MenuMgr stays asleep.</summary>
+    /// <summary>The host's game scene after New game.</summary>
     void World()
     {
-        Engine.BeginScene();
-        new GameObject("MenuStacking", typeof(MenuStacking));
-        saving = new GameObject("SavingManager").AddComponent<SavingManager>();
-        new GameObject("MenuMgr").AddComponent<MenuMgr>().enabled = false;
-        player = new GameObject("Player");
-        player.AddComponent<Movement>().enabled = false;
-        Scenes.AddMusic(null);
-        cam = Scenes.AddMainCamera(player.transform);
-        daynight = Scenes.AddDayNight();
-        Engine.EndScene();
-        Engine.Frame();
+        player = Game();
+        (cam, daynight, saving) = (CameraFollowing.GetInstance(), DaynightMgr.GetInstance(), SavingManager.GetInstance());
     }
 
     Vector3 At { get { return cam.transform.position; } }
@@ -31,16 +22,7 @@ public class J27_CameraTests : EngineTest
     [Fact]
     public void J27_camera_follows_the_player_and_a_temporary_target_zooms_fades_and_switches_day_and_night()
     {
-        Engine.BeginScene();
-        new GameObject("GoogleAnalyticsMgr", typeof(GoogleAnalyticsMgr));
-        Scenes.Build(1, "1_game");
-        Engine.EndScene();
-        Engine.Frame();
-        MenuMgr.GetInstance().cb_NewGame();
-        Engine.Frames(2);
-        cam = CameraFollowing.GetInstance();
-        daynight = DaynightMgr.GetInstance();
-        player = Movement.GetInstance().gameObject;
+        World();
         Assert.True(At == player.transform.position - Vector3.forward * 10f);
         Engine.SetKeys(KeyCode.D);
         Engine.Seconds(0.5f);
@@ -135,6 +117,7 @@ public class J27_CameraTests : EngineTest
     {
         PlayerPrefs.SetInt("set_retroNight", 1);
         World();
+        daynight.currentState = DaynightMgr.DayState.Day;
         var flash = new GameObject("flashlight", typeof(SpriteRenderer));
         var fl = player.AddComponent<Flashlight_Controller>();
         fl.flashlightObj = flash;
@@ -151,7 +134,7 @@ public class J27_CameraTests : EngineTest
         Assert.Equal(1f, flash.GetComponent<SpriteRenderer>().color.a);
 
         daynight.currentState = DaynightMgr.DayState.Night;
-        var trg = new GameObject("fade").AddComponent<Trigger_FadeNightDensity>();
+        var trg = Add<Trigger_FadeNightDensity>("fade");
         trg.fadeSys = fader;
         trg.amount = 0.2f;
         trg.OnTrigger();
@@ -166,9 +149,6 @@ public class J27_CameraTests : EngineTest
         fader.enabled = false;
         Assert.Equal(1f, flash.GetComponent<SpriteRenderer>().color.a);
 
-        var canvas = new GameObject("Canvas").transform;
-        Scenes.AddMessageMgr(canvas);
-        Scenes.AddFullMotionVideo(new GameObject("FMV"));
         Engine.Frame();
         var night = daynight.nightLightmappingMgr;
         Engine.Send(night, "OnRenderImage", new object[] { new RenderTexture(1, 1, 0), new RenderTexture(1, 1, 0) });

@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,25 +7,17 @@ public class J28_PuzzlesTests : EngineTest
 {
     static Trigger_OperateSafe Safe(string code)
     {
-        var safe = new GameObject("safe").AddComponent<Trigger_OperateSafe>();
+        var safe = Add<Trigger_OperateSafe>("safe");
         safe.gameObject.AddComponent<IndependentActivator>();
         safe.correctCode = code;
-        safe.ui_root = new GameObject("ui_safe");
+        safe.ui_root = Obj("ui_safe");
         safe.selectedNumberObj = new GameObject("number", typeof(RectTransform)).AddComponent<Text>();
         safe.outerRing = new GameObject("outer", typeof(RectTransform)).AddComponent<Image>();
         safe.innerRing = new GameObject("inner", typeof(RectTransform)).AddComponent<Image>();
         safe.outerRingSprites = new[] { new Sprite(), new Sprite() };
         safe.innerRingSprites = new[] { new Sprite(), new Sprite() };
-        safe.openedHandle = new GameObject("handle");
+        safe.openedHandle = Obj("handle");
         return safe;
-    }
-
-    static void Press(params KeyCode[] keys)
-    {
-        Engine.SetKeys(keys);
-        Engine.Frame();
-        Engine.SetKeys();
-        Engine.Frame();
     }
 
     static void Dial(Trigger_OperateSafe safe, KeyCode turn, int number)
@@ -36,18 +27,12 @@ public class J28_PuzzlesTests : EngineTest
         Press(KeyCode.E);
     }
 
-    static string[] Messages() { return MessageMgr.GetInstance().msgHost.GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
-
     [Fact]
-    public void J28_the_safe_opens_crosses_turn_the_poster_shows_the_music_box_points_and_the_freezer_decides()
+    public void J28_the_safe_opens_crosses_turn_the_poster_shows_and_the_music_box_points()
     {
-        Trigger_OperateSafe safe = null;
         Trigger_RotateCross[] crosses = null;
-        var p = PlayerWorld.Game(() =>
-        {
-            safe = Safe("2-4 1");
-            crosses = new[] { new GameObject("cross1").AddComponent<Trigger_RotateCross>(), new GameObject("cross2").AddComponent<Trigger_RotateCross>() };
-        });
+        var p = Game(() => crosses = PowerWorld.Crosses(false, false));
+        var safe = Safe("2-4 1");
         safe.gameObject.FireTrigger();
         Engine.Frame();
         Assert.True(safe.ui_root.activeSelf);
@@ -70,7 +55,7 @@ public class J28_PuzzlesTests : EngineTest
         Assert.Equal(180f, crosses[0].transform.localEulerAngles.z, 1);
         Assert.Equal(50f, power.mana, 1);
 
-        var poster = new GameObject("poster").AddComponent<Trigger_Poster>();
+        var poster = Add<Trigger_Poster>("poster");
         poster.temp_cameraTarget = new GameObject("posterView").transform;
         var sprite = p.GetComponentInChildren<SpriteRenderer>();
         poster.gameObject.FireTrigger();
@@ -82,7 +67,7 @@ public class J28_PuzzlesTests : EngineTest
         Assert.Equal(p.transform, StaticRoomBinding.GetInstance().activateByObject);
         Assert.True(sprite.enabled);
 
-        var target = new GameObject("musicBoxTarget").AddComponent<MusicBoxTarget>();
+        var target = Add<MusicBoxTarget>("musicBoxTarget");
         target.transform.position = new Vector3(3, 4);
         target.currentFloor = StaticRoomBinding.GetInstance().transform.Find("Floor1").gameObject;
         var marker = target.gameObject.AddComponent<TimedDisable>();
@@ -98,20 +83,17 @@ public class J28_PuzzlesTests : EngineTest
     [Fact]
     public void The_freezer_kills_behind_a_closed_door_and_else_the_victim_speaks()
     {
-        var p = PlayerWorld.Build(Vector3.zero);
+        var p = Game();
         Trigger_FreezerTemperature Freezer(bool doorClosed)
         {
             Engine.BeginScene();
-            var f = new GameObject("freezer").AddComponent<Trigger_FreezerTemperature>();
-            f.assignRoute = new GameObject("route").AddComponent<WaypointData>();
+            var f = Add<Trigger_FreezerTemperature>("freezer");
+            f.assignRoute = Add<WaypointData>("route");
             f.victim = new GameObject("victim").transform;
             f.victim.gameObject.AddComponent<DialogOverTime>();
-            f.doorObject = new GameObject("door");
-            f.doorObject.SetActive(doorClosed);
-            f.deathSequence = new GameObject("death");
-            f.deathSequence.SetActive(false);
-            f.padlockToShow = new GameObject("padlock");
-            f.padlockToShow.SetActive(false);
+            f.doorObject = Obj("door", null, doorClosed);
+            f.deathSequence = Obj("death", null, false);
+            f.padlockToShow = Obj("padlock", null, false);
             f.padlockUseAreaToDisable = new GameObject("padlockArea");
             f.trgFloor = "Floor2";
             f.trgCoords = new Vector3(1, 2);
@@ -139,11 +121,8 @@ public class J28_PuzzlesTests : EngineTest
     [Fact]
     public void The_safe_code_reads_both_separators_and_a_wrong_number_starts_over()
     {
-        PlayerWorld.Build(Vector3.zero);
-        Engine.BeginScene();
-        new GameObject("InGameMusicSys").AddComponent<InGameMusicSys>().enabled = false;
+        Game();
         var safe = Safe("1 2-1");
-        Engine.EndScene();
         Engine.Frame();
         safe.gameObject.FireTrigger();
         Engine.Frame();

@@ -1,33 +1,24 @@
 using System.IO;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class J29_CreditsTests : EngineTest
 {
-    string loaded;
-    readonly string[] scenes = Engine.Scenes;
+    static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
-    /// <summary>The game scene's menu sends the player to the credits scene, which the host builds from Scenes.Credits.</summary>
+    /// <summary>The host's game scene's menu sends the player to the credits scene (ended game or not); its concept art
+    /// goes beside a data folder of the test's own.</summary>
     CreditsMgr FromMenu(bool gameFinished)
     {
+        Game();
         Engine.DataPath = Path.Combine(Persistent, "Data");
-        Engine.Scenes = new[] { "0_intro", "1_game", "credits" };
-        Engine.SceneLoader = (i, n) => { if (n == "credits") Scenes.Credits(); else loaded = n; };
-        var menu = new GameObject("MenuMgr").AddComponent<MenuMgr>();
-        menu.enabled = false;
-        if (gameFinished) new GameObject("t").AddComponent<Trigger_GameEndCreditsDetectObject>().OnTrigger();
-        menu.cb_Credits();
+        if (gameFinished) Add<Trigger_GameEndCreditsDetectObject>("t").OnTrigger();
+        MenuMgr.GetInstance().cb_Credits();
         Engine.Frames(2);
+        Assert.Equal("credits", Scene);
         return Object.FindObjectOfType<CreditsMgr>();
-    }
-
-    public override void Dispose()
-    {
-        Engine.SceneLoader = null;
-        Engine.Scenes = scenes;
-        Engine.DataPath = DataRoot;
-        base.Dispose();
     }
 
     [Fact]
@@ -43,8 +34,7 @@ public class J29_CreditsTests : EngineTest
         Assert.True(credits.contentPanel.position.y > y);
         Engine.Seconds(0.5f);
         Assert.InRange(bg.img2g.alpha, 0.4f, 0.6f);
-        Assert.True(Engine.RunUntil(() => loaded != null, 1000));
-        Assert.Equal("1_game", loaded);
+        Assert.True(Engine.RunUntil(() => Scene == "1_game", 1000));
         Assert.Same(bg.sprList[2], bg.img2d.sprite);
     }
 
@@ -64,9 +54,8 @@ public class J29_CreditsTests : EngineTest
         Assert.False(bg.allow);
         Assert.Null(bg.img2d.sprite);
         Assert.Equal(0f, bg.img2g.alpha);
-        Assert.Null(loaded);
-        Engine.SetKeys(KeyCode.Escape);
-        Engine.Frame();
-        Assert.Equal("1_game", loaded);
+        Press(KeyCode.Escape);
+        Assert.Equal("1_game", Scene);
+        Assert.True(MenuMgr.GetInstance().IsMenuOpen());
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -16,7 +15,7 @@ public class J31_AnalyticsTests : EngineTest
     }
 
     [Fact]
-    public void J31_with_consent_the_events_reach_analytics_and_without_it_none_do()
+    public void Start_data_reach_analytics_with_consent_and_without_it_none_do()
     {
         PlayerPrefs.SetInt("set_analytics", 1);
         StartAnalytics();
@@ -35,13 +34,13 @@ public class J31_AnalyticsTests : EngineTest
     }
 
     [Fact]
-    public void The_game_events_in_play_reach_analytics_with_the_consent_given_in_the_intro()
+    public void J31_with_consent_the_game_events_in_play_reach_analytics()
     {
-        J01_StartupTests.StartToMenu().cb_NewGame();
+        StartToMenu().cb_NewGame();
         Engine.Frames(2);
         Assert.Contains("screen  >> Hall", UniversalAnalytics.Sent);
 
-        new GameObject("Finish").AddComponent<Trigger_SendGameFinishAnalytics>().OnTrigger();
+        Add<Trigger_SendGameFinishAnalytics>("Finish").OnTrigger();
         Assert.Contains("event Game/finished", UniversalAnalytics.Sent);
         Assert.Contains(UniversalAnalytics.Sent, e => e.StartsWith("event GameFinishes/finish_0/"));
 
@@ -51,7 +50,7 @@ public class J31_AnalyticsTests : EngineTest
 
         MenuMgr.GetInstance().cb_Credits();
         Engine.Frames(2);
-        J01_StartupTests.Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
         Assert.Contains("event credits/credits_skipped//0", UniversalAnalytics.Sent);
     }
 }

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class J32_BugReportTests : EngineTest
@@ -10,13 +9,8 @@ public class J32_BugReportTests : EngineTest
     [Fact]
     public void J32_the_report_overlay_pauses_navigation_and_stores_the_report_with_a_save()
     {
-        Engine.BeginScene();
-        new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule), typeof(EvSysMovementKeyNavigation));
-        new GameObject("QuickReport", typeof(QuickReportMgr_internalGUI), typeof(QRMcompanion_Lucius2D), typeof(MouseDisabler));
-        new GameObject("Saving", typeof(SavingManager));
-        Engine.EndScene();
+        Game();
         var navigation = Object.FindObjectOfType<EvSysMovementKeyNavigation>();
-        Engine.Frame();
 
         Engine.SetKeys(KeyCode.F8); Engine.Frame();
         Engine.SetKeys(); Engine.Frame();
@@ -34,7 +28,7 @@ public class J32_BugReportTests : EngineTest
         var dir = Directory.GetDirectories(Path.Combine(Persistent, "reports")).Single();
         var report = File.ReadAllLines(Path.Combine(dir, "report.txt"));
         Assert.Contains("description: dog", report);
-        Assert.Contains("state: Main menu", report);
+        Assert.Contains("state: Setup001", report);
         Assert.Contains("savefile: report.sav", report);
         Assert.Contains("BUGREPORT SAVE FILE", File.ReadAllText(Path.Combine(dir, "report.sav")));
     }

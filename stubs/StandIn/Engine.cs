@@ -1,4 +1,4 @@
-// The stand-in engine's driver: the part the host and the tests call (run a frame, set keys and axes, set the data
+// The stand-in engine's driver: the part the host and the tests call (run a frame, set keys, set the data
 // folders, send a contact, build a scene), and the player loop that the engine runs (Awake, OnEnable, Start, FixedUpdate,
 // Update, coroutines, Invoke, LateUpdate, OnGUI, destruction, scene loads). Not a Unity name.
 using System;
@@ -36,8 +36,6 @@ namespace StandIn
         internal static int pendingScene = -1;
 
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static string typed = "";
         static Vector3 mouse;
 
         public static string DataPath { get { return Application.dataPathValue; } set { Application.dataPathValue = value; } }
@@ -45,8 +43,6 @@ namespace StandIn
 
         /// <summary>Keys held during the next frames (replaces the previous set).</summary>
         public static void SetKeys(params KeyCode[] held) { keys.Clear(); keys.UnionWith(held); }
-        public static void SetAxis(string name, float value) { axes[name] = value; }
-        public static void TypeText(string text) { typed = text ?? ""; }
         public static void SetMouse(Vector3 position) { mouse = position; }
 
         /// <summary>Objects created between BeginScene and EndScene get Awake and OnEnable at EndScene, after their fields are set, as a loaded scene's do.</summary>
@@ -65,7 +61,7 @@ namespace StandIn
             foreach (var go in objects.ToArray()) if (go && go.tr.parent == null) DestroyNow(go);
             objects.Clear(); all.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); destroyQueue.Clear(); awakeQueue.Clear();
             loading = 0; pendingScene = -1; QuitRequested = quitSent = false; FrameCount = 0;
-            keys.Clear(); axes.Clear(); typed = ""; mouse = Vector3.zero;
+            keys.Clear(); mouse = Vector3.zero;
             Input.Reset();
             UniversalAnalytics.Sent.Clear(); SteamManager.Initialized = false; Steamworks.SteamUserStats.Achievements.Clear();
             Time.Reset();
@@ -77,8 +73,7 @@ namespace StandIn
         {
             FrameCount++;
             Time.Advance(FrameStep);
-            Input.BeginFrame(keys, axes, typed, mouse);
-            typed = "";
+            Input.BeginFrame(keys, mouse);
             foreach (var c in Live<MonoBehaviour>()) if (!c.started && Runs(c)) { c.started = true; Send(c, "Start"); }
             if (Time.deltaTime > 0f) foreach (var c in Live<MonoBehaviour>()) if (c.started && Runs(c)) Send(c, "FixedUpdate");
             foreach (var c in Live<MonoBehaviour>()) if (c.started && Runs(c)) Send(c, "Update");
@@ -152,8 +147,7 @@ namespace StandIn
         {
             if (type == typeof(Transform)) return go.tr;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1 })
-                    if (need != null && go.GetComponent(need) == null) AddComponent(go, need);
+                if (r.m_Type0 != null && go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
             if (type == typeof(RectTransform) || typeof(IRectComponent).IsAssignableFrom(type))
             {
                 if (!(go.tr is RectTransform)) ReplaceTransform(go);
@@ -267,22 +261,17 @@ namespace StandIn
         }
 
         // ---- coroutines ----
-        sealed class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public Coroutine handle; public IEnumerator root; }
-        sealed class Wait { public float until; public bool real; public bool Done() { return (real ? Time.unscaledTime : Time.time) >= until - 1e-5f; } }
+        sealed class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public Coroutine handle; }
+        sealed class Wait { public float until; public bool Done() { return Time.time >= until - 1e-5f; } }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = new Routine { owner = owner, handle = new Coroutine(), root = routine };
+            var r = new Routine { owner = owner, handle = new Coroutine() };
             r.stack.Push(routine);
             if (!owner.go.activeInHierarchy) throw new InvalidOperationException("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
             Step(r);
             if (!r.handle.done) routines.Add(r);
             return r.handle;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
-        {
-            foreach (var r in routines.Where(r => r.owner == owner && (which == null || which == r.handle || which == r.root)).ToArray()) { r.handle.done = true; routines.Remove(r); }
         }
 
         static void Resume(Func<Routine, bool> ready)
@@ -308,7 +297,6 @@ namespace StandIn
                 var y = e.Current;
                 if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
                 if (y is WaitForSeconds ws) r.wait = new Wait { until = Time.time + ws.seconds };
-                else if (y is WaitForSecondsRealtime wr) r.wait = new Wait { until = Time.unscaledTime + wr.seconds, real = true };
                 else if (y is Coroutine co && co.done) continue;
                 else r.wait = y;
                 return;
@@ -344,7 +332,6 @@ namespace StandIn
         internal static void Destroy(Object obj, float t)
         {
             if (!obj) return;
-            obj.pendingDestroy = true;
             destroyQueue.Add((obj, Time.time + t));
         }
 

@@ -17,8 +17,6 @@ namespace UnityEngine.EventSystems
     {
         readonly EventSystem eventSystem;
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
         public GameObject selectedObject { get { return eventSystem.currentSelectedGameObject; } set { eventSystem.SetSelectedGameObject(value, this); } }
     }
 

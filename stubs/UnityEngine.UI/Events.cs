@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         List<UnityAction> Calls { get { return listeners.GetOrCreateValue(this); } }
 
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
         public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke() { foreach (var call in Calls.ToArray()) call(); }
     }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's inspector attributes the game's files carry, and TextAsset (bytes of a text or binary asset).
 using System;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -11,21 +10,16 @@ namespace UnityEngine
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
         public byte[] bytes { get; set; }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 }

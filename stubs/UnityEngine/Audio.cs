@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
         public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         float Elapsed { get { return offset + Time.time - startedAt; } }
         public bool isPlaying
         {

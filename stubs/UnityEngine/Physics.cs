@@ -16,29 +16,23 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public float distance { get; }
         public Vector2 normal { get; }
-        public Vector2 point { get; }
-        public Transform transform { get { return collider ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
     }
 
     public class Collision2D
     {
         public Collision2D(Collider2D collider) { this.collider = collider; }
         public Collider2D collider { get; }
-        public GameObject gameObject { get { return collider ? collider.gameObject : null; } }
-        public Transform transform { get { return collider ? collider.transform : null; } }
     }
 
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public Vector2 position { get { return transform.position; } set { MovePosition(value); } }
         public void MovePosition(Vector2 position) { transform.position = new Vector3(position.x, position.y, transform.position.z); }
     }
 }

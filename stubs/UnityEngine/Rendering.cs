@@ -44,10 +44,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get; set; }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -100,20 +97,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public Material(Shader shader) { if (shader == null) throw new ArgumentNullException("shader"); this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.values) values[p.Key] = p.Value; name = source.name; }
-        public Shader shader { get; set; }
-        public Color color { get { return Get("_Color", Color.white); } set { values["_Color"] = value; } }
-        public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { values["_MainTex"] = value; } }
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { values[name] = (float)value; }
-        public void SetTexture(string name, Texture value) { values[name] = value; }
-        public void SetVector(string name, Vector4 value) { values[name] = value; }
-        public void SetColor(string name, Color value) { values[name] = value; }
+        public Material(Shader shader) { if (shader == null) throw new ArgumentNullException("shader"); }
+        public void SetFloat(string name, float value) { }
+        public void SetInt(string name, int value) { }
+        public void SetTexture(string name, Texture value) { }
+        public void SetVector(string name, Vector4 value) { }
         public bool SetPass(int pass) { return true; }
-        T Get<T>(string name, T fallback) { return values.TryGetValue(name, out var v) && v is T t ? t : fallback; }
     }
 
     public static class Graphics
@@ -124,7 +113,7 @@ namespace UnityEngine
 
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+        public const int LINES = 1;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
@@ -140,23 +129,17 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetFloat(string name, float value) { }
+        public void SetTrigger(string name) { }
     }
 
     public struct Keyframe
@@ -170,8 +153,7 @@ namespace UnityEngine
     {
         Keyframe[] k = new Keyframe[0];
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public Keyframe[] keys { get { return (Keyframe[])k.Clone(); } set { k = (value ?? new Keyframe[0]).OrderBy(x => x.time).ToArray(); } }
+        public AnimationCurve(params Keyframe[] keys) { k = (keys ?? new Keyframe[0]).OrderBy(x => x.time).ToArray(); }
         public float Evaluate(float time)
         {
             if (k.Length == 0) return 0f;

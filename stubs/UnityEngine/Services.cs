@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return scaled - levelLoadTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get { return Engine.FrameCount; } }
         internal static void Advance(float step) { unscaledDelta = step; delta = step * timeScale; unscaled += step; scaled += delta; }
         internal static void Reset() { scaled = unscaled = delta = unscaledDelta = levelLoadTime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; }
     }
@@ -47,7 +46,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Log(message); }
         public static void LogWarning(object message, Object context) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void LogError(object message, Object context) { Log(message); }
     }
 
     public static class Resources
@@ -55,7 +53,6 @@ namespace UnityEngine
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
             if (loaded.TryGetValue((path, type), out var o) && o) return o;
@@ -69,7 +66,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
-    public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }
+    public class AsyncOperation : YieldInstruction { }
 
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
 
@@ -79,7 +76,6 @@ namespace UnityEngine
         public EventType type { get; set; } = EventType.Layout;
         public KeyCode keyCode { get; set; }
         public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
-        public void Use() { type = EventType.Layout; }
     }
 }
 

@@ -79,7 +79,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Write(); }
         public static void DeleteAll() { Prefs.Clear(); Write(); }
-        public static void Save() { _ = Prefs; Write(); }
 
         internal static void Forget() { prefs = null; loadedPath = null; }
     }
@@ -98,18 +97,14 @@ namespace UnityEngine
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
         public static Resolution[] resolutions => new[] { Res(640, 480), Res(1280, 720), Res(1920, 1080) };
-        public static Resolution currentResolution => Res(width, height);
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         static Resolution Res(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
     }
 
     public static class QualitySettings
     {
-        static int level = 2;
         public static string[] names => new[] { "Low", "Medium", "High" };
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, 2);
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
         public static int vSyncCount { get; set; } = 1;
     }
 
