@@ -43,7 +43,7 @@ public static class Program
     }
 
     static readonly Dictionary<Text, string> shown = new Dictionary<Text, string>();
-    static readonly Dictionary<Text, (string text, int frames)> pending = new Dictionary<Text, (string, int)>();
+    static readonly Dictionary<Text, (string text, int frames, string name)> pending = new Dictionary<Text, (string, int, string)>();
 
     /// <summary>Prints each on-screen text once it has changed: text being typed out letter by letter is printed once
     /// whole, that is when it stops growing for half a second, changes otherwise or leaves the screen.</summary>
@@ -58,17 +58,17 @@ public static class Program
         {
             if (!t.isActiveAndEnabled) continue;
             bool typing = pending.TryGetValue(t, out var p);
-            if (typing && t.text == p.text) pending[t] = (p.text, p.frames + 1);
-            else if (typing && t.text.StartsWith(p.text)) pending[t] = (t.text, 0);
-            else if (t.text != (typing ? p.text : shown.GetValueOrDefault(t, ""))) { if (typing) Print(t, p.text); pending[t] = (t.text, 0); }
+            if (typing && t.text == p.text) pending[t] = (p.text, p.frames + 1, t.name);
+            else if (typing && t.text.StartsWith(p.text)) pending[t] = (t.text, 0, t.name);
+            else if (t.text != (typing ? p.text : shown.GetValueOrDefault(t, ""))) { if (typing) Print(t, p.text, p.name); pending[t] = (t.text, 0, t.name); }
         }
         foreach (var entry in pending.ToArray())
-            if (flush || entry.Value.frames >= 25 || !entry.Key || !entry.Key.isActiveAndEnabled) { pending.Remove(entry.Key); Print(entry.Key, entry.Value.text); }
+            if (flush || entry.Value.frames >= 25 || !entry.Key || !entry.Key.isActiveAndEnabled) { pending.Remove(entry.Key); Print(entry.Key, entry.Value.text, entry.Value.name); }
     }
 
-    static void Print(Text t, string text)
+    static void Print(Text t, string text, string name)
     {
-        if (text.Length > 0 && shown.GetValueOrDefault(t) != text) Console.WriteLine("[text] " + t.name + ": " + text.Replace("\n", " | "));
+        if (text.Length > 0 && shown.GetValueOrDefault(t) != text) Console.WriteLine("[text] " + name + ": " + text.Replace("\n", " | "));
         shown[t] = text;
     }
 }

@@ -205,6 +205,8 @@ public static partial class Scenes
         m.ui_loadPanel = load.gameObject;
         m.uiSavesList = Ui<uiPagedListController>("uiSavesList", load);
         m.uiSavesList.moveUppableBottomRow = new Selectable[] { Btn("btnBack", load, m.OpenMenu) };
+        m.uiSavesList.moveUppableBottomRow[0].navigation = new Navigation { mode = Navigation.Mode.Explicit };
+        m.uiSavesList.gameObject.AddComponent<ui_prefGuideLayoutUpSel>().downSelectionTarget = m.uiSavesList.moveUppableBottomRow[0];
         m.uiSavesList.pageCount = Ui<Text>("pageCount", load);
         m.saveItemPrefab = Btn("saveItem", load, null, false).gameObject;
         m.saveItemPrefab.AddComponent<uiSaveItem>();
@@ -213,6 +215,8 @@ public static partial class Scenes
         m.ui_profilesPanel = profiles.gameObject;
         m.uiProfilesContainer = Ui<Image>("uiProfilesContainer", profiles).transform;
         m.uiProfilesCancel = Btn("uiProfilesCancel", profiles, m.OpenMenu);
+        m.uiProfilesCancel.navigation = new Navigation { mode = Navigation.Mode.Explicit };
+        m.uiProfilesContainer.gameObject.AddComponent<ui_prefGuideLayoutUpSel>().downSelectionTarget = m.uiProfilesCancel;
         var pItem = Btn("profileItem", profiles, null, false);
         var pi = pItem.gameObject.AddComponent<uiProfileItem>();
         pi.label = pItem.GetComponentInChildren<Text>(true);
@@ -222,6 +226,7 @@ public static partial class Scenes
         var name = Ui<Image>("ui_profileNamePanel", root, false).transform;
         m.ui_profileNamePanel = name.gameObject;
         m.uiProfileNameField = Ui<InputField>("uiProfileNameField", name);
+        m.uiProfileNameField.textComponent = Ui<Text>("nameText", m.uiProfileNameField.transform);
         Btn("btnNameOk", name, m.cb_ProfileNameConfirm);
         Chain(name.GetComponentsInChildren<Selectable>(true));
 
@@ -255,7 +260,9 @@ public static partial class Scenes
         msg.title_crop = Ui<Text>("title_crop", msg.transform);
         msg.btn1 = Ui<Button>("btn1", msg.transform); msg.btn1.gameObject.AddComponent<Text>();
         msg.btn2 = Ui<Button>("btn2", msg.transform); msg.btn2.gameObject.AddComponent<Text>();
+        Chain(new Selectable[] { msg.btn1, msg.btn2 });
         m.uiMessage = msg;
+        m.quitQuestion = "quit_question"; m.quitYes = "quit_yes"; m.quitNo = "quit_no";
     }
 
     /// <summary>The default key binding (keyboard column, gamepad column) of every button the game asks InputManager for.</summary>

@@ -268,7 +268,8 @@ public class MenuMgr : Menu_Base
 			return;
 		}
 		if (!InputManager.GetInstance().GetEscKeyDown(isOpen)) return;
-		if (!isOpen)
+		if (uiMessage.gameObject.activeSelf) uiMessage.CloseMessage();
+		else if (!isOpen)
 		{
 			MenuStacking ms = MenuStacking.GetInstance();
 			if (inGame && !ms.IsMenuOpen() && !ms.GetWasMenuOpenJustNow() && !DisableMenuOps.AreMenuOpsDisabled()) OpenMenu();
@@ -339,6 +340,7 @@ public class MenuMgr : Menu_Base
 	{
 		Transform list = uiSavesList.transform;
 		Clear(list);
+		ShowPanel(ui_loadPanel);
 		foreach (string file in SaveFileMgr.GetSavesList(true))
 		{
 			uiSaveItem item = Row(saveItemPrefab, list).GetComponent<uiSaveItem>();
@@ -347,7 +349,6 @@ public class MenuMgr : Menu_Base
 		}
 		ChainRows(list);
 		CanLoadTimeForMenuItems = Time.time + 0.1f;
-		ShowPanel(ui_loadPanel);
 		uiSavesList.Initialize();
 	}
 
@@ -457,6 +458,7 @@ public class MenuMgr : Menu_Base
 		{
 			InputElementContainer row = Row(controlItemPrefab, uiControlsContainer).GetComponent<InputElementContainer>();
 			row.SetData(b);
+			row.GetComponentInChildren<Text>(true).text = b.name;
 			row.GetComponent<Button>().onClick.AddListener(() => StartRebind(row));
 		}
 		ChainRows(uiControlsContainer);
