@@ -75,10 +75,11 @@ public class Movement : MonoBehaviour
         if (SavingManager.GetInstance())
         {
             // A loaded save drops any route in progress, so the player does not keep walking
-            // toward a spot from before the load.
+            // toward a spot from before the load, and its jump is not counted as travel.
             SavingManager.GetInstance().OnLoaded += delegate
             {
                 pf_path.Clear();
+                ResetOldPos();
             };
         }
     }

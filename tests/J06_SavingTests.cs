@@ -57,6 +57,7 @@ public class J06_SavingTests : EngineTest
         Inventory.GetInstance().inventory.Clear();
         setups.ActivateSetup("Setup003", false);
 
+        float walked = JournalMgr.GetInstance().stats.distanceTravelledOnFoot;
         Press(KeyCode.F9);
         Assert.Equal(1, started);
         Assert.True(Engine.RunUntil(() => loaded == 1, 5));
@@ -65,6 +66,7 @@ public class J06_SavingTests : EngineTest
         Assert.Equal(90f, door.localRotation.eulerAngles.z, 3);
         Assert.True(journal.GetComponent<Trigger_AdvanceJournal>().hasAdvanced);
         Assert.Equal(Vector3.zero, player.localPosition);
+        Assert.Equal(walked, JournalMgr.GetInstance().stats.distanceTravelledOnFoot); // the jump back is no travel
         Assert.True(Inventory.GetInstance().HasItem(typeof(inv_item_Padlock)));
         Assert.Equal("Setup001", setups.currentSetup);
         Assert.True(setups.transform.Find("Setup001").gameObject.activeSelf);
