@@ -44,13 +44,6 @@ public static partial class Scenes
         return db;
     }
 
-    static T Ui<T>(string name, Transform parent) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>The player's Inventory with its grid panel, and the HUD's InvUI_hooking that hands it the holster icons.</summary>
     public static Inventory Inventory(GameObject player, Transform hud)
     {

@@ -108,7 +108,7 @@ public static partial class Scenes
     public static DaynightMgr AddDayNight()
     {
         var dn = new GameObject("DaynightMgr").AddComponent<DaynightMgr>();
-        dn.nightLightmappingMgr = GameObject.FindWithTag("MainCamera").GetComponent<RTT_NightMgr>();
+        dn.nightLightmappingMgr = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<RTT_NightMgr>();
         dn.nightLightmappingMgr.uiNightmaskCanvas = new GameObject("NightmaskCanvas").AddComponent<Canvas>();
         dn.nightLightmappingMgr.nightLightMat = new Material(Shader.Find("Custom/NightLight"));
         return dn;

@@ -231,11 +231,13 @@ namespace StandIn
         {
             var key = (type, name, argc);
             if (methods.TryGetValue(key, out var m)) return m;
+            // A message taking no argument also finds a method whose one parameter is optional.
             for (var t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argc)
-                    ?? (argc == 1 ? null : t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 1 && argc == 0 && x.GetParameters()[0].IsOptional));
+            {
+                var named = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(x => x.Name == name).ToArray();
+                m = named.FirstOrDefault(x => x.GetParameters().Length == argc)
+                    ?? (argc == 0 ? named.FirstOrDefault(x => x.GetParameters().Length == 1 && x.GetParameters()[0].IsOptional) : null);
+            }
             return methods[key] = m;
         }
 
@@ -410,7 +412,12 @@ namespace StandIn
             BeginScene();
             var go = CloneTree(srcGo, null, map);
             go.name = srcGo.name + "(Clone)";
-            foreach (var pair in map.ToArray()) if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
+            foreach (var pair in map.ToArray())
+                if (pair.Key is Component c && !(c is Transform))
+                {
+                    CopyFields(c, pair.Value, map, true);
+                    if (c is Behaviour b) ((Behaviour)pair.Value).enabled = b.enabled;
+                }
             if (position.HasValue) go.tr.position = position.Value;
             if (rotation.HasValue) go.tr.rotation = rotation.Value;
             EndScene();
@@ -439,12 +446,13 @@ namespace StandIn
             return go;
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        /// <summary>Copies the fields declared below Component/Object; with serializedOnly, fields the serializer skips keep
+        /// their reference instead of a deep copy.</summary>
+        static void CopyFields(object src, object dst, Dictionary<object, object> map, bool serializedOnly)
         {
-            for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map, f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)));
-            if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map, serializedOnly && (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, bool shallow)
@@ -475,9 +483,7 @@ namespace StandIn
         {
             var copy = v is Object ? Activator.CreateInstance(v.GetType()) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
             map[v] = copy;
-            for (var t = v.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(copy, CopyValue(f.GetValue(v), map, false));
+            CopyFields(v, copy, map, false);
             return copy;
         }
     }
