@@ -1,4 +1,4 @@
-// The game scene's player (movement, animation, footsteps, pathfinder, inventory, targeting) with its HUD parts, and the
+// The game scene's player (body and collider, movement, animation, footsteps, pathfinder, inventory, targeting) with its HUD parts, and the
 // room layout it walks in (StaticRoomBinding, floors, rooms, persistent items).
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,9 +8,11 @@ public static partial class Scenes
     /// <summary>The player tagged "Player" at a position; the inventory's and the targeting's HUD parts go under hud.</summary>
     public static GameObject Player(Vector3 position, Transform hud)
     {
-        var p = new GameObject("Player") { tag = "Player" };
+        // On a layer of its own, so that the obstacle masks (Default) of the pathfinder and the levitation leave it out.
+        var p = new GameObject("Player") { tag = "Player", layer = 11 };
         p.transform.position = position;
         p.AddComponent<Rigidbody2D>();
+        p.AddComponent<CircleCollider2D>().radius = 0.1f;
         var cloud = new GameObject("chr_cloudface");
         cloud.transform.SetParent(p.transform, false);
         cloud.SetActive(false);

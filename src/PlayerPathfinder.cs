@@ -394,7 +394,7 @@ public class PlayerPathfinder : MonoBehaviour
                                 if (this.filteringRadius > 0)
                                 {
                                     Vector2 dir = this.nodeGraph[path[ii]].realPosition - this.nodeGraph[path[i]].realPosition;
-                                    hit = Physics2D.CircleCast(this.nodeGraph[path[ii]].realPosition, this.filteringRadius, dir.normalized, dir.magnitude, this.pathfindingObstacles);
+                                    hit = Physics2D.CircleCast(this.nodeGraph[path[i]].realPosition, this.filteringRadius, dir.normalized, dir.magnitude, this.pathfindingObstacles);
                                 }
                                 else
                                 {

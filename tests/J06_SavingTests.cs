@@ -195,7 +195,7 @@ public class J06_SavingTests : EngineTest
         Trip<BumpSpeak>(typeof(SavingInstance_BumpSpeakContents), (c, on) => { c.topics.Clear(); if (on) c.AddTopic(new BumpSpeak.Topic("t", new[] { "ID0001", "ID0002" }) { hasReadTopic = true }); c.topicIndex = on ? 1 : 0; },
             c => c.topicIndex + string.Join(",", c.topics.Select(t => t.key + t.hasReadTopic + string.Join("+", t.lines))));
         Trip<CharlesAI>(typeof(SavingInstance_Charles), (c, on) => c.mystate = on ? CharlesAI.MainStates.MoveToDieSpot : CharlesAI.MainStates.None, c => c.mystate);
-        Trip<Collider2D>(typeof(SavingInstance_ColliderActivation), (c, on) => c.enabled = on, c => c.enabled);
+        Trip<BoxCollider2D>(typeof(SavingInstance_ColliderActivation), (c, on) => c.enabled = on, c => c.enabled);
         var ca = Trip<Transform>(typeof(SavingInstance_ComponentActivations), (c, on) => { var m = c.GetComponent<Trigger_ActivateObjects>(); if (!m) { m = c.gameObject.AddComponent<Trigger_ActivateObjects>(); c.GetComponent<SavingInstance_ComponentActivations>().saveComponents = new MonoBehaviour[] { m }; } m.enabled = on; }, c => c.GetComponent<Trigger_ActivateObjects>().enabled);
         Trip<Trigger_RotateCross>(typeof(SavingInstance_CrossState), (c, on) => c.SetUpright(on), c => c.isUpright);
         Trip<ch5_ObjectSwap>(typeof(SavingInstance_DayBool), (c, on) => c.isFirstDay = on, c => c.isFirstDay + "" + c.day1.activeSelf + c.day2.activeSelf, (Action<ch5_ObjectSwap>)(c => { c.day1 = new GameObject("day1"); c.day2 = new GameObject("day2"); }));

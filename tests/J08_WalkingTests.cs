@@ -53,7 +53,7 @@ public class J08_WalkingTests : EngineTest
     }
 
     [Fact]
-    public void NPC_pathfinding_heads_for_the_nearest_waypoint_then_the_goal()
+    public void NPC_pathfinding_heads_for_the_nearest_waypoint_then_the_goal_and_round_a_wall_by_a_waypoint_that_sees_it()
     {
         Engine.BeginScene();
         Scenes.AddSavingManager(new GameObject("SavingManager"));
@@ -68,6 +68,9 @@ public class J08_WalkingTests : EngineTest
         Assert.Equal(new Vector3(10, 0), pf.NavigateTowards(new Vector3(10, 0)));
         pf.navType = Pathfinding.NavigationType.Simple;
         Assert.Equal(new Vector3(10, 0), pf.NavigateTowards(new Vector3(10, 0)));
+        pf.navLayer = 1;
+        Add<BoxCollider2D>("wall", 5).size = new Vector2(1, 4);
+        Assert.Equal(new Vector3(6, 6), pf.NavigateTowards(new Vector3(10, 0)));
     }
 
     [Fact]
@@ -110,6 +113,16 @@ public class J08_WalkingTests : EngineTest
 
         path = pf.EasyGenPath(new Vector3(3.5f, 0.5f), new Vector3(0f, 1.5f));
         for (int i = 1; i < path.Count; i++) Assert.True((path[i] - path[i - 1]).magnitude < 0.75f);
+    }
+
+    [Fact]
+    public void The_assisted_walk_goes_round_an_obstacle()
+    {
+        var p = Game(new Vector3(1, 2), () => { Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(6, 4)); Add<BoxCollider2D>("cupboard", 3, 2).size = new Vector2(1, 3); });
+        bool arrived = false, through = false;
+        Movement.GetInstance().SetPathfindDestination(new Vector3(5, 2), Movement.PathfindMode.Normal, () => arrived = true);
+        Assert.True(Engine.RunUntil(() => { var d = p.transform.position - new Vector3(3, 2); through |= Mathf.Abs(d.x) < 0.5f && Mathf.Abs(d.y) < 1.5f; return arrived; }, 400));
+        Assert.False(through);
     }
 
     [Fact]

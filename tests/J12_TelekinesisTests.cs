@@ -99,7 +99,7 @@ public class J12_TelekinesisTests : EngineTest
     }
 
     [Fact]
-    public void Telekinesis_needs_mana_a_full_hold_and_a_visible_room()
+    public void Telekinesis_needs_mana_a_full_hold_a_visible_room_and_a_clear_way()
     {
         var w = new PowerWorld();
         Engine.BeginScene();
@@ -127,6 +127,16 @@ public class J12_TelekinesisTests : EngineTest
         Assert.InRange(box.transform.position.x, 9.9f, 10f);
         Assert.False(box.HasMaster);
         Assert.Equal(0f, w.Mana.mana);
+
+        Engine.SetKeys();
+        Engine.Frame();
+        var crate = Add<Tel_Target_Levitate>("crate", 5);
+        Add<BoxCollider2D>("wall", 5.5f).size = new Vector2(0.2f, 4);
+        w.Mana.mana = 60;
+        w.Targeting.SetTarget(crate.gameObject);
+        Engine.SetKeys(KeyCode.Alpha1, KeyCode.D);
+        Engine.Seconds(1);
+        Assert.InRange(crate.transform.position.x, 5f, 5.2f);
     }
 
     [Fact]

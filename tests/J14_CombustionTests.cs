@@ -22,8 +22,8 @@ public class J14_CombustionTests : EngineTest
         var wayne = Add<Combustion_Trg_Wayne>("wayne", 4, 4);
         wayne.gameObject.AddComponent<WayneAI>().enabled = false;
         wayne.hpBar = HealthBarSys.GetInstance();
+        foreach (var trg in new Component[] { dummy, priest, will, wayne }) trg.gameObject.AddComponent<BoxCollider2D>();
         Engine.EndScene();
-        var comb = w.Player.GetComponent<Combustion>();
         Assert.Equal(2, w.Mana.TurnedCrossesAmount());
 
         Engine.SetKeys(KeyCode.D);
@@ -41,15 +41,14 @@ public class J14_CombustionTests : EngineTest
         w.Use(KeyCode.Alpha4, dummy.gameObject);
         Assert.True(Fireball().movementVector.y > 0.99f);
         Engine.Seconds(2);
-
-        foreach (var trg in new Combustion_Trg_Base[] { dummy, priest, will }) trg.Interact(comb);
         Assert.True(dummy.corpseObj.activeSelf && !dummy.gameObject.activeSelf);
+
+        foreach (var trg in new Combustion_Trg_Base[] { priest, will, wayne, wayne, wayne, wayne }) { w.Use(KeyCode.Alpha4, trg.gameObject); Engine.Seconds(2); }
         Assert.True(priest.corpseObject.activeSelf && !priest.gameObject.activeSelf);
         Assert.True(will.corpseObj.activeSelf && !will.gameObject.activeSelf);
-        for (int i = 0; i < 4; i++) wayne.Interact(comb);
         Assert.False(wayne.gameObject.activeSelf || wayne.hpBar.gameObject.activeSelf);
         Assert.Equal(4, JournalMgr.GetInstance().stats.combustKills);
-        Assert.Equal(2, JournalMgr.GetInstance().stats.combusts);
+        Assert.Equal(8, JournalMgr.GetInstance().stats.combusts);
     }
 
     [Fact]

@@ -69,7 +69,7 @@ public class J17_RoutesTests : EngineTest
     }
 
     [Fact]
-    public void Guard_sees_the_player_at_night_within_cone_and_range_only()
+    public void Guard_sees_the_player_at_night_within_cone_and_range_and_not_through_a_wall()
     {
         foreach (var (pos, night, seen) in new[] { (new Vector3(1.5f, 0.3f), true, true), (new Vector3(1.5f, 0.3f), false, false),
             (new Vector3(-1.5f, 0f), true, false), (new Vector3(2.5f, 0f), true, false), (new Vector3(-0.3f, 0.2f), true, true) })
@@ -80,6 +80,10 @@ public class J17_RoutesTests : EngineTest
             Assert.Equal(seen, sos.hasDetected);
             Engine.Reset();
         }
+        var guard = GuardScene(new Vector3(1.5f, 0.3f), true);
+        Add<BoxCollider2D>("wall", 0.8f).size = new Vector2(0.1f, 2f);
+        Engine.Frames(3);
+        Assert.False(guard.hasDetected);
     }
 
     [Fact]

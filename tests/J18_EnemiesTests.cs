@@ -72,7 +72,7 @@ public class J18_EnemiesTests : EngineTest
         Animated(rt.gameObject, "staticRight", "hitLeft", "hitRight");
         var ai = rt.gameObject.AddComponent<CharlesAI>();
         ai.splashPref = Obj("cloud", Obj("prefabs", null, false).transform).transform;
-        ai.splashPref.gameObject.AddComponent<Collider2D>();
+        ai.splashPref.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         ai.splashPref.gameObject.AddComponent<CloudArea>();
         ai.Chandeliers = Enumerable.Range(0, 4).Select(i => Obj("chandelier" + i, null, false)).ToArray();
         ai.DieTarget = Obj("dieTarget", null, false);
@@ -84,22 +84,21 @@ public class J18_EnemiesTests : EngineTest
     {
         var player = Game(new Vector3(3, 0));
         Engine.BeginScene();
-        var col = player.AddComponent<Collider2D>();
         var charles = Charles(Vector3.zero);
         Engine.EndScene();
         Engine.Frame();
         charles.SpawnSingleSplash(0, 5, new Vector3(0.4f, 0.25f), 0.1f, Vector3.zero, 2f);
-        charles.SpawnSingleSplash(1, 5, new Vector3(0.4f, 0.25f), 0.1f, Vector3.zero, 0f);
+        charles.SpawnSingleSplash(1, 5, new Vector3(0.4f, 0.25f), 0.1f, player.transform.position, 0f);
         var timed = charles.cloudList[0].GetComponent<CloudArea>();
         var lasting = charles.cloudList[1];
         Assert.Equal(new Vector3(0f, 0.5f), timed.targetPos);
-        Engine.Contact(lasting, "OnTriggerEnter2D", col);
-        Assert.True(Movement.GetInstance().CloudFace.activeSelf);
         Engine.Seconds(2.1f);
         Assert.False(timed);
         Assert.False(Movement.GetInstance().CloudFace.activeSelf);
-        Assert.True((lasting.transform.position - lasting.GetComponent<CloudArea>().targetPos).magnitude < 0.2f);
-        Engine.Seconds(3f);
+        Assert.True(Engine.RunUntil(() => Movement.GetInstance().CloudFace.activeSelf, 100));
+        Assert.True((lasting.transform.position - player.transform.position).magnitude < 0.2f);
+        Engine.Seconds(1.1f);
+        Assert.False(Movement.GetInstance().CloudFace.activeSelf);
         Assert.True(lasting);
         Add<Trigger_RemoveClouds>("remover").OnTrigger();
         Engine.Seconds(2.1f);

@@ -146,21 +146,27 @@ public class J22_TriggersTests : EngineTest
         Engine.Seconds(0.6f);
         Assert.False(timed);
 
-        var plain = Make("Stone", typeof(Collider2D));
-        var special = Make("Ball", typeof(Collider2D));
+        bump.AddComponent<BoxCollider2D>().isTrigger = true;
+        wall.AddComponent<BoxCollider2D>();
+        wall.transform.position = new Vector3(3, 0);
+        var plain = Obj("Stone", null, true, -3, 3);
+        var special = Obj("Ball", null, true, 3, 3);
         special.layer = LayerMask.NameToLayer("SpecialObject");
-        Engine.Contact(bump, "OnTriggerEnter2D", plain.GetComponent<Collider2D>());
-        Engine.Contact(bump, "OnTriggerEnter2D", special.GetComponent<Collider2D>());
-        Engine.Contact(bump, "OnTriggerEnter2D", special.GetComponent<Collider2D>());
+        foreach (var body in new[] { plain, special }) { body.AddComponent<CircleCollider2D>(); body.AddComponent<Rigidbody2D>(); }
+        // A body moved onto a place for a frame and back: the physics step finds the contact.
+        void Touch(GameObject body, GameObject place) { var from = body.transform.position; body.transform.position = place.transform.position; Engine.Frame(); body.transform.position = from; Engine.Frame(); }
+        Touch(plain, bump);
+        Touch(special, bump);
+        Touch(special, bump);
         Assert.Equal(1, bump.GetComponent<TrgRecorder>().fired);
 
         wall.GetComponent<TriggerOnNativeCollision>().target = special.GetComponent<Collider2D>();
-        Engine.Contact(wall, "OnCollisionEnter2D", new Collision2D(plain.GetComponent<Collider2D>()));
-        Engine.Contact(wall, "OnCollisionEnter2D", new Collision2D(special.GetComponent<Collider2D>()));
-        Engine.Contact(wall, "OnCollisionEnter2D", new Collision2D(special.GetComponent<Collider2D>()));
+        Touch(plain, wall);
+        Touch(special, wall);
+        Touch(special, wall);
         Assert.Equal(1, wall.GetComponent<TrgRecorder>().fired);
         Engine.Seconds(0.6f);
-        Engine.Contact(wall, "OnCollisionEnter2D", new Collision2D(special.GetComponent<Collider2D>()));
+        Touch(special, wall);
         Assert.Equal(2, wall.GetComponent<TrgRecorder>().fired);
 
         var file = System.IO.Path.Combine(Persistent, "save.xml");

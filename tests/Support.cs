@@ -173,7 +173,7 @@ public abstract class EngineTest : IDisposable
     {
         var rt = Add<Route>(name, pos.x, pos.y);
         new GameObject("sprite", typeof(SpriteRenderer)).transform.SetParent(rt.transform, false);
-        rt.gameObject.AddComponent<Collider2D>();
+        rt.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
         var dot = rt.gameObject.AddComponent<DialogOverTime>();
         dot.lines = dot.initialDialog = new string[0];
         rt.rend = new Renderer[0];

@@ -1,6 +1,6 @@
 // The stand-in engine's driver: the part the host and the tests call (run a frame, set keys, set the data
 // folders, send a contact, build a scene), and the player loop that the engine runs (Awake, OnEnable, Start, FixedUpdate,
-// Update, coroutines, Invoke, LateUpdate, OnGUI, destruction, scene loads). Not a Unity name.
+// the physics step, Update, coroutines, Invoke, LateUpdate, OnGUI, destruction, scene loads). Not a Unity name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,7 +75,11 @@ namespace StandIn
             Time.Advance(FrameStep);
             Input.BeginFrame(keys, mouse);
             foreach (var c in Live<MonoBehaviour>()) if (!c.started && Runs(c)) { c.started = true; Send(c, "Start"); }
-            if (Time.deltaTime > 0f) foreach (var c in Live<MonoBehaviour>()) if (c.started && Runs(c)) Send(c, "FixedUpdate");
+            if (Time.deltaTime > 0f)
+            {
+                foreach (var c in Live<MonoBehaviour>()) if (c.started && Runs(c)) Send(c, "FixedUpdate");
+                Physics2D.Step();
+            }
             foreach (var c in Live<MonoBehaviour>()) if (c.started && Runs(c)) Send(c, "Update");
             RunInvokes();
             Resume(r => r.wait == null || (r.wait is Wait w && w.Done()) || (r.wait is Coroutine co && co.done));
@@ -113,10 +117,10 @@ namespace StandIn
         public static void Frames(int count) { for (int i = 0; i < count; i++) Frame(); }
         public static void Seconds(float seconds) { float end = Time.unscaledTime + seconds - 1e-4f; while (Time.unscaledTime < end) Frame(); }
 
-        /// <summary>Delivers a contact message (OnTriggerEnter2D, OnCollisionEnter2D, ...) to a GameObject's scripts, as the physics would.</summary>
+        /// <summary>Delivers a contact message (OnTriggerEnter2D, OnCollisionEnter2D, ...) to a GameObject's scripts, disabled ones too, as the physics does.</summary>
         public static void Contact(GameObject target, string message, object argument)
         {
-            foreach (var c in target.components.OfType<MonoBehaviour>().ToArray()) if (c && c.enabled && target.activeInHierarchy) Send(c, message, new[] { argument });
+            foreach (var c in target.components.OfType<MonoBehaviour>().ToArray()) if (c && target.activeInHierarchy) Send(c, message, new[] { argument });
         }
 
         static bool Runs(Behaviour c) { return c && c.enabled && c.go.activeInHierarchy; }
