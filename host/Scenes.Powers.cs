@@ -26,7 +26,8 @@ public static partial class Scenes
 
     public static PowerMgr AddPowerMgr() { return new GameObject("PowerMgr").AddComponent<PowerMgr>(); }
 
-    /// <summary>The HUD icon spawner on the canvas, with one icon prefab (Image and HUDtrackingSys) per SpawnType.</summary>
+    /// <summary>The HUD icon spawner on the canvas, with one icon prefab (Image and HUDtrackingSys) per SpawnType;
+    /// the power-use icons remove themselves (TimedDestroy).</summary>
     public static hudIconSpawner AddHudIconSpawner(Transform canvas, Transform prefabs)
     {
         var s = new GameObject("hudIconSpawner");
@@ -41,12 +42,13 @@ public static partial class Scenes
             p.AddComponent<RectTransform>();
             p.AddComponent<Image>();
             p.AddComponent<HUDtrackingSys>();
+            if (names[i].StartsWith("Power")) p.AddComponent<TimedDestroy>();
             spawner.iconPrefabs[i] = p;
         }
         return spawner;
     }
 
-    /// <summary>The HUD's power icons (one per power component, with its four sprites) and the mana gauge.</summary>
+    /// <summary>The HUD's power icons (one per power component, with its four sprites) and the mana gauge, empty at start.</summary>
     public static void AddPowerHud(Transform canvas)
     {
         foreach (var power in new[] { "Telekinesis", "MindControl", "Confusion", "Combustion" })
@@ -63,7 +65,7 @@ public static partial class Scenes
         }
         var mana = new GameObject("manaGauge");
         mana.transform.SetParent(canvas, false);
-        mana.AddComponent<Image>();
+        mana.AddComponent<Image>().fillAmount = 0f;
         mana.AddComponent<ManaIndicatorIcon>();
     }
 }

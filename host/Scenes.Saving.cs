@@ -6,7 +6,7 @@ public static partial class Scenes
 {
     public static SavingManager AddSavingManager(GameObject go) { return go.AddComponent<SavingManager>(); }
 
-    /// <summary>SetupManager under parent with the setups as inactive children (chapter by order) and the save of the current setup.</summary>
+    /// <summary>SetupManager under parent with the setups as inactive children (chapter by order, a blank music clip each) and the save of the current setup.</summary>
     public static SetupManager AddSetups(Transform parent)
     {
         var go = new GameObject("SetupManager");
@@ -15,7 +15,9 @@ public static partial class Scenes
         {
             var s = new GameObject(SetupNames[i]);
             s.transform.SetParent(go.transform, false);
-            s.AddComponent<SetupActivation_Configurator>().setupChapterIndex = i;
+            var conf = s.AddComponent<SetupActivation_Configurator>();
+            conf.setupChapterIndex = i;
+            conf.defaultMusicClip = new AudioClip { name = "music_" + SetupNames[i] };
             s.SetActive(false);
         }
         go.AddComponent<SavingInstance_SetupState>().unique_id = "SetupManager";

@@ -141,7 +141,7 @@ public static partial class Scenes
         AddJournal(hud, SetupNames.Select(n => new JournalMgr.KillPage { victimName = "", hints = new string[0], riddle = "" }).ToArray(), new JournalMgr.Chore[0]);
         AddAchievements(managers);
         AddHealthBar(hud);
-        AddMap(hud, rooms.GetComponentInChildren<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" }, new[] { "Floor1", "Floor2", "Floor3" });
+        AddMap(hud, rooms.GetComponentInChildren<ActivationTrigger>(), new[] { "Floor1", "Floor2", "Floor3", "Blueprint" }, new[] { "Floor1", "Floor2", "Floor3" }, "Blueprint");
         AddGameOver(hud);
         AddFullMotionVideo(Ui<Image>("FullMotionVideo", hud).gameObject);
         AddHudIconSpawner(hud, prefabs);

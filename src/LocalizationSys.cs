@@ -266,7 +266,7 @@ public static class LocalizationSys {
     public static string ProcessInputTags(string line) {
         // The greedy first group makes each match take the last tag in the line. The prefix is
         // then processed recursively, so every tag is replaced from right to left.
-        System.Text.RegularExpressions.Regex reInput = new System.Text.RegularExpressions.Regex(@"(.*)\[INPUT=(.+)\]+?(.*)");
+        System.Text.RegularExpressions.Regex reInput = new System.Text.RegularExpressions.Regex(@"(.*)\[INPUT=(.+)\]+?(.*)", System.Text.RegularExpressions.RegexOptions.Singleline);
         
         System.Text.RegularExpressions.Match matchInput = reInput.Match(line);
         if(matchInput.Success) {

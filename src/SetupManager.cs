@@ -56,6 +56,7 @@ public class SetupManager : MonoBehaviour {
 		}
 		currentSetup = name;
 		initialSetupActivationDone = true;
+		if (IndependentActivatorMgr.GetInstance()) IndependentActivatorMgr.GetInstance().RefreshItemStates();
 
 		if (DaynightMgr.GetInstance()) DaynightMgr.GetInstance().ChooseDay(name);
 

@@ -188,6 +188,7 @@ public class StaticRoomBinding : MonoBehaviour
                 activeFloorTrigs = atList.ToArray();
             }
         }
+        oldActiveRooms.Clear();
         RefreshConnections();
 
         // Without lerping, the camera is reset at once instead of moving to the new floor.

@@ -19,6 +19,7 @@ public class J05_LanguagesTests : EngineTest
         PlayerPrefs.SetString("set_lang", "en");
         LocalizationSys.Reload();
         Assert.Equal("One\nTwo...", LocalizationSys.GetWithKey("ID0002"));
+        Assert.Equal("Press [E] to look\ncloser", LocalizationSys.GetWithKey("ID0004"));
         Assert.Equal("", LocalizationSys.GetWithKey(""));
     }
 }

@@ -11,26 +11,29 @@ public class J09_RoomsTests : EngineTest
         go.transform.SetParent(StaticRoomBinding.GetInstance().persistentItemsContainer.transform.Find(floor).GetChild(0), false);
         go.transform.position = at;
         var ia = go.AddComponent<T>();
-        ia.setupsThatThisBelongsTo = new[] { SetupManager.GetInstance().transform.GetChild(0).gameObject };
+        ia.setupsThatThisBelongsTo = new[] { Object.FindObjectOfType<SetupManager>().transform.GetChild(0).gameObject };
         return ia;
     }
 
     [Fact]
     public void J09_the_players_room_is_active_floors_switch_and_persistent_items_follow()
     {
-        var p = Game(() => Room("Floor1", "Kitchen", new Vector2(5.5f, -5), new Vector2(15, 5)));
+        IndependentActivator cup = null, plate = null;
+        var p = Game(() =>
+        {
+            Room("Floor1", "Kitchen", new Vector2(5.5f, -5), new Vector2(15, 5));
+            cup = Item<IndependentActivator>("Floor1", new Vector3(1, 1));
+            plate = Item<IndependentActivator>("Floor1", new Vector3(8, 1));
+        });
         var srb = StaticRoomBinding.GetInstance();
         var hallFloor = srb.dynamicEnvContainer.GetChild(0).Find("Floor1");
         var wood = hallFloor.Find("Kitchen").gameObject.AddComponent<FootstepMaterialSys>();
         wood.defaultMaterial = "tiles";
         wood.areas = new[] { new ActivationTrigger.ActTrigger { min = new Vector3(5.5f, -5), max = new Vector3(15, 5) } };
-        var cup = Item<IndependentActivator>("Floor1", new Vector3(1, 1));
-        var plate = Item<IndependentActivator>("Floor1", new Vector3(8, 1));
         var lamp = new GameObject("lamp", typeof(SpriteRenderer)).AddComponent<VisibilityFromRoom>();
         lamp.room = srb.transform.Find("Floor1/Kitchen").gameObject;
         var stairs = Add<Trigger_SetFloor>("stairs");
         stairs.targetFloor = "Floor2";
-        srb.RefreshConnections();
         Engine.Frames(2);
         Assert.False(lamp.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(new[] { "Hall" }, srb.activeActivationTriggers.Select(t => t.name));
@@ -70,6 +73,11 @@ public class J09_RoomsTests : EngineTest
         Assert.Equal("Floor2", srb.CurrentFloor);
         Assert.False(srb.transform.Find("Floor1").gameObject.activeSelf);
         Assert.Equal(new[] { "Attic" }, srb.activeActivationTriggers.Select(t => t.name));
+        stairs.targetFloor = "Floor1";
+        stairs.gameObject.FireTrigger();
+        Engine.Frames(2);
+        Assert.True(hallFloor.Find("Hall").gameObject.activeSelf);
+        Assert.False(hallFloor.Find("Kitchen").gameObject.activeSelf);
     }
 
     [Fact]

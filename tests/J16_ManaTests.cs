@@ -61,6 +61,7 @@ public class J16_ManaTests : EngineTest
 
         Engine.Seconds(1);
         Assert.Equal(0f, w.Mana.mana);
+        Assert.Equal(0f, gauge.fillAmount);
         Assert.Equal("disabled", Icon("Telekinesis").sprite.name);
         crosses[0].SetUpright(false);
         Engine.Seconds(3);
@@ -85,6 +86,10 @@ public class J16_ManaTests : EngineTest
         Assert.InRange(w.Mana.mana, 49f, 50f);
         Engine.SetKeys();
         Engine.Frame();
+        var spawner = hudIconSpawner.GetInstance().transform;
+        Assert.Equal("icon_PowerTelekinesis(Clone)", spawner.GetChild(0).name);
+        Engine.Seconds(5.1f);
+        Assert.Equal(0, spawner.childCount);
 
         w.Player.GetComponent<Confusion>().allowed = false;
         Engine.Frame();

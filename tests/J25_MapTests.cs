@@ -17,7 +17,6 @@ public class J25_MapTests : EngineTest
         map = MapMgr.GetInstance();
         srb = StaticRoomBinding.GetInstance();
         map.lobbyActivation = srb.transform.Find("Floor1/Lobby").GetComponent<ActivationTrigger>();
-        map.floorsThatLockNavigation = new[] { "Blueprint" };
         Marker("Floor1", "Hall");
         Marker("Floor2", "Attic");
         victim = new GameObject("Victim");

@@ -34,7 +34,7 @@ public class J26_SoundTests : EngineTest
         Assert.True(src.isPlaying);
 
         Engine.Seconds(1.1f);
-        Assert.Same(music.normalClip, music.MusicAudioSource.clip);
+        Assert.Equal("music_Setup001", music.MusicAudioSource.clip.name);
         Assert.Equal(0.5f, music.MusicAudioSource.volume);
         Engine.BeginScene();
         var room = new GameObject("Kitchen");
@@ -52,7 +52,7 @@ public class J26_SoundTests : EngineTest
         ev.SetActive(false);
         room.SetActive(false);
         Engine.Frame();
-        Assert.Same(music.normalClip, music.MusicAudioSource.clip);
+        Assert.Equal("music_Setup001", music.MusicAudioSource.clip.name);
         music.isMuted = true;
         Engine.Frame();
         Assert.Null(music.MusicAudioSource.clip);

@@ -21,7 +21,7 @@ public abstract class EngineTest : IDisposable
         var loc = Path.Combine(DataRoot, "LocalizationData");
         Directory.CreateDirectory(loc);
         foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Data"))) File.Copy(f, Path.Combine(DataRoot, Path.GetFileName(f)), true);
-        File.WriteAllText(Path.Combine(loc, "subtitles_en.xml"), Rows(("ID0001", "Press [INPUT=Use] to use"), ("ID0002", "One<br>Two…"), ("ID0003", "English only")));
+        File.WriteAllText(Path.Combine(loc, "subtitles_en.xml"), Rows(("ID0001", "Press [INPUT=Use] to use"), ("ID0002", "One<br>Two…"), ("ID0003", "English only"), ("ID0004", "Press [INPUT=Use] to look<br>closer")));
         File.WriteAllText(Path.Combine(loc, "subtitles_de.xml"), Rows(("ID0001", "Drücke [INPUT=Use]"), ("ID0002", "Eins")));
         File.WriteAllText(Path.Combine(loc, "subtitles_fr_old.xml"), Rows(("ID0001", "ancien")));
         File.WriteAllText(Path.Combine(loc, "blacklist.txt"), "old");
