@@ -1,6 +1,7 @@
 // The start: plays the engine's part for the game on the stand-in engine. Each input line is one frame's held keys by
 // KeyCode name (e.g. "W Return"), held for N frames when the line ends with "*N" (e.g. "D *30"); "wait N" lets N frames
-// pass without keys and an empty line one frame. Prints the
+// pass without keys and an empty line one frame; "click LABEL" clicks the GUI control drawn with that text in that frame
+// ("click" alone: an empty text field). Prints the
 // game's Debug.Log lines, the text it puts on screen and the selected menu item; ends when the game quits or the input ends.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ public static class Program
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 0 && words[0] == "click") { Engine.Click(string.Join(" ", words[1..])); words = new string[0]; }
             int frames = 1;
             bool hold = words.Length > 1 && words[^1].StartsWith("*") && int.TryParse(words[^1].Substring(1), out frames);
             if (hold) words = words[..^1];

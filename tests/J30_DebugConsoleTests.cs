@@ -45,5 +45,12 @@ public class J30_DebugConsoleTests : EngineTest
         Press(KeyCode.Mouse0);
         Engine.Seconds(1f);
         Assert.True(player.position.x > start.x + 0.5f);
+
+        Engine.Click(""); Engine.Frame();
+        Type("inv_item_");
+        Engine.SetKeys(KeyCode.LeftShift, KeyCode.B); Engine.Frame();
+        Type("attery");
+        Engine.Click("Add item"); Engine.Frame();
+        Assert.True(Inventory.GetInstance().HasItem("inv_item_Battery"));
     }
 }

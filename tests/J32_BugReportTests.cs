@@ -31,5 +31,13 @@ public class J32_BugReportTests : EngineTest
         Assert.Contains("state: Setup001", report);
         Assert.Contains("savefile: report.sav", report);
         Assert.Contains("BUGREPORT SAVE FILE", File.ReadAllText(Path.Combine(dir, "report.sav")));
+
+        Directory.Delete(Path.Combine(Persistent, "reports"), true);
+        Press(KeyCode.F8);
+        Press(KeyCode.C);
+        Engine.Click("Send"); Engine.Frame();
+        Assert.False(QuickReportMgr.GetInstance().IsReportingActive);
+        dir = Directory.GetDirectories(Path.Combine(Persistent, "reports")).Single();
+        Assert.Contains("description: c", File.ReadAllLines(Path.Combine(dir, "report.txt")));
     }
 }

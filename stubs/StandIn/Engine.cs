@@ -44,6 +44,8 @@ namespace StandIn
         /// <summary>Keys held during the next frames (replaces the previous set).</summary>
         public static void SetKeys(params KeyCode[] held) { keys.Clear(); keys.UnionWith(held); }
         public static void SetMouse(Vector3 position) { mouse = position; }
+        /// <summary>Clicks the immediate-mode GUI control drawn with this text (a text field: the text it shows) in the next frame's GUI pass.</summary>
+        public static void Click(string text) { GUI.Click(text, FrameCount + 1); }
 
         /// <summary>Objects created between BeginScene and EndScene get Awake and OnEnable at EndScene, after their fields are set, as a loaded scene's do.</summary>
         public static void BeginScene() { loading++; }
