@@ -80,15 +80,17 @@ public static partial class Scenes
 
     /// <summary>The room layout: StaticRoomBinding with the floors Floor1, Floor2, Floor3 and Blueprint, each room an
     /// ActivationTrigger rectangle (floor, name, left-bottom, right-top), the persistent items' container with a group per
-    /// floor, and the floor layouts it mirrors. Floor1 is the current floor.</summary>
+    /// floor, and the floor layouts it mirrors, under the level's root. Floor1 is the current floor.</summary>
     public static StaticRoomBinding Rooms(Transform player, params (string floor, string name, Vector2 min, Vector2 max)[] rooms)
     {
         if (rooms.Length == 0) rooms = new[] { ("Floor1", "Hall", new Vector2(-5, -5), new Vector2(5, 5)), ("Floor2", "Attic", new Vector2(-5, -5), new Vector2(5, 5)) };
+        var level = new GameObject("level").transform;
         var env = new GameObject("env_dynamic");
         var layout = new GameObject("layout");
         layout.transform.SetParent(env.transform, false);
         var items = new GameObject("persistentItems").AddComponent<IndependentActivatorMgr>();
         var srb = new GameObject("StaticRoomBinding").AddComponent<StaticRoomBinding>();
+        foreach (var part in new Component[] { env.transform, items, srb }) part.transform.SetParent(level, false);
         srb.activateByObject = player;
         srb.dynamicEnvContainer = env.transform;
         srb.persistentItemsContainer = items;
