@@ -155,4 +155,23 @@ public class J10_InventoryTests : EngineTest
         Use(ouija.gameObject, KeyCode.E);
         Assert.Equal(LocalizationSys.GetWithKey("ID0003"), MessageMgr.GetInstance().msgTextFullscreen.text);
     }
+
+    [Fact]
+    public void The_loaded_gun_hits_the_manual_target_only_along_a_clear_line()
+    {
+        var p = Game();
+        Engine.BeginScene();
+        var mark = Npc("mark", new Vector3(2, 0));
+        Engine.EndScene();
+        Engine.Frame();
+        p.GetComponent<TargetingMgr>().SetTarget(mark.gameObject);
+        new inv_item_LoadedGun().Use(p);
+        Assert.Contains("mark was shot!", Logged);
+        Assert.True(p.GetComponent<Collider2D>().enabled);
+
+        Logged.Clear();
+        Add<BoxCollider2D>("wall", 1);
+        new inv_item_LoadedGun().Use(p);
+        Assert.DoesNotContain("mark was shot!", Logged);
+    }
 }

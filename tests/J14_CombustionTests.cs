@@ -63,6 +63,7 @@ public class J14_CombustionTests : EngineTest
         ai.droppableCross = Obj("cross", null, false);
         priest.gameObject.AddComponent<NpcAnimationMgr>().enabled = false;
         priest.gameObject.AddComponent<Tel_Target_Lagel>();
+        priest.gameObject.AddComponent<BoxCollider2D>();
         Engine.EndScene();
         var comb = w.Player.GetComponent<Combustion>();
 
@@ -84,10 +85,12 @@ public class J14_CombustionTests : EngineTest
         Assert.Empty(Object.FindObjectsOfType<FireballSys>());
         Engine.SetKeys();
 
-        priest.Interact(comb);
+        w.Use(KeyCode.Alpha4, priest.gameObject);
+        Engine.Seconds(1);
         Assert.True(priest.gameObject.activeSelf);
         for (int i = 0; i < 5; i++) w.Use(KeyCode.Alpha1, priest.gameObject, 55);
-        priest.Interact(comb);
+        w.Use(KeyCode.Alpha4, priest.gameObject);
+        Engine.Seconds(1);
         Assert.False(priest.gameObject.activeSelf);
     }
 }

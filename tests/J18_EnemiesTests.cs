@@ -23,10 +23,10 @@ public class J18_EnemiesTests : EngineTest
     [Fact]
     public void J18_priest_chases_throws_notes_and_staggers_wayne_is_stunned_and_hurt_on_the_bar()
     {
-        var player = Game(new Vector3(3, 0));
+        var player = Game(new Vector3(3, 0), () => PowerWorld.Crosses(true, true));
         Engine.BeginScene();
         var priest = Priest(Vector3.zero);
-        var wayne = Npc("wayne", new Vector3(-3, 0), Waypoints("route_wayne", true, Wp(-3, 3), Wp(-3, 0)));
+        var wayne = Npc("wayne", new Vector3(-3, 0), Waypoints("route_wayne", true, Wp(-1, 0), Wp(-3, 0)));
         var ai = wayne.gameObject.AddComponent<WayneAI>();
         var trg = wayne.gameObject.AddComponent<Combustion_Trg_Wayne>();
         trg.hpBar = HealthBarSys.GetInstance();
@@ -51,15 +51,16 @@ public class J18_EnemiesTests : EngineTest
         Engine.Seconds(1.5f);
         Assert.True(priest.transform.position.x < priest.droppableCross.transform.position.x - 0.5f);
 
-        var combustion = player.GetComponent<Combustion>();
-        Engine.Frames(5);
-        var wayneAt = wayne.transform.position;
         var color = wayne.GetComponentInChildren<SpriteRenderer>().color;
-        for (int i = 0; i < 3; i++) trg.Interact(combustion);
+        PowerMgr.GetInstance().mana = PowerMgr.GetInstance().maxMana;
+        player.GetComponent<TargetingMgr>().SetTarget(wayne.gameObject);
+        Press(KeyCode.Alpha4);
+        Assert.True(Engine.RunUntil(() => trg.hpBar.Health < 100f, 200));
+        var wayneAt = wayne.transform.position;
         Engine.Frames(3);
         Assert.Equal(wayneAt, wayne.transform.position);
         Assert.NotEqual(color, wayne.GetComponentInChildren<SpriteRenderer>().color);
-        Assert.Equal(1f, trg.hpBar.Health);
+        Assert.Equal(67f, trg.hpBar.Health);
         Engine.Seconds(2.5f);
         Assert.NotEqual(wayneAt, wayne.transform.position);
         Assert.Equal(color, wayne.GetComponentInChildren<SpriteRenderer>().color);
