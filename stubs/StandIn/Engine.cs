@@ -1,6 +1,6 @@
 // The stand-in engine's driver: the part the host and the tests call (run a frame, set keys, set the data
-// folders, send a contact, build a scene), and the player loop that the engine runs (Awake, OnEnable, Start, FixedUpdate,
-// the physics step, Update, coroutines, Invoke, LateUpdate, OnGUI, destruction, scene loads). Not a Unity name.
+// folders, build a scene), and the player loop that the engine runs (Awake, OnEnable, Start, FixedUpdate,
+// the physics step with its contact messages, Update, coroutines, Invoke, LateUpdate, OnGUI, destruction, scene loads). Not a Unity name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,8 +119,8 @@ namespace StandIn
         public static void Frames(int count) { for (int i = 0; i < count; i++) Frame(); }
         public static void Seconds(float seconds) { float end = Time.unscaledTime + seconds - 1e-4f; while (Time.unscaledTime < end) Frame(); }
 
-        /// <summary>Delivers a contact message (OnTriggerEnter2D, OnCollisionEnter2D, ...) to a GameObject's scripts, disabled ones too, as the physics does.</summary>
-        public static void Contact(GameObject target, string message, object argument)
+        /// <summary>Delivers a contact message (OnTriggerEnter2D, OnCollisionEnter2D) of the physics step to a GameObject's scripts, disabled ones too.</summary>
+        internal static void Contact(GameObject target, string message, object argument)
         {
             foreach (var c in target.components.OfType<MonoBehaviour>().ToArray()) if (c && target.activeInHierarchy) Send(c, message, new[] { argument });
         }

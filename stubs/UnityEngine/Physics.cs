@@ -26,9 +26,10 @@ namespace UnityEngine
         static RaycastHit2D Cast(Vector2 origin, Vector2 direction, float distance, float radius, int layerMask)
         {
             var best = default(RaycastHit2D);
+            direction = direction.normalized;
             foreach (var c in Colliders(layerMask))
             {
-                float t = c.Cast(origin, direction.normalized, radius, out var normal);
+                float t = c.Cast(origin, direction, radius, out var normal);
                 if (t <= distance && (!best || t < best.distance)) best = new RaycastHit2D(c, t, normal);
             }
             return best;
@@ -41,12 +42,13 @@ namespace UnityEngine
         internal static void Step()
         {
             var live = Colliders(-1).ToArray();
+            var onBody = live.Select(c => (bool)c.GetComponent<Rigidbody2D>()).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                 {
                     Collider2D a = live[i], b = live[j];
-                    if (a.gameObject == b.gameObject || (!a.GetComponent<Rigidbody2D>() && !b.GetComponent<Rigidbody2D>()) || !a.Overlaps(b)) continue;
+                    if (a.gameObject == b.gameObject || (!onBody[i] && !onBody[j]) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
                     if (a.isTrigger || b.isTrigger) { Engine.Contact(a.gameObject, "OnTriggerEnter2D", b); Engine.Contact(b.gameObject, "OnTriggerEnter2D", a); }
@@ -143,17 +145,18 @@ namespace UnityEngine
         {
             Vector2 c = Center, h = Half;
             float best = Box(origin, direction, c, h + new Vector2(radius, 0f), out normal);
-            var shapes = new List<(float, Vector2)> { (Box(origin, direction, c, h + new Vector2(0f, radius), out var n), n) };
-            foreach (var corner in new[] { new Vector2(h.x, h.y), new Vector2(-h.x, h.y), new Vector2(h.x, -h.y), new Vector2(-h.x, -h.y) })
-                if (radius > 0f) shapes.Add((Circle(origin, direction, c + corner, radius, out n), n));
-            foreach (var (t, side) in shapes) if (t < best) { best = t; normal = side; }
+            float t = Box(origin, direction, c, h + new Vector2(0f, radius), out var n);
+            if (t < best) { best = t; normal = n; }
+            if (radius > 0f)
+                foreach (var corner in new[] { new Vector2(h.x, h.y), new Vector2(-h.x, h.y), new Vector2(h.x, -h.y), new Vector2(-h.x, -h.y) })
+                    if ((t = Circle(origin, direction, c + corner, radius, out n)) < best) { best = t; normal = n; }
             return best;
         }
     }
 
     public class Collision2D
     {
-        public Collision2D(Collider2D collider) { this.collider = collider; }
+        internal Collision2D(Collider2D collider) { this.collider = collider; }
         public Collider2D collider { get; }
     }
 
