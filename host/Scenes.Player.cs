@@ -1,11 +1,12 @@
-// The game scene's player (body and collider, movement, animation, footsteps, pathfinder, inventory, targeting) with its HUD parts, and the
+// The game scene's player (body and collider, flashlight, movement, animation, footsteps, pathfinder, inventory, targeting) with its HUD parts, and the
 // room layout it walks in (StaticRoomBinding, floors, rooms, persistent items).
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>The player tagged "Player" at a position; the inventory's and the targeting's HUD parts go under hud.</summary>
+    /// <summary>The player tagged "Player" at a position, with the flashlight's night and day lights (blank sprites, off); the
+    /// inventory's and the targeting's HUD parts go under hud.</summary>
     public static GameObject Player(Vector3 position, Transform hud)
     {
         // On a layer of its own, so that the obstacle masks (Default) of the pathfinder and the levitation leave it out.
@@ -20,6 +21,10 @@ public static partial class Scenes
         sprite.transform.SetParent(p.transform, false);
         sprite.AddComponent<AnimationSystem>().animationDB = BlankAnimations("left", "up", "right", "down", "levelup", "tricycle_left", "tricycle_up", "tricycle_right", "tricycle_down");
         p.AddComponent<Telekinesis>();
+        var light = p.AddComponent<Flashlight_Controller>();
+        light.flashlightObj = Obj("flashlight", p.transform, false);
+        light.flashlightDayObj = Obj("flashlight_day", p.transform, false);
+        foreach (var l in new[] { light.flashlightObj, light.flashlightDayObj }) l.AddComponent<SpriteRenderer>();
         p.AddComponent<Movement>();
         p.AddComponent<avatarAnimationMgr>();
         p.AddComponent<FootstepSys>();

@@ -157,6 +157,21 @@ public class J10_InventoryTests : EngineTest
     }
 
     [Fact]
+    public void The_holstered_charged_flashlight_and_its_key_switch_the_players_light()
+    {
+        var p = Game();
+        Inventory.GetInstance().AddItem(typeof(inv_item_ChargedFlashlight), true);
+        var light = p.GetComponent<Flashlight_Controller>().flashlightObj;
+        foreach (var key in new[] { KeyCode.E, KeyCode.F })
+        {
+            Press(key, 2);
+            Assert.True(light.activeSelf);
+            Press(key, 2);
+            Assert.False(light.activeSelf);
+        }
+    }
+
+    [Fact]
     public void The_loaded_gun_hits_the_manual_target_only_along_a_clear_line()
     {
         var p = Game();

@@ -118,10 +118,7 @@ public class J27_CameraTests : EngineTest
         PlayerPrefs.SetInt("set_retroNight", 1);
         World();
         daynight.currentState = DaynightMgr.DayState.Day;
-        var flash = new GameObject("flashlight", typeof(SpriteRenderer));
-        var fl = player.AddComponent<Flashlight_Controller>();
-        fl.flashlightObj = flash;
-        fl.enabled = false;
+        var flash = player.GetComponent<Flashlight_Controller>().flashlightObj;
         var lamp = new GameObject("lamp", typeof(SpriteRenderer));
         var swap = lamp.AddComponent<SetSpriteBasedOnNight>();
         swap.nightSpr = new Sprite { name = "lamp_night" };
