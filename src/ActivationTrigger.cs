@@ -86,20 +86,20 @@ public class ActivationTrigger : MonoBehaviour {
 
 		Bounds newBounds= new Bounds(); 
 		// This reads element 0, so an empty triggers array throws here. Corners are combined in
-		// local space, and only the final two are transformed.
+		// local space, min top-left as CheckInside orders them, and only the final two are transformed.
 		newBounds.min= triggers[0].min;
 		newBounds.max= triggers[0].max;
 		for (int i=1;i< triggers.Length;i++){
-			if (triggers[i].min.x > newBounds.min.x){
+			if (triggers[i].min.x < newBounds.min.x){
 				newBounds.min = new Vector2(triggers[i].min.x, newBounds.min.y);
 			}
-			if (triggers[i].min.y < newBounds.min.y){
+			if (triggers[i].min.y > newBounds.min.y){
 				newBounds.min = new Vector2(newBounds.min.x, triggers[i].min.y);
 			}
-			if (triggers[i].max.x < newBounds.max.x){
+			if (triggers[i].max.x > newBounds.max.x){
 				newBounds.max = new Vector2(triggers[i].max.x, newBounds.max.y);
 			}
-			if (triggers[i].max.y > newBounds.max.y){
+			if (triggers[i].max.y < newBounds.max.y){
 				newBounds.max = new Vector2(newBounds.max.x, triggers[i].max.y);
 			}
 		}

@@ -260,6 +260,8 @@ public class BumpSpeak : MonoBehaviour {
 		if (topicIndex >= topics.Count)
 		{
 			// Go find the first non-chore topic, because chores are handled differently and they cannot be cycled through sequentially...
+			// With no Mundane topic, start over from the first one.
+			topicIndex = 0;
 			for (int i = 0; i < topics.Count; ++i) {
 				if (topics[i].type == Topic.TopicType.Mundane) {
 					topicIndex = i;

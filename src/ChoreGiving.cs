@@ -115,6 +115,14 @@ public class ChoreGiving : MonoBehaviour
 		bs.OnSpeak += AddTask;
 	}
 	
+	void OnDestroy()
+	{
+		if(SavingManager.GetInstance())
+		{
+			SavingManager.GetInstance().OnLoaded -= InitCurrentChore;
+		}
+	}
+	
 	void InitCurrentChore()
 	{
 		// Inactive objects skip this; a load while inactive leaves the old chore index in place.

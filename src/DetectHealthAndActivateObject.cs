@@ -44,8 +44,7 @@ public class DetectHealthAndActivateObject : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// With an empty list this returns false, so the health check can never pass; at least one
-	/// entry is needed.
+	/// With an empty list this returns true, so the gate applies only when objects are listed.
 	/// </summary>
 	bool CheckCanAllowBasedOnDisabled()
 	{
@@ -54,7 +53,7 @@ public class DetectHealthAndActivateObject : MonoBehaviour {
 			if (!requireAtLeastOneDisabled[i].activeInHierarchy) return true;
 		}
 		
-		return false;
+		return requireAtLeastOneDisabled.Length == 0;
 	}
 	
 	// Update is called once per frame

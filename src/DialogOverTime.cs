@@ -117,6 +117,8 @@ public class DialogOverTime : MonoBehaviour
 		// A negative time lets the first line show on the next Update.
 		nextLineTime = -1.0f;
 		isInterrupting = interrupt;
+		// Armed lines replace the initial dialog, which Update's init routine would otherwise load.
+		hasInited = true;
 
 		// Set CustomTrigger after calling Arm, or it is lost here.
 		CustomTrigger = null; //Remove any triggers.

@@ -24,9 +24,8 @@ public static class SaveFileMgr {
 				string[] nameParts = Path.GetFileNameWithoutExtension(currentList[i]).Split('_');
 
 				int index;
-				// Names whose second part is not a number are skipped; a name with no underscore
-				// throws here.
-				if (int.TryParse(nameParts[1], out index)) {
+				// Names with no underscore, or whose second part is not a number, are skipped.
+				if (nameParts.Length > 1 && int.TryParse(nameParts[1], out index)) {
 					if (index > biggestIndex) { biggestIndex = index; }
 				}
 			}

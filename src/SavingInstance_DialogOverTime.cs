@@ -26,9 +26,9 @@ public class SavingInstance_DialogOverTime : SavingInstance_Base
 
         if (dialog.lines.Length > 0)
         {
-            if (dialog.lines.Length < dialog.currentLine)
+            if (dialog.currentLine < dialog.lines.Length)
             {
-                MessageMgr.GetInstance().AddMessage(new MessageMgr.Message(dialog.lines[dialog.currentLine], MessageMgr.MessageType.Dialog));
+                MessageMgr.GetInstance().AddMessage(new MessageMgr.Message(LocalizationSys.GetWithKey(dialog.lines[dialog.currentLine]), MessageMgr.MessageType.Dialog));
             }
         }
 

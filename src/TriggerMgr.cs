@@ -83,13 +83,11 @@ public class TriggerMgr : Area_Base
 	}
 	
 	/// <summary>
-	/// singleActivationOnly disables the zone before any gate is checked, so a blocked first
-	/// attempt still uses up the single activation.
+	/// singleActivationOnly disables the zone once every gate has passed, so a blocked attempt
+	/// keeps the single activation.
 	/// </summary>
 	void ActivateTrg()
 	{
-		if (singleActivationOnly) enabled = false;
-		
 		if (Time.time < lastCall + minRepeatDuration) return;
 		
 		if (!allowAfterComingFromInventory && Time.time < _lastInventoryTime + 1.0f)
@@ -106,6 +104,8 @@ public class TriggerMgr : Area_Base
 			if (!CheckerBases[i].CheckAllowed())
 				return;
 		}
+		
+		if (singleActivationOnly) enabled = false;
 		
 		if (useDelayedTriggering)
 		{

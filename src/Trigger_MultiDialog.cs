@@ -66,7 +66,8 @@ public class Trigger_MultiDialog : MonoBehaviour {
 	/// </summary>
 	float pendMinTime = -1f;
 	/// <summary>
-	/// Counts as playing while lines remain, or until the last timed line's duration has run out.
+	/// Counts as playing while lines remain, then until the last timed line's duration has run out
+	/// or the last interrupt line is closed.
 	/// </summary>
 	public bool IsPlaying() {
 		if (currentLine >= 0 && currentLine < dialogs.Length) return true;
@@ -118,6 +119,7 @@ public class Trigger_MultiDialog : MonoBehaviour {
 	void OnDisable() {
 		// in case someone aborts our dialog sequence
 		currentLine = -1;
+		if (useInterrupt) nextLineTime = 0f;
 		if (_cameraLock) {
 			CameraFollowing.GetInstance().ResetTemporaryTarget();
 			_cameraLock = false;
@@ -128,6 +130,9 @@ public class Trigger_MultiDialog : MonoBehaviour {
 
 		// Not started or already finished: only the end bookkeeping below runs.
 		if (currentLine < 0 || currentLine >= dialogs.Length) {
+			// once the last interrupt line is closed, the sequence no longer counts as playing
+			if (useInterrupt && !DialogMgr.GetInstance().GetIsDialogOpen(null)) nextLineTime = 0f;
+
 			// clear the interrupt camera lock when we're done
 			if (_cameraLock) {
 				if (!DialogMgr.GetInstance().GetIsDialogOpen(null)) {
@@ -198,8 +203,8 @@ public class Trigger_MultiDialog : MonoBehaviour {
 
 			DialogMgr.GetInstance().AddToQueue(newDialog);
 			nextLineTime = Time.time + newDialog.GetDuration();
-			// Infinity keeps IsPlaying true and makes the speaker wait indefinitely, until
-			// ResetExternalWaitTime runs.
+			// Infinity keeps IsPlaying true until the line is closed, and makes the speaker wait
+			// indefinitely, until ResetExternalWaitTime runs.
 			if (useInterrupt) nextLineTime = Mathf.Infinity;
 		}
 

@@ -118,6 +118,8 @@ public class J06_SavingTests : EngineTest
         File.SetLastWriteTime(Path.Combine(Folder, "quicksave_9.sav"), t.AddMinutes(-2));
         File.SetLastWriteTime(Path.Combine(Folder, "quicksave_9x.sav"), t.AddMinutes(-4));
         Assert.Equal(new[] { "level_Setup001", "quicksave_1", "quicksave_9", "quicksave_2", "quicksave_9x" }, SaveFileMgr.GetSavesList().Select(Path.GetFileNameWithoutExtension));
+        File.WriteAllText(Path.Combine(Folder, "backup.sav"), "");
+        Assert.EndsWith("/quicksave_10.sav", SaveFileMgr.GetQuicksaveFilename());
 
         CameraFollowing.GetInstance().SetTargetFor(new GameObject("elsewhere").transform, 5f);
         Press(KeyCode.F5);
@@ -203,6 +205,7 @@ public class J06_SavingTests : EngineTest
         Trip<Confu_Trg_DelayedAlert>(typeof(SavingInstance_DelayedAlertState), (c, on) => { c._running = on; c._start = on ? 5 : 0; }, c => c._running + "" + c._start);
         Trip<Trigger_DelayedGameOver>(typeof(SavingInstance_DelayedGameOverState), (c, on) => c.durationLeft = on ? 2 : 9, c => c.durationLeft);
         Trip<DialogOverTime>(typeof(SavingInstance_DialogOverTime), (c, on) => { c.lines = on ? new[] { "ID0001", "ID0002" } : new string[0]; c.currentLine = on ? 1 : 0; c.hasInited = on; }, c => c.currentLine + string.Join(",", c.lines) + c.hasInited);
+        Assert.Contains("One\nTwo...", Messages());
         Trip<HealthBarSys>(typeof(SavingInstance_EnemyHpBar), (c, on) => c.Health = on ? 30 : 80, c => c.Health, HealthBarSys.GetInstance());
         Trip<FloorIndependentActivator>(typeof(SavingInstance_FloorIndActivator), (c, on) => { c.currentFloor = c.currentFloor ?? new GameObject("floor"); c.isCollected = on; }, c => c.isCollected);
         Trip<IndependentActivator>(typeof(SavingInstance_IndActivator), (c, on) => c.isCollected = on, c => c.isCollected);

@@ -116,6 +116,21 @@ public class J08_WalkingTests : EngineTest
     }
 
     [Fact]
+    public void A_room_of_two_rectangles_is_walked_through_both()
+    {
+        Game(new Vector3(0.5f, 0.5f), () =>
+        {
+            Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(4, 1));
+            var hall = Object.FindObjectOfType<StaticRoomBinding>().transform.Find("Floor1/Hall").GetComponent<ActivationTrigger>();
+            hall.triggers = new[] { hall.triggers[0], new ActivationTrigger.ActTrigger { min = new Vector3(0, 4), max = new Vector3(1, 0) } };
+        });
+        Engine.Frames(2);
+        var path = PlayerPathfinder.GetInstance().EasyGenPath(new Vector3(0.5f, 3.5f), new Vector3(3.5f, 0.5f));
+        Assert.Equal(new Vector3(0.5f, 3.5f), path.First());
+        Assert.Equal(new Vector3(3.5f, 0.5f), path.Last());
+    }
+
+    [Fact]
     public void The_assisted_walk_goes_round_an_obstacle()
     {
         var p = Game(new Vector3(1, 2), () => { Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(6, 4)); Add<BoxCollider2D>("cupboard", 3, 2).size = new Vector2(1, 3); });

@@ -144,6 +144,9 @@ public class J18_EnemiesTests : EngineTest
         var blocker = Obj("blocker", null, false);
         var detect = Add<DetectHealthAndActivateObject>("detect");
         detect.health = 50; detect.targetObject = door; detect.requireAtLeastOneDisabled = new[] { blocker };
+        var gate = new GameObject("gate");
+        var ungated = Add<DetectHealthAndActivateObject>("ungated");
+        ungated.health = 50; ungated.targetObject = gate;
         var notes = Add<SpawnNotes>("organ");
         notes.spawnableobject = new GameObject("note", typeof(ObjectMovementSys));
         notes.spawnableobject.transform.SetParent(prefabs.transform, false);
@@ -152,7 +155,7 @@ public class J18_EnemiesTests : EngineTest
 
         var bar = HealthBarSys.GetInstance();
         Engine.Seconds(1.5f);
-        Assert.False(door.activeSelf);
+        Assert.False(door.activeSelf || gate.activeSelf);
         int shots(string name) => Object.FindObjectsOfType<ObjectMovementSys>().Count(o => o.gameObject.name.StartsWith(name));
         Assert.Equal(0, shots("bullet"));
         Assert.InRange(shots("note"), 3, 4);
@@ -161,7 +164,7 @@ public class J18_EnemiesTests : EngineTest
         Engine.Seconds(1.5f);
         Assert.Equal(50f, bar.Health);
         Assert.True(bar.gameObject.activeSelf);
-        Assert.True(door.activeSelf);
+        Assert.True(door.activeSelf && gate.activeSelf);
         Assert.Equal(1, shots("bullet"));
         Assert.Contains(Object.FindObjectsOfType<ObjectMovementSys>(), o => o.target == player.transform && o.gameObject.name.StartsWith("bullet"));
         hit.OnTrigger();

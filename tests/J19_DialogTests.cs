@@ -102,6 +102,47 @@ public class J19_DialogTests : EngineTest
         Assert.Null(DialogWorld.Line);
         Assert.Equal(1, multi.endTriggerObject.GetComponent<DialogEndFired>().count);
         Assert.Equal(0f, bob.ExternalWaitTime);
+
+        // In interrupt mode it plays until its last line is closed, or until it is switched off.
+        multi.useInterrupt = true;
+        multi.OnTrigger();
+        Engine.Frame();
+        Assert.Equal("Bob: Press [E] to use", DialogWorld.Line);
+        Press(KeyCode.E);
+        Engine.Seconds(0.2f);
+        Assert.Equal("English only", DialogWorld.Line);
+        Assert.True(multi.IsPlaying());
+        Press(KeyCode.E, 10);
+        Assert.Null(DialogWorld.Line);
+        Assert.False(multi.IsPlaying());
+        multi.OnTrigger();
+        Engine.Frame();
+        multi.gameObject.SetActive(false);
+        Assert.False(multi.IsPlaying());
+    }
+
+    [Fact]
+    public void Topics_start_over_without_a_mundane_one_and_armed_lines_show_at_once()
+    {
+        Game();
+        var ann = DialogWorld.Npc("Ann", new Vector3(0.2f, 0));
+        ann.topics.Add(new BumpSpeak.Topic("news", new[] { "ID0001" }) { type = BumpSpeak.Topic.TopicType.Important });
+        Engine.Frame();
+        TargetingMgr.GetInstance().SetTarget(ann.gameObject);
+        for (int i = 0; i < 2; i++)
+        {
+            Press(KeyCode.E);
+            Engine.Frame();
+            Assert.Equal("Ann: Press [E] to use", DialogWorld.Line);
+            Press(KeyCode.E, 10);
+        }
+
+        // A speaker armed before its first Update says the armed line, not its initial dialog.
+        var eve = DialogWorld.Npc("Eve", new Vector3(3, 0)).GetComponent<DialogOverTime>();
+        eve.initialDialog = new[] { "ID0003" };
+        eve.Arm("ID0001");
+        Engine.Frame();
+        Assert.Equal("Eve: Press [E] to use", DialogWorld.Line);
     }
 
     [Fact]

@@ -81,6 +81,28 @@ public class J20_JournalTests : EngineTest
     }
 
     [Fact]
+    public void A_chore_giver_gone_from_the_scene_is_left_out_of_later_loads()
+    {
+        Start(new[] { Chore("Clean room", 10) });
+        var mom = DialogWorld.Npc("Mom", new Vector3(3, 0));
+        var giving = mom.gameObject.AddComponent<ChoreGiving>();
+        giving.chores = new[] { "Clean room" };
+        giving.overrideLines = new string[0];
+        giving.finishedTrigger = "OnTrigger";
+        var done = mom.gameObject.AddComponent<TrgRecorder>();
+        Engine.Frame();
+        Jm.StartChore(0);
+        Jm.chores[0].finished = true;
+        Engine.Frame();
+        Assert.Equal(1, done.fired);
+        Press(KeyCode.F5);
+        Object.Destroy(mom.gameObject);
+        Engine.Frame();
+        Press(KeyCode.F9, 2);
+        Assert.Equal(1, done.fired);
+    }
+
+    [Fact]
     public void Journal_opens_shows_its_pages_and_highlights_new_entries()
     {
         Start(new[] { Chore("Clean room", 50), Chore("Other", 50) }, Page(2), Page(3));

@@ -103,10 +103,9 @@ public class J22_TriggersTests : EngineTest
 
         Engine.Seconds(2f);
         Assert.Equal(0, rec.fired);
-        Assert.False(zone.enabled);
+        Assert.True(zone.enabled);
 
         gates[1].allow = true;
-        zone.enabled = true;
         Engine.Seconds(0.9f);
         Assert.Equal(0, rec.fired);
         Engine.Seconds(1.5f);
