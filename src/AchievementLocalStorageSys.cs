@@ -229,6 +229,7 @@ public class AchievementLocalStorageSys : MonoBehaviour
 		//This item was never used before?
 		if(!File.Exists(AchievementLocalFilename)) {
 			File.WriteAllText(AchievementLocalFilename, item + "=" + val + System.Environment.NewLine);
+			AutoCheckerTick();
 			return;
 		}
 		
@@ -260,6 +261,7 @@ public class AchievementLocalStorageSys : MonoBehaviour
 		//This item was never used before?
 		if(!File.Exists(AchievementLocalFilename)) {
 			File.WriteAllText(AchievementLocalFilename, item + "=1" + System.Environment.NewLine);
+			AutoCheckerTick();
 			return;
 		}
 		

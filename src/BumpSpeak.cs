@@ -544,7 +544,7 @@ public class BumpSpeak : MonoBehaviour {
 							TriggerSpeech();
 						} else {
 							Debug.Log("The speech target has moved away from the trigger radius, retargeting to the new location...");
-							if (route.GetVisible()) {
+							if (!route || route.GetVisible()) {
 								Movement.GetInstance().RetargetPathfinding(this.transform.position);
 							}
 						}

@@ -19,7 +19,7 @@ public class DaynightMgr : MonoBehaviour {
     // Use this for initialization
     private void Awake()
     {
-        if (instance != null) Destroy(this);
+        if (instance != null) { Destroy(this); return; }
         instance = this;
 
     }

@@ -117,7 +117,7 @@ public class FireballSys : MonoBehaviour {
 		GetComponent<Renderer>().enabled = rendering;
 		
 		if(Time.time >= spawnTime + life) {
-			Destroy(gameObject);
+			KillReally();
 			return;
 		}
 		

@@ -43,8 +43,8 @@ public class SavingInstance_AniSetPrefix : SavingInstance_Base {
 		NpcAnimationMgr anMan = GetComponent<NpcAnimationMgr>();
 
 		// The prefix is compared before it is overwritten, so the set is refreshed only when the
-		// prefix changes.
-		bool refreshNeeded = anMan.Prefix != loadData.prefix;
+		// prefix changes to the one restored below.
+		bool refreshNeeded = anMan.Prefix != (loadData.initPref ? loadData.prefix : anMan.initialPrefix);
 
 		anMan.initialPrefixSet = loadData.initPref;
 

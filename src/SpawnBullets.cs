@@ -94,9 +94,9 @@ public class SpawnBullets : MonoBehaviour {
 		}
 	}
 
-	public void RemoveHealth() {
-		// Four calls from 100 reach 0, which stops shooting.
-		terrenceHealth -= 25;
+	public void RemoveHealth(float amount) {
+		// At the default 25, four calls from 100 reach 0, which stops shooting.
+		terrenceHealth -= amount;
 	}
 
 }

@@ -29,6 +29,17 @@ public class Trigger_Poster : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy() {
+		if (SavingManager.GetInstance()) {
+			SavingManager.GetInstance().OnLoaded -= this.BreakOff;
+			SavingManager.GetInstance().OnSaved -= this.BreakOff;
+		}
+
+		if (SetupManager.GetInstance()) {
+			SetupManager.GetInstance().OnSetupActivated -= this.BreakOff;
+		}
+	}
+
 	public void OnTrigger() {
 		// Ignored while a menu is open, in both directions.
 		if (MenuStacking.GetInstance().IsMenuOpen()) return;

@@ -20,7 +20,7 @@ void Update () {
 
 public void OnTrigger() {
 	Debug.Log ("Removing Health");
-	// Throws if bulletscript is unset; amount is not passed on.
-	bulletscript.SendMessage ("RemoveHealth");
+	// Throws if bulletscript is unset.
+	bulletscript.SendMessage ("RemoveHealth", amount);
 }
 }

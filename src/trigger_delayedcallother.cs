@@ -26,6 +26,8 @@ public class Trigger_DelayedCallOther : MonoBehaviour {
 			Exec();
 		} else {
 			timer = delay;
+			// A countdown already running starts over instead of ticking twice.
+			CancelInvoke("WaiterTick");
 			InvokeRepeating("WaiterTick", 0, timerTick);
 		}
 	}
