@@ -84,14 +84,16 @@ public class CameraFadeSys : MonoBehaviour
 		{
 			float num = Time.time - beginTime;
 			// The callback fires once, only after both the ramp and the freeze have elapsed.
+			// It is cleared first, so a fade the callback starts plays on.
 			if (num > curFade.duration + curFade.endFreezeDuration)
 			{
-				if (curFade.callback != null)
-				{
-					curFade.callback();
-				}
+				ParamData.CB callback = curFade.callback;
 				curFade = null;
 				base.enabled = false;
+				if (callback != null)
+				{
+					callback();
+				}
 			}
 		}
 	}

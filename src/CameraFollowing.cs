@@ -323,8 +323,8 @@ public class CameraFollowing : MonoBehaviour
 		if ((bool)lastTarget)
 		{
 			seconds -= DeltaTime;
-			// A temporary target ends on timeout or as soon as its object is deactivated.
-			if (seconds < 0f || !TargetAccessor.gameObject.activeSelf)
+			// A temporary target ends on timeout or as soon as its object is deactivated or destroyed.
+			if (seconds < 0f || !TargetAccessor || !TargetAccessor.gameObject.activeSelf)
 			{
 				TargetAccessor = lastTarget;
 				lastTarget = null;

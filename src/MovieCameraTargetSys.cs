@@ -61,9 +61,9 @@ public class MovieCameraTargetSys : MonoBehaviour
 			//fly towards next checkpoint
 			{
 				Vector3 dir = checkpoints[currentIndex].position - transform.position;
-				transform.Translate(dir.normalized * checkpoints[currentIndex].speedToHere * Time.deltaTime, Space.World);
+				transform.Translate(dir.normalized * Mathf.Min(checkpoints[currentIndex].speedToHere * Time.deltaTime, dir.magnitude), Space.World);
 				// Distance is measured before this frame's move, so arrival is seen a frame late;
-				// too high a speed may overshoot the 0.1 radius and oscillate.
+				// the step stops at the checkpoint, so a fast leg does not overshoot it.
 				if (dir.magnitude < 0.1f) //close to destination
 				{
 					//pause at destination

@@ -53,6 +53,10 @@ public class J27_CameraTests : EngineTest
         Assert.False(faded);
         Engine.Seconds(0.2f);
         Assert.True(faded);
+        bool chained = false;
+        CameraFadeSys.GetInstance().Fade(new CameraFadeSys.ParamData { duration = 0.2f, callback = () => CameraFadeSys.GetInstance().Fade(new CameraFadeSys.ParamData { duration = 0.2f, callback = () => chained = true }) });
+        Engine.Seconds(0.6f);
+        Assert.True(chained);
 
         var blind = BlindfoldFadeSys.GetInstance();
         blind.StartFade();
@@ -82,6 +86,12 @@ public class J27_CameraTests : EngineTest
         Engine.Frame();
         target.SetActive(false);
         Engine.Frame();
+        Assert.Same(player.transform, cam.TargetAccessor);
+        target = new GameObject("gone");
+        cam.SetTargetFor(target.transform, 10f);
+        Engine.Frame();
+        Object.Destroy(target);
+        Engine.Frames(2);
         Assert.Same(player.transform, cam.TargetAccessor);
 
         cam.SetTargetFor(new GameObject("other").transform, 10f);
