@@ -221,8 +221,9 @@ public class AnimationSystem : MonoBehaviour
 	/// </summary>
 	public void Stop()
 	{
-		// Only the clip is cleared; isPlaying and the index keep their last values.
+		// The index keeps its last value.
 		this._current = null;
+		this._isPlaying = false;
 	}
 
 

@@ -710,11 +710,11 @@ public class FullMotionVideo : Menu_Base
             return false;
         }
         VideoType m = GetMovieFromQueue(0);
+        RemoveFromQueue(0);
         if (m != null)
         {
             Play(m);
             PlayAssocMusic();
-            RemoveFromQueue(0);
             queueEnded = false;
             return true;
         }
@@ -840,7 +840,7 @@ public class FullMotionVideo : Menu_Base
                 if (fmvSkipMsg)
                 {
                     fmvSkipMsg.SetActive(value);
-                    fmvSkipMsg.GetComponentInChildren<uiLocLine>().SetLocLine();
+                    fmvSkipMsg.GetComponentInChildren<uiLocLine>(true).SetLocLine();
                 }
                 _lastVis = value;
             }

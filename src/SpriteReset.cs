@@ -32,8 +32,8 @@ public class SpriteReset : MonoBehaviour
 	
 	void Update()
 	{
-		// Whenever no animation is playing, the sprite goes back to the target one, every frame.
-		if (!GetComponent<AnimationSystem>().isPlaying)
+		// Whenever its AnimationSystem plays nothing, the sprite goes back to the target one, every frame.
+		if (anisys && !anisys.isPlaying)
 		{
 			ResetSprite();
 		}

@@ -46,6 +46,7 @@ public class J23_CutscenesTests : EngineTest
         ani.triggerHost = host;
         go.AddComponent<AnimationBasedOffset>().animationList = new[] { new AnimationBasedOffset.DataSet { animationName = "fall", localPos = new Vector3(0, 1, 0) } };
         go.AddComponent<SpriteReset>().targetSprite = new Sprite();
+        Make("Still", typeof(SpriteReset));
         var ui = Make("Head", typeof(Image));
         var anim = ui.AddComponent<uiSpriteAnimator>();
         anim.sprites = new[] { new Sprite(), new Sprite() };
@@ -72,6 +73,7 @@ public class J23_CutscenesTests : EngineTest
         Assert.False(ani.isPlaying);
         Assert.Same(go.GetComponent<SpriteReset>().targetSprite, ren.sprite);
         Assert.Null(ani.GetByKey("run"));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -88,6 +90,8 @@ public class J23_CutscenesTests : EngineTest
             kill.SetActive(false);
         });
         var fmv = FullMotionVideo.GetInstance();
+        fmv.fmvSkipMsg = Obj("skipMsg", null, false);
+        Obj("line", fmv.fmvSkipMsg.transform).AddComponent<Text>().gameObject.AddComponent<uiLocLine>();
         var frames = new Texture[] { new Texture2D(), new Texture2D() };
         fmv.m_movies.Add(new FullMotionVideo.VideoContainer { m_name = "drop", m_sprite = new FullMotionVideo.SpriteVideo { frames = frames, sounds = new AudioClip[0], frameEndTimes = new[] { 0.5f, 1f }, subtitles = new string[0], subtitleType = new MessageMgr.MessageType[0], subShowTimes = new float[0], subtitleDurations = new float[0] } });
         fmv.m_inGameSequences.Add(new FullMotionVideo.InGameSequence { m_name = "kill", m_aniSeqSys = seq });
@@ -118,6 +122,13 @@ public class J23_CutscenesTests : EngineTest
         Assert.Equal(2, ends);
         Assert.False(seqGo.activeSelf);
         Assert.Equal(2, kill.GetComponent<TrgRecorder>().ended);
+        Engine.Frames(5);
+        Assert.False(fmv.fmvSkipMsg.activeSelf);
+
+        fmv.m_sequences.Add(new FullMotionVideo.Sequence { m_name = "lost", sequence = new[] { "missing", "drop" } });
+        fmv.PlaySequence("lost", () => ends++);
+        Assert.True(Engine.RunUntil(() => ends == 3, 200));
+        Assert.False(fmv.IsMenuOpen());
     }
 
     [Fact]
