@@ -133,7 +133,7 @@ public class AudioMgr : MonoBehaviour
 	// Get volume.
 	private float SoundVolume 
 	{
-		get{ return PlayerPrefs.GetFloat((type == VolumeType.Music ? musicVolume : sfxVolume), 50f); }
+		get{ return PlayerPrefs.GetFloat((type == VolumeType.Music ? musicVolume : sfxVolume), 1f); }
 	}
 
 

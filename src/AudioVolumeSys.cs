@@ -17,8 +17,8 @@ public class AudioVolumeSys : MonoBehaviour {
 
 	float SoundVolume{
 		get{
-			// Defaults to 50 when unset, and the result multiplies the clip's own starting volume.
-			return PlayerPrefs.GetFloat((type == VolumeType.Music)?musicVolume:sfxVolume, 50.0f);
+			// Defaults to 1 (full) when unset, and the result multiplies the clip's own starting volume.
+			return PlayerPrefs.GetFloat((type == VolumeType.Music)?musicVolume:sfxVolume, 1.0f);
 		}
 	}
 
@@ -43,10 +43,11 @@ public class AudioVolumeSys : MonoBehaviour {
 
 	void Fetch(){
 		if(source){
+			bool wasEnabled = source.enabled;
 			source.enabled = SoundEnabled;
 
 			// Restarts playback after re-enabling, since disabling the source stops it.
-			if(!source.isPlaying && source.enabled){
+			if(!wasEnabled && !source.isPlaying && source.enabled){
 				source.Play();
 			}
 

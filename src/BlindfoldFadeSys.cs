@@ -115,6 +115,10 @@ public class BlindfoldFadeSys : MonoBehaviour
 
 	public void CancelFade()
 	{
+		if (IsInProgress && isVolumeMuting)
+		{
+			InGameMusicSys.GetInstance().SetMusicVolume(1f);
+		}
 		progress = 0f;
 		IsInProgress = false;
 		CurrentPhase = 0;

@@ -31,7 +31,7 @@ public class ContinuousSound : MonoBehaviour {
 
 	private float SoundVolume{
 		get {
-			return PlayerPrefs.GetFloat("set_sound_volume", 50.0f);
+			return PlayerPrefs.GetFloat("set_sound_volume", 1.0f);
 		}
 	}
 

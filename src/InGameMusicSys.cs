@@ -57,7 +57,7 @@ public class InGameMusicSys : MonoBehaviour {
 	
 	private float SoundVolume {
 		get {
-			return PlayerPrefs.GetFloat (type==VolumeType.Music?musicVolume:sfxVolume,50);
+			return PlayerPrefs.GetFloat (type==VolumeType.Music?musicVolume:sfxVolume,1);
 		}
 	}
 
