@@ -22,7 +22,8 @@ public class BrightnessPostProcess : MonoBehaviour
 		if (!ppMat)
 		{
 			// The material is created on first render and kept for later frames.
-			ppMat = new Material(Shader.Find("Custom/PostProcess/Brightness"));
+			Shader shader = Shader.Find("Custom/PostProcess/Brightness");
+			ppMat = shader ? new Material(shader) : null;
 			if (!ppMat)
 			{
 				// Disabling the component stops further attempts each frame.

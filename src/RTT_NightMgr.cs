@@ -56,6 +56,7 @@ public class RTT_NightMgr : MonoBehaviour
             {
                 // clear
                 lightmap.Release();
+                Destroy(lightmap);
 
                 // recreate
                 lightmap = new RenderTexture(Screen.width,
@@ -68,6 +69,7 @@ public class RTT_NightMgr : MonoBehaviour
 
                 // clear
                 shadowTex.Release();
+                Destroy(shadowTex);
 
                 // recreate
                 shadowTex = new RenderTexture(Screen.width,
@@ -160,6 +162,9 @@ public class RTT_NightMgr : MonoBehaviour
         if (nightShadowCam)
             Destroy(nightShadowCam.gameObject);
 
+        // Dropped at once, so an Activate in the same frame makes new cameras.
+        nightLightmapCam = null;
+        nightShadowCam = null;
         isEnabled = false;
     }
 
@@ -178,7 +183,8 @@ public class RTT_NightMgr : MonoBehaviour
 
         if (!ppMat)
         {
-            ppMat = new Material(Shader.Find("Custom/PostProcess/Nightmask"));
+            Shader shader = Shader.Find("Custom/PostProcess/Nightmask");
+            ppMat = shader ? new Material(shader) : null;
             // Disabling the component stops further OnRenderImage calls, so the lookup is not
             // retried each frame.
             if (!ppMat)

@@ -58,7 +58,8 @@ public class RetroPostProcess : MonoBehaviour
 
 		if (!ppMat)
 		{
-			ppMat = new Material(Shader.Find("Custom/PostProcess/Retro"));
+			Shader shader = Shader.Find("Custom/PostProcess/Retro");
+			ppMat = shader ? new Material(shader) : null;
 
 			if (!ppMat)
 			{

@@ -161,5 +161,17 @@ public class J27_CameraTests : EngineTest
         Engine.Send(night, "OnRenderImage", new object[] { new RenderTexture(1, 1, 0), new RenderTexture(1, 1, 0) });
         Assert.Equal(0f, night.nightDarkness);
         Assert.Equal(night.night_retro_post_threshold, night.threshold);
+
+        var roomA = Obj("nightRoomA");
+        roomA.AddComponent<RoomNightForceSys>();
+        var roomB = Obj("nightRoomB", null, false);
+        roomB.AddComponent<RoomNightForceSys>();
+        Engine.Frame();
+        roomA.SetActive(false);
+        roomB.SetActive(true);
+        Engine.Frame();
+        night.threshold = 1f;
+        Engine.Send(night, "OnRenderImage", new object[] { new RenderTexture(1, 1, 0), new RenderTexture(1, 1, 0) });
+        Assert.Equal(night.night_retro_post_threshold, night.threshold);
     }
 }
