@@ -481,7 +481,7 @@ public class DebugMgr : MonoBehaviour
             // Prefix check: input that diverges from the code clears the sequence, and the
             // diverging character is dropped too. E.g. with "cheat", typing "chcheat" fails, since
             // "chc" resets and "h" then mismatches.
-            if (allowDebugConsole.Substring(0, unlockSeq.Length) != unlockSeq) unlockSeq = string.Empty; // reset seq if mismatch
+            if (unlockSeq.Length > allowDebugConsole.Length || allowDebugConsole.Substring(0, unlockSeq.Length) != unlockSeq) unlockSeq = string.Empty; // reset seq if mismatch
             if (allowDebugConsole == unlockSeq)
             {
                 DebugAllowed = true;

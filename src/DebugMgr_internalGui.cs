@@ -136,6 +136,12 @@ public class DebugMgr_internalGui : MonoBehaviour
         ResetFrametimeGraph();
     }
 
+    void OnDestroy()
+    {
+        // The HideAndDontSave line material outlives the scene unless destroyed here.
+        if (lineMat) Destroy(lineMat);
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -221,9 +227,10 @@ public class DebugMgr_internalGui : MonoBehaviour
 
             // Get the min, max and avg frametime values to draw the graph correctly
             float min = MinFrametime;
-            // This is 0 when all samples are equal, and the divisions by diff below then give NaN
-            // or infinity.
+            // Equal samples give 0; the range is then 1, as for an empty list, so the divisions by
+            // diff below stay finite.
             float diff = MaxFrametime - min;
+            if (diff == 0) diff = 1;
             // This works out to (min + max) / 2. It is not the sample average.
             float avg = (min + diff) / 2.0f;
 

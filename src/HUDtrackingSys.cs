@@ -100,11 +100,10 @@ public class HUDtrackingSys : MonoBehaviour {
 
     void Update()
     {
-        // This check runs before the null guard below, so with this flag set a missing parent
-        // throws here.
+        // With this flag set, a destroyed parent removes the marker too.
         if (destroyWhenParentIsDisabled)
         {
-            if (!parent.gameObject.activeInHierarchy)
+            if (!parent || !parent.gameObject.activeInHierarchy)
             {
                 Destroy(gameObject);
             }

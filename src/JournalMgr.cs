@@ -822,9 +822,9 @@ public class JournalMgr : Menu_Base {
 				}
 			}
 
-			// Only reached on an open action. Opening always lands on the main page; the
-			// notification path's SetCurrentPage only controls the page objects and selection.
-			if (isOpen)
+			// Only reached on an open action. Opening lands on the main page, unless the
+			// notification path's SetCurrentPage opened the kill page.
+			if (isOpen && !hook.killPage.activeSelf)
 				currentPage = -1;
 		}
 	}
@@ -835,9 +835,9 @@ public class JournalMgr : Menu_Base {
 
 	
 	public void RegisterLine(string prefix, string id, string suffix){
-		// Trims only when the count is already above the limit, so after the add the list holds up
-		// to maxLinesRemembered + 1 lines.
-		if (linesHistory.Count > maxLinesRemembered) {
+		// Trims once the count has reached the limit, so after the add the list holds up to
+		// maxLinesRemembered lines.
+		if (linesHistory.Count >= maxLinesRemembered) {
 			linesHistory.RemoveAt (0);
 		}
 
@@ -1180,7 +1180,7 @@ public class JournalMgr : Menu_Base {
 			}
 
 			// A page counts as finished once all of its hints are visible.
-			if (killPages[currentPage].hints.Length == killPages[currentPage].hintsVisible) {
+			if (killPages[currentPage].hints.Length <= killPages[currentPage].hintsVisible) {
 				stats.SetPageAsRead(currentPage);
 			}
 

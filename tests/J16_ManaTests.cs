@@ -120,6 +120,11 @@ public class J16_ManaTests : EngineTest
         Engine.Frame();
         Assert.True(((RectTransform)icon.transform).anchoredPosition.x > at.x);
         Assert.Equal(hudIconSpawner.GetInstance().transform, icon.transform.parent);
+        var marker = hudIconSpawner.GetInstance().Spawn(Obj("gone").transform, hudIconSpawner.SpawnType.NewLines).GetComponent<HUDtrackingSys>();
+        marker.destroyWhenParentIsDisabled = true;
+        UnityEngine.Object.Destroy(marker.parent.gameObject);
+        Engine.Frames(2);
+        Assert.False(marker);
 
         var arrowRen = arrow.GetComponent<SpriteRenderer>();
         Assert.False(arrowRen.enabled);

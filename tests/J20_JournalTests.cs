@@ -103,6 +103,8 @@ public class J20_JournalTests : EngineTest
         Assert.Equal("English only", h.killHints[1].text);
         Assert.Equal("", h.killHints[2].text);
         Assert.Equal("One\nTwo...", h.riddleText.text);
+        Press(KeyCode.Escape);
+        Assert.True(Jm.IsMenuOpen() && h.mainPage.activeSelf && !h.killPage.activeSelf);
 
         // The main page: chapter, band, the started chore revealed, the finished one's tick animated once.
         Jm.SetCurrentPage(-1);

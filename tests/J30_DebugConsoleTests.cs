@@ -18,6 +18,9 @@ public class J30_DebugConsoleTests : EngineTest
         Press(KeyCode.P);
         Assert.Equal("Setup001", setups.currentSetup);
 
+        Type("chea");
+        Engine.SetKeys(KeyCode.T, KeyCode.X); Engine.Frame();
+        Assert.False(DebugMgr.DebugAllowed);
         Type("chxcheat");
         Assert.True(DebugMgr.DebugAllowed);
         Press(KeyCode.P);
