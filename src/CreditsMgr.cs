@@ -72,9 +72,9 @@ public class CreditsMgr : MonoBehaviour
 
             if (Input.anyKey || anAxis)
             {
-                // While any key or an axis beyond 0.5 is held, the next tick waits tickSpeed times
-                // fastMod.
-                timer = tickSpeed * fastMod;
+                // While any key or an axis beyond 0.5 is held, the next tick waits tickSpeed divided
+                // by fastMod.
+                timer = tickSpeed / fastMod;
             }
 
             TickScroll();

@@ -69,12 +69,11 @@ public class CustomButton
     {
         int hash = 13;
         hash = hash * 7 + name.GetHashCode();
-        // Arrays hash by reference, so two buttons that are Equal can hash differently; keep this
-        // in mind before using them as dictionary keys.
-        hash = hash * 7 + bcode.GetHashCode();
+        // Arrays count by their lengths, as Equals compares their contents.
+        hash = hash * 7 + bcode.Length;
         hash = hash * 7 + keyID.GetHashCode();
-        hash = hash * 7 + axis.GetHashCode();
-        hash = hash * 7 + axisSidePositive.GetHashCode();
+        hash = hash * 7 + axis.Length;
+        hash = hash * 7 + axisSidePositive.Length;
         return hash;
     }
 

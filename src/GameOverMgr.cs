@@ -130,7 +130,7 @@ public class GameOverMgr : Menu_Base {
 			GameObject curSel = evSys.currentSelectedGameObject;
 			if (curSel) {
 				//check if current selected is in this menu
-				if (curSel.transform.parent.parent.gameObject != ui_gameOverRoot)
+				if (curSel.transform.parent.parent != ui_gameOverRoot.transform)
 					evSys.SetSelectedGameObject (ui_hook_selectionTrg);
 			} else {
 				evSys.SetSelectedGameObject (ui_hook_selectionTrg);

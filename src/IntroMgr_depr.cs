@@ -41,6 +41,7 @@ public class IntroMgr_depr : MonoBehaviour {
             currentStarted = Time.time;
             if (curFrame >= splashImages.Length) {
                 Finish();
+                return;
             }
         }
         // Set every frame so the cursor stays locked and hidden for the whole intro.

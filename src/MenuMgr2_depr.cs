@@ -76,10 +76,11 @@ public class MenuMgr2_depr : Menu_Base {
         }
 
         public void Apply(){
-            // Only quality level and vsync are passed to the engine here. The other fields go to
-            // PlayerPrefs through Save.
+            // Quality level, vsync, resolution and fullscreen are passed to the engine here. The
+            // other fields go to PlayerPrefs through Save.
             QualitySettings.SetQualityLevel(set_detail_level, true);
             QualitySettings.vSyncCount = set_vsync? 1:0;
+            Screen.SetResolution(Screen.resolutions[set_resolution_index].width, Screen.resolutions[set_resolution_index].height, set_fullscreen);
         }
     }
 
@@ -172,9 +173,9 @@ public class MenuMgr2_depr : Menu_Base {
     }
 
     void Awake () {
-        // When more than one MenuMgr object exists, this object is destroyed and never becomes
+        // When more than one MenuMgr2_depr object exists, this object is destroyed and never becomes
         // instance. Otherwise it lives across scene loads.
-        if(FindObjectsOfType(typeof(MenuMgr)).Length > 1){
+        if(FindObjectsOfType(typeof(MenuMgr2_depr)).Length > 1){
             Destroy(gameObject);
             return;
         }else{
@@ -532,8 +533,7 @@ public class MenuMgr2_depr : Menu_Base {
 
         for(int i=0;i<_inman.buttonList.Count;i++){
             CustomButton tmpcb = new CustomButton();
-            tmpcb.name = _inman.buttonList[i].name;
-            tmpcb.bcode = _inman.buttonList[i].bcode;
+            tmpcb.CopyFrom(_inman.buttonList[i]);
             inputOptionsData.buttonListLocal.Add(tmpcb);
         }
 
@@ -550,7 +550,7 @@ public class MenuMgr2_depr : Menu_Base {
             GUILayout.Label(inputOptionsData.buttonListLocal[i].name, GUILayout.Width(leftSideWidth));
             GUILayout.FlexibleSpace();
 
-            string bcodeName = inputOptionsData.buttonListLocal[i].bcode.ToString();
+            string bcodeName = string.Join(", ", inputOptionsData.buttonListLocal[i].bcode);
             // pendingForKey is -1 when no row is waiting for a key. Clicking the waiting row again
             // cancels it.
             if(inputOptionsData.pendingForKey == i){
@@ -583,8 +583,7 @@ public class MenuMgr2_depr : Menu_Base {
             _inman.buttonList.Clear();
             for(int i=0;i<inputOptionsData.buttonListLocal.Count;i++){
                 CustomButton tmpcb = new CustomButton();
-                tmpcb.name = inputOptionsData.buttonListLocal[i].name;
-                tmpcb.bcode = inputOptionsData.buttonListLocal[i].bcode;
+                tmpcb.CopyFrom(inputOptionsData.buttonListLocal[i]);
                 _inman.buttonList.Add(tmpcb);
             }
             ApplyInputSettings();
@@ -600,8 +599,10 @@ public class MenuMgr2_depr : Menu_Base {
         GUILayout.EndHorizontal();
 
         if(inputOptionsData.pendingForKey >= 0 && Event.current.type == EventType.KeyDown){
-            if(Event.current.keyCode != KeyCode.Escape || Event.current.keyCode != KeyCode.Space)
-                inputOptionsData.pendingForKey = -1;
+            // Any key ends the waiting state; a key other than Escape and Space becomes the row's key.
+            if(Event.current.keyCode != KeyCode.Escape && Event.current.keyCode != KeyCode.Space)
+                inputOptionsData.buttonListLocal[inputOptionsData.pendingForKey].bcode[0] = Event.current.keyCode;
+            inputOptionsData.pendingForKey = -1;
 
             if(Event.current.keyCode == KeyCode.UpArrow){
                 guiSelectionIndex++;

@@ -135,6 +135,7 @@ public class MenuMgr_depr : MonoBehaviour
 				PlayerPrefs.SetFloat("set_music_volume",set_music_volume);
 				PlayerPrefs.SetInt("set_invert_mouse",(set_invert_mouse?1:0));
 				PlayerPrefs.SetFloat("set_mouse_sensitivity",set_mouse_sensitivity);
+				Screen.SetResolution(Screen.resolutions[set_resolution_index].width,Screen.resolutions[set_resolution_index].height,set_fullscreen);
 			}
 			//Otherwise, it's called from class setup
 			QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("set_detail_level",QualitySettings.names.Length-1),true);
@@ -276,8 +277,7 @@ public class MenuMgr_depr : MonoBehaviour
 		InputManager im = GetComponent<InputManager>();
 		for(int i = 0;i<im.buttonList.Count;i++){
 			CustomButton c = new CustomButton();
-			c.name = im.buttonList[i].name;
-			c.bcode =im.buttonList[i].bcode;
+			c.CopyFrom(im.buttonList[i]);
 			buttonListLocal.Add(c);
 		}
 
@@ -291,12 +291,12 @@ public class MenuMgr_depr : MonoBehaviour
 
 	 
 	/// <summary>
-	/// If more than one MenuMgr exists, this object is destroyed before DontDestroyOnLoad, leaving
+	/// If more than one MenuMgr_depr exists, this object is destroyed before DontDestroyOnLoad, leaving
 	/// only one across scenes.
 	/// </summary>
 	void Start () {
 		//In case we have some out there, destroy it
-		if(FindObjectsOfType<MenuMgr>().Length>1){
+		if(FindObjectsOfType<MenuMgr_depr>().Length>1){
 				Destroy(gameObject);
 				return;
 		}
@@ -379,7 +379,7 @@ public class MenuMgr_depr : MonoBehaviour
 				GUILayout.Label(buttonListLocal[i].name,GUILayout.Width(w0));
 				GUILayout.FlexibleSpace();
 
-				string btnname=buttonListLocal[i].bcode.ToString();
+				string btnname=string.Join(", ",buttonListLocal[i].bcode);
 				if(pendingForKey==i) { //While waiting for a key, the button shows a prompt instead of the binding
 					btnname="Press a key...";
 				}
@@ -403,8 +403,7 @@ public class MenuMgr_depr : MonoBehaviour
 						im.buttonList.Clear();
 						for(int i = 0;i<buttonListLocal.Count;i++){
 							CustomButton c = new CustomButton();
-							c.name = buttonListLocal[i].name;
-							c.bcode =buttonListLocal[i].bcode;
+							c.CopyFrom(buttonListLocal[i]);
 							im.buttonList.Add(c);
 						}
 						ApplyInputSettings();
@@ -420,9 +419,10 @@ public class MenuMgr_depr : MonoBehaviour
 
 			//Redraw the buttons in the next event
 			if(pendingForKey>=0) {
-				// Any key other than Escape ends the waiting state. Escape is left alone here
-				// because Update also uses it to toggle the menu.
+				// Any key other than Escape becomes the row's key and ends the waiting state. Escape
+				// is left alone here because Update also uses it to toggle the menu.
 				if (Event.current.isKey && Event.current.keyCode != KeyCode.Escape) {
+					buttonListLocal[pendingForKey].bcode[0]=Event.current.keyCode;
 					pendingForKey=-1;
 				}
 			} 

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class uiCombineEffect : MonoBehaviour {
     GameObject go1, go2;
+    Material mat1, mat2;
     float duration = 0.25f, timer = 0f;
     Vector3 p1, p2;
 
@@ -44,9 +45,9 @@ public class uiCombineEffect : MonoBehaviour {
         p1 = go1.transform.position;
         p2 = go2.transform.position;
         
-        // Each ghost gets its own Material instance.
-        go1.GetComponent<Image>().material = new Material(Shader.Find("UI/Inventory Overlay Effect"));
-        go2.GetComponent<Image>().material = new Material(Shader.Find("UI/Inventory Overlay Effect"));
+        // Each ghost gets its own Material instance, destroyed with the ghosts.
+        go1.GetComponent<Image>().material = mat1 = new Material(Shader.Find("UI/Inventory Overlay Effect"));
+        go2.GetComponent<Image>().material = mat2 = new Material(Shader.Find("UI/Inventory Overlay Effect"));
     }
 
     /// <summary>
@@ -59,6 +60,8 @@ public class uiCombineEffect : MonoBehaviour {
     void Wipe() {
         if (go1) Destroy(go1);
         if (go2) Destroy(go2);
+        Destroy(mat1);
+        Destroy(mat2);
         Destroy(gameObject);
 
         // Navigation is rebuilt once the ghosts are gone, so it does not point at them.

@@ -21,6 +21,10 @@ public class uiHoveringWorldText : MonoBehaviour {
         }
     }
 
+    void OnDestroy () {
+        if(MenuMgr.GetInstance()) MenuMgr.GetInstance().OnApplyInputSettings -= RefreshLine;
+    }
+
     void RefreshLine() {
         if(txt) {
             // Check if we have a uiLocLineVariablesFromKeybinds script attached to us 

@@ -91,12 +91,15 @@ public class uiListSelector : MonoBehaviour {
 
         labelTxt = label.GetComponent<Text>();
         labelTxt.text = selectionLabels[selectionIndex];
+
+        evSys = Object.FindObjectOfType<EventSystem>();
+        if (evSys) inpSys = evSys.GetComponent<StandaloneInputModule>();
     }
 
     bool axisLock = false;
 
     /// <summary>
-    /// Update uses evSys and inpSys, which only InitList sets.
+    /// Update uses evSys and inpSys, which Start and InitList set.
     /// </summary>
     void Update () {
         if(evSys.currentSelectedGameObject == label.gameObject && evSys.sendNavigationEvents) {

@@ -72,9 +72,8 @@ public class uiNumberSliderField : Selectable
 		{
 			value = Mathf.Clamp(value, min, max);
 		}
-		// Rounding uses a grid of allowedDecimals*100 steps, not 10^allowedDecimals: with the
-		// default of 2, values round to multiples of 1/200, for example 0.123 becomes 0.125.
-		value = Mathf.Round(value * allowedDecimals * 100.0f) / (allowedDecimals * 100.0f);
+		// Rounds to allowedDecimals decimals: with the default of 2, 0.123 becomes 0.12.
+		value = Mathf.Round(value * (float)System.Math.Pow(10, allowedDecimals)) / (float)System.Math.Pow(10, allowedDecimals);
 		valueRepresentationField.text = value.ToString();
 
 		if(inpMod)
@@ -97,7 +96,7 @@ public class uiNumberSliderField : Selectable
 		{
 			value = Mathf.Clamp(value, min, max);
 		}
-		value = Mathf.Round(value * allowedDecimals * 100.0f) / (allowedDecimals * 100.0f);
+		value = Mathf.Round(value * (float)System.Math.Pow(10, allowedDecimals)) / (float)System.Math.Pow(10, allowedDecimals);
 		valueRepresentationField.text = value.ToString();
 
 		if(inpMod)

@@ -72,8 +72,13 @@ public class uiPagedListController : MonoBehaviour
 			pg = 0;
 		}
 
+		// An empty list has no page to show.
+		if(transform.childCount == 0)
+		{
+			return;
+		}
+
 		// lastPage is the index of the final page: 10 items at 5 per page gives 1, and 11 gives 2.
-		// With no children it becomes -1, and the later GetChild calls fail.
 		float pC = ((float)transform.childCount / (float)itemsPerPage);
 		int lastPage = Mathf.FloorToInt(pC);
 		if(pC % 1.0f == 0.0f)

@@ -64,8 +64,11 @@ public class uiSaveItem : MonoBehaviour
 				// key is localized, and any text after the first space is kept as is. Without " -
 				// ", sep is -1 and the prefix is empty.
 				int sep = dataLoc.IndexOf(" - ");
-				fnLoc += dataLoc.Substring(0, sep + 3);
-				dataLoc = dataLoc.Substring(sep + 3);
+				if(sep >= 0)
+				{
+					fnLoc += dataLoc.Substring(0, sep + 3);
+					dataLoc = dataLoc.Substring(sep + 3);
+				}
 
 				int gap = dataLoc.IndexOf (" ");
 				if(gap < 0)

@@ -76,4 +76,33 @@ public class J02_MainMenuTests : EngineTest
         Press(KeyCode.Escape);
         Assert.False(menu.IsMenuOpen());
     }
+
+    [Fact]
+    public void A_selector_set_up_in_the_scene_steps_without_InitList()
+    {
+        StartToMenu();
+        Engine.BeginScene();
+        var sel = Make("selector", typeof(uiListSelector)).GetComponent<uiListSelector>();
+        sel.label = Make("label", typeof(Selectable), typeof(Text)).GetComponent<Selectable>();
+        sel.left = Make("left", typeof(Button)).GetComponent<Button>();
+        sel.right = Make("right", typeof(Button)).GetComponent<Button>();
+        sel.selectionLabels = new[] { "Off", "On" };
+        Engine.EndScene();
+        Object.FindObjectOfType<EventSystem>().SetSelectedGameObject(sel.label.gameObject);
+        Press(KeyCode.D);
+        Assert.Equal("On", sel.label.GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void The_older_menus_keep_one_copy_when_their_scene_loads_again()
+    {
+        foreach (var menu in new[] { typeof(MenuMgr_depr), typeof(MenuMgr2_depr) })
+        {
+            Make("kept", typeof(InputManager), menu);
+            Engine.Frame();
+            Make("again", typeof(InputManager), menu);
+            Engine.Frame();
+            Assert.Single(Object.FindObjectsOfType(menu));
+        }
+    }
 }

@@ -25,6 +25,8 @@ public class J03_OptionsTests : EngineTest
         Assert.Equal(0.9f, menu.opt_soundVolume.value, 3);
         menu.opt_teddyBears.SelectLeft();
         menu.opt_brightness.Set(0.5f);
+        menu.opt_contrast.Set(1.234f);
+        Assert.Equal(1.23f, menu.opt_contrast.value);
         menu.opt_retroCRT.SelectRight();
         menu.cb_OptionsApply();
         Assert.Equal(0.9f, PlayerPrefs.GetFloat("set_sound_volume"), 3);
@@ -58,5 +60,24 @@ public class J03_OptionsTests : EngineTest
         Assert.False(sfx.GetComponent<AudioSource>().enabled);
         Assert.Equal("de", PlayerPrefs.GetString("set_lang"));
         Assert.Equal("Drücke [E]", LocalizationSys.GetWithKey("ID0001"));
+    }
+
+    [Fact]
+    public void The_older_menus_apply_the_picked_resolution_and_fullscreen()
+    {
+        Screen.SetResolution(1280, 720, true);
+        Engine.BeginScene();
+        var menu2 = Make("menu2", typeof(MenuMgr2_depr)).GetComponent<MenuMgr2_depr>();
+        menu2.isMenuOpen = true;
+        Engine.EndScene();
+        foreach (var label in new[] { "Options", "<", "<", "Apply" }) { Engine.Click(label); Engine.Frame(); }
+        Assert.Equal(640, Screen.width);
+        Object.DestroyImmediate(menu2.gameObject);
+
+        var menu = Make("menu", typeof(InputManager), typeof(MenuMgr_depr)).GetComponent<MenuMgr_depr>();
+        Engine.Frame();
+        menu.OpenSettings();
+        foreach (var label in new[] { "[ 640x480 ]", "1920x1080", "", "Apply" }) { Engine.Click(label); Engine.Frame(); }
+        Assert.True(Screen.width == 1920 && !Screen.fullScreen);
     }
 }

@@ -58,4 +58,25 @@ public class J04_ControlsTests : EngineTest
         Press(KeyCode.JoystickButton3);
         Assert.Equal(new[] { KeyCode.E, KeyCode.JoystickButton3 }, InputManager.GetInstance().GetButtonObject("Use").bcode);
     }
+
+    [Fact]
+    public void The_older_menus_controls_editors_store_the_pressed_key()
+    {
+        foreach (var menu in new[] { typeof(MenuMgr_depr), typeof(MenuMgr2_depr) })
+        {
+            Engine.BeginScene();
+            var go = Make(menu.Name, typeof(InputManager), menu);
+            var im = go.GetComponent<InputManager>();
+            im.buttonList.Add(new CustomButton { name = "Use", keyID = "", bcode = new[] { KeyCode.E, KeyCode.JoystickButton0 }, axis = new[] { "", "" }, axisSidePositive = new[] { true, true } });
+            var menu2 = go.GetComponent<MenuMgr2_depr>();
+            if (menu2) menu2.isMenuOpen = true;
+            Engine.EndScene();
+            foreach (var label in new[] { "Options", "Edit controls", "E, JoystickButton0" }) { Engine.Click(label); Engine.Frame(); }
+            Press(KeyCode.Q);
+            Engine.Click("Apply");
+            Engine.Frames(2);
+            Assert.Equal(new[] { KeyCode.Q, KeyCode.JoystickButton0 }, im.buttonList[0].bcode);
+            Object.DestroyImmediate(go);
+        }
+    }
 }

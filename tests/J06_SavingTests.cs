@@ -254,4 +254,16 @@ public class J06_SavingTests : EngineTest
         Trip<JournalMgr>(typeof(SavingInstance_Journal), (c, on) => { c.currentMission = on ? "ID0001" : ""; c.currentChapter = on ? 2 : 0; c.linesHistory.Clear(); if (on) c.linesHistory.Add(new JournalMgr.JournalHistoryElement("a: ", "ID0002", "")); },
             c => c.currentMission + c.currentChapter + string.Join(",", c.linesHistory.Select(h => h.prefix + h.id)), JournalMgr.GetInstance());
     }
+
+    [Fact]
+    public void The_load_list_labels_a_save_whose_stamp_has_no_chapter()
+    {
+        var (save, _) = Start();
+        save.Save(Path.Combine(Folder, "report.sav"), "BUGREPORT SAVE FILE");
+        save.Save(Path.Combine(Folder, "short.sav"), "1");
+        MenuMgr.GetInstance().cb_LoadList();
+        var labels = MenuMgr.GetInstance().uiSavesList.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
+        Assert.Contains("No localization for: ID0809 No localization for: BUGREPORT SAVE FILE", labels);
+        Assert.Contains("No localization for: ID0809 No localization for: 1 No localization for: ID1105", labels);
+    }
 }

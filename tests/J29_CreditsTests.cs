@@ -39,7 +39,7 @@ public class J29_CreditsTests : EngineTest
     }
 
     [Fact]
-    public void Credits_slow_while_a_key_is_held_skip_on_escape_and_keep_pictures_hidden_unless_finished()
+    public void Credits_speed_up_while_a_key_is_held_skip_on_escape_and_keep_pictures_hidden_unless_finished()
     {
         var credits = FromMenu(false);
         var bg = Object.FindObjectOfType<CreditsBgMgr>();
@@ -48,7 +48,7 @@ public class J29_CreditsTests : EngineTest
         float free = credits.contentPanel.position.y - y0;
         Engine.SetKeys(KeyCode.A);
         Engine.Seconds(1.2f);
-        Assert.True(credits.contentPanel.position.y - y0 - free < free);
+        Assert.True(credits.contentPanel.position.y - y0 - free > free);
         Engine.SetKeys();
         Engine.Seconds(2f);
         Assert.False(bg.allow);
