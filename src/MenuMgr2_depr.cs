@@ -52,9 +52,9 @@ public class MenuMgr2_depr : Menu_Base {
             set_brightness = PlayerPrefs.GetFloat("set_brightness", set_brightness);
 
             set_enable_sound = PlayerPrefs.GetInt("set_enable_sound",  set_enable_sound? 1:0) > 0;
-            set_sound_volume = PlayerPrefs.GetFloat("set_sound_volume", set_sound_volume);
+            set_sound_volume = PlayerPrefs.GetFloat("set_sound_volume", set_sound_volume / 100.0f) * 100.0f;
             set_enable_music = PlayerPrefs.GetInt("set_enable_music",  set_enable_music? 1:0) > 0;
-            set_music_volume = PlayerPrefs.GetFloat("set_music_volume", set_music_volume);
+            set_music_volume = PlayerPrefs.GetFloat("set_music_volume", set_music_volume / 100.0f) * 100.0f;
 
             // A stored resolution index can exceed the current list, for example after the display
             // changes, so it is pulled down to the last entry.
@@ -63,6 +63,7 @@ public class MenuMgr2_depr : Menu_Base {
         }
 
         public void Save(){
+            // The sliders run from 0 to 100; volumes are stored on the 0-1 scale their readers use.
             PlayerPrefs.SetInt("set_resolution_index", set_resolution_index);
             PlayerPrefs.SetInt("set_detail_level", set_detail_level);
             PlayerPrefs.SetInt("set_fullscreen",  set_fullscreen? 1:0);
@@ -70,9 +71,9 @@ public class MenuMgr2_depr : Menu_Base {
             PlayerPrefs.SetFloat("set_brightness", set_brightness);
 
             PlayerPrefs.SetInt("set_enable_sound",  set_enable_sound? 1:0);
-            PlayerPrefs.SetFloat("set_sound_volume", set_sound_volume);
+            PlayerPrefs.SetFloat("set_sound_volume", set_sound_volume / 100.0f);
             PlayerPrefs.SetInt("set_enable_music",  set_enable_music? 1:0);
-            PlayerPrefs.SetFloat("set_music_volume", set_music_volume);
+            PlayerPrefs.SetFloat("set_music_volume", set_music_volume / 100.0f);
         }
 
         public void Apply(){

@@ -124,15 +124,16 @@ public class MenuMgr_depr : MonoBehaviour
 	public void ApplySettings(){
 
 			if(set_hasLoaded){
+				// The sliders run from 0 to 100; volumes are stored on the 0-1 scale their readers use.
 				PlayerPrefs.SetInt("set_resolution_index",set_resolution_index);
 				PlayerPrefs.SetInt("set_detail_level",set_detail_level);
 				PlayerPrefs.SetInt("set_fullscreen",(set_fullscreen?1:0));
 				PlayerPrefs.SetInt("set_vsync",(set_vsync?1:0));
 				PlayerPrefs.SetFloat("set_brightness",(set_brightness));
 				PlayerPrefs.SetInt("set_enable_sound",(set_enable_sound?1:0));
-				PlayerPrefs.SetFloat("set_sound_volume",set_sound_volume);
+				PlayerPrefs.SetFloat("set_sound_volume",set_sound_volume/100.0f);
 				PlayerPrefs.SetInt("set_enable_music",(set_enable_music?1:0));
-				PlayerPrefs.SetFloat("set_music_volume",set_music_volume);
+				PlayerPrefs.SetFloat("set_music_volume",set_music_volume/100.0f);
 				PlayerPrefs.SetInt("set_invert_mouse",(set_invert_mouse?1:0));
 				PlayerPrefs.SetFloat("set_mouse_sensitivity",set_mouse_sensitivity);
 				Screen.SetResolution(Screen.resolutions[set_resolution_index].width,Screen.resolutions[set_resolution_index].height,set_fullscreen);
@@ -258,9 +259,9 @@ public class MenuMgr_depr : MonoBehaviour
 		set_brightness=PlayerPrefs.GetFloat("set_brightness",50.0f);
 		
 		set_enable_sound=PlayerPrefs.GetInt("set_enable_sound")>0?true:false;
-		set_sound_volume=PlayerPrefs.GetFloat("set_sound_volume",50.0f);
+		set_sound_volume=PlayerPrefs.GetFloat("set_sound_volume",0.5f)*100.0f;
 		set_enable_music=PlayerPrefs.GetInt("set_enable_music")>0?true:false;
-		set_music_volume=PlayerPrefs.GetFloat("set_music_volume",50.0f);
+		set_music_volume=PlayerPrefs.GetFloat("set_music_volume",0.5f)*100.0f;
 		
 		set_invert_mouse=PlayerPrefs.GetInt("set_invert_mouse")>0?true:false;
 		set_mouse_sensitivity=PlayerPrefs.GetFloat("set_mouse_sensitivity",7);

@@ -72,6 +72,7 @@ public class J03_OptionsTests : EngineTest
         Engine.EndScene();
         foreach (var label in new[] { "Options", "<", "<", "Apply" }) { Engine.Click(label); Engine.Frame(); }
         Assert.Equal(640, Screen.width);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("set_music_volume"));
         Object.DestroyImmediate(menu2.gameObject);
 
         var menu = Make("menu", typeof(InputManager), typeof(MenuMgr_depr)).GetComponent<MenuMgr_depr>();
