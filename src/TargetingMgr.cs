@@ -95,15 +95,16 @@ public class TargetingMgr : MonoBehaviour {
         }
     }
     private void GetTargetableCurrent(List<GameObject> res) {
-        // The list is rebuilt at most every 0.1 s. In between it keeps its old contents, which may
-        // include objects that are now inactive, destroyed or out of range.
+        // The list is rebuilt at most every 0.1 s. In between it drops only destroyed objects, so it
+        // may still hold objects that are now inactive or out of range.
+        res.RemoveAll((GameObject a) => !a);
         if(Time.time < _lastRefresh + 0.1f) {
             return;
         }
         _lastRefresh = Time.time;
         res.Clear();
         for(int i = 0; i < targetableList.Count; i++) {
-            if(!targetableList[i].activeInHierarchy) {
+            if(!targetableList[i] || !targetableList[i].activeInHierarchy) {
                 continue;
             }
             if((this.transform.position - targetableList[i].transform.position).magnitude > maxTargetRange) {
@@ -134,8 +135,7 @@ public class TargetingMgr : MonoBehaviour {
     }
     public string GetCurrentTargetName() {
         if(_target) {
-            // This returns the object's ToString, not the localized label.
-            return _target.ToString();
+            return _targetName;
         }
         return "No target";
     }

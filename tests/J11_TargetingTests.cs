@@ -45,4 +45,22 @@ public class J11_TargetingTests : EngineTest
         inspect.gameObject.FireTrigger();
         Assert.Equal(LocalizationSys.GetWithKey("ID0003") + "\n\n" + LocalizationSys.GetWithKey("ID0002"), text.text);
     }
+
+    [Fact]
+    public void A_destroyed_target_is_dropped_at_once_for_the_next_one_ahead()
+    {
+        TargetingItem near = null, far = null;
+        Game(() => { near = Target("ID0003", new Vector3(1, 0)); far = Target("ID0001", new Vector3(1.4f, 0)); });
+        var tm = TargetingMgr.GetInstance();
+        Engine.SetKeys(KeyCode.D);
+        Assert.True(Engine.RunUntil(() => tm.GetCurrentTarget() == near.gameObject, 20));
+        var gone = near.gameObject;
+        gone.AddComponent<TimedDestroy>().Timer = 0f;
+        Assert.True(Engine.RunUntil(() => !gone, 5));
+        for (int i = 0; i < 8; i++)
+        {
+            Engine.Frame();
+            Assert.Same(far.gameObject, tm.GetCurrentTarget());
+        }
+    }
 }
