@@ -50,7 +50,7 @@ public class SpotOnSight : U.MonoBehaviour {
 	public bool hasDetected;
 
 	void Start(){
-		if(!playerObj) {
+		if(!playerObj && Movement.GetInstance()) {
 			playerObj = Movement.GetInstance().gameObject;
 		}
 
@@ -75,8 +75,9 @@ public class SpotOnSight : U.MonoBehaviour {
 		_rt = GetComponent<Route>();
 		view_dir = initialDirection;
 		oldP = transform.position;
-		// Runs one Update so the view direction and cone are set before the first frame.
-		Update();
+		// Runs one Update so the view direction and cone are set before the first frame, unless
+		// the checks above disabled the spotter.
+		if(enabled) { Update(); }
 	}
 
 	private bool IsNight { get {
@@ -140,7 +141,7 @@ public class SpotOnSight : U.MonoBehaviour {
 			U.Debug.LogWarning(this + " couldn't trigger alert since Confu_Trg_DelayedAlert isn't attached to the game object.");
 		}
 
-		_rt.AddStun(detectGap);
+		if(_rt) { _rt.AddStun(detectGap); }
 		InGameMusicSys.GetInstance().isMuted = true;
 		IsAlertBasedMusicMute = true;
 
@@ -171,7 +172,7 @@ public class SpotOnSight : U.MonoBehaviour {
 			}
 			FlashlightCone.transform.rotation = U.Quaternion.AngleAxis(U.Mathf.Atan2(view_dir.y, view_dir.x)*U.Mathf.Rad2Deg, U.Vector3.forward);
 			// Cone matches the walker's first renderer, so it hides with the body.
-			if(_rt.rend.Length > 0) {
+			if(_rt && _rt.rend.Length > 0) {
 				FlashlightConeRenderer.enabled = _rt.rend[0].enabled;
 			}
 			// The cone is only shown at night.

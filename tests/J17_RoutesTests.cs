@@ -87,6 +87,22 @@ public class J17_RoutesTests : EngineTest
     }
 
     [Fact]
+    public void A_watcher_without_a_route_spots_the_player_at_night()
+    {
+        Game(new Vector3(1.5f, 0.3f));
+        Engine.BeginScene();
+        var sos = Add<SpotOnSight>("watcher");
+        sos.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
+        sos.FlashlightCone = Obj("cone", sos.transform);
+        sos.FlashlightCone.AddComponent<SpriteRenderer>();
+        Engine.EndScene();
+        DaynightMgr.GetInstance().currentState = DaynightMgr.DayState.Night;
+        Engine.Frames(3);
+        Assert.True(sos.hasDetected);
+        Assert.True(sos.GetComponent<Confu_Trg_DelayedAlert>().alert);
+    }
+
+    [Fact]
     public void Confused_guard_raises_no_alert()
     {
         var sos = GuardScene(new Vector3(1.5f, 0f), false);
