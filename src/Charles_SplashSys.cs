@@ -17,10 +17,9 @@ public class Charles_SplashSys : MonoBehaviour {
 	}
 
 	void Kill(){
-		// Guards against the event firing after this object was already destroyed.
-		if(!this) return;
-
-		if(gameObject != null){
+		// Guards against the event firing after this object was already destroyed; the handler is
+		// still removed.
+		if(this && gameObject != null){
 			Destroy(gameObject);
 		}
 
@@ -40,7 +39,7 @@ public class Charles_SplashSys : MonoBehaviour {
 
 		// Lives about one second, then removes itself.
 		if(lifeLeft < 0.0f){
-			Destroy(gameObject);
+			Kill();
 			return;
 		}
 

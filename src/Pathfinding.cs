@@ -35,7 +35,9 @@ public class Pathfinding : MonoBehaviour
 			Debug.LogWarning("No NavigationData attached. The navigation can't work.");
 		}
 		
-		SavingManager.GetInstance().OnLoaded += ClearPathfinding;
+		if(SavingManager.GetInstance()) {
+			SavingManager.GetInstance().OnLoaded += ClearPathfinding;
+		}
 	}
 	
 	public Vector3 NavigateTowards(Vector3 pos)
@@ -64,6 +66,7 @@ public class Pathfinding : MonoBehaviour
 	void ClearPathfinding()
 	{
 		pf_inited = false;
+		pf_connections.Clear();
 		pf_path.Clear();
 		pf_current = 0;
 		pf_dest += Vector3.up*100;
@@ -231,7 +234,9 @@ public class Pathfinding : MonoBehaviour
 			return transform.position;
 		}
 		
-		// With no route found, returns the current position, so the agent stands still.
+		// With no route found, returns the current position, so the agent stands still; the
+		// destination is moved off, as in ClearPathfinding, so the next request plans again.
+		pf_dest += Vector3.up*100;
 		return transform.position;
 	}
 	

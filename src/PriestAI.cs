@@ -78,9 +78,8 @@ public class PriestAI : MonoBehaviour
 		if(SavingManager.GetInstance())
 		{
 			SavingManager.GetInstance().OnLoaded += () => { GetComponent<Rigidbody2D>().velocity = Vector3.zero;	};
+			SavingManager.GetInstance().OnLoaded += ResetLucius;
 		}
-		
-		SavingManager.GetInstance().OnLoaded += ResetLucius;
 	}
 	
 	public void ResetLucius()

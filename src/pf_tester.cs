@@ -9,7 +9,7 @@ public class pf_tester : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Moves toward the next point NavigateTowards returns, at 5 units per second.
-		transform.Translate((GetComponent<Pathfinding>().NavigateTowards(trgPos)- transform.position).normalized*Time.deltaTime*5);
+		transform.Translate((GetComponent<Pathfinding>().NavigateTowards(trgPos)- transform.position).normalized*Time.deltaTime*5, Space.World);
 	}
 
 	void OnDrawGizmos() {

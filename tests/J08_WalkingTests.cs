@@ -53,7 +53,7 @@ public class J08_WalkingTests : EngineTest
     }
 
     [Fact]
-    public void NPC_pathfinding_heads_for_the_nearest_waypoint_then_the_goal_and_round_a_wall_by_a_waypoint_that_sees_it()
+    public void NPC_pathfinding_heads_for_the_nearest_waypoint_then_the_goal_round_a_wall_by_a_waypoint_that_sees_it_and_stands_when_none_does()
     {
         Engine.BeginScene();
         Scenes.AddSavingManager(new GameObject("SavingManager"));
@@ -71,6 +71,10 @@ public class J08_WalkingTests : EngineTest
         pf.navLayer = 1;
         Add<BoxCollider2D>("wall", 5).size = new Vector2(1, 4);
         Assert.Equal(new Vector3(6, 6), pf.NavigateTowards(new Vector3(10, 0)));
+        pf.navType = Pathfinding.NavigationType.Pathfinding;
+        Assert.Equal(new Vector3(2, 0), pf.NavigateTowards(new Vector3(10, -1.5f)));
+        Assert.Equal(pf.transform.position, pf.NavigateTowards(new Vector3(5, 0)));
+        Assert.Equal(pf.transform.position, pf.NavigateTowards(new Vector3(5, 0)));
     }
 
     [Fact]
