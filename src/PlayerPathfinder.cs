@@ -145,8 +145,7 @@ public class PlayerPathfinder : MonoBehaviour
 
     /// <summary>
     /// For a blocked node, returns its first listed neighbour, since the lists hold only accessible
-    /// nodes. With none listed, the blocked node itself comes back, and GeneratePath then yields an
-    /// empty route.
+    /// nodes. With none listed, the nearest accessible node of the whole graph comes back.
     /// </summary>
     public int GetClosestTraversibleNode(Vector2 pos)
     {
@@ -165,6 +164,7 @@ public class PlayerPathfinder : MonoBehaviour
                     return this.nodeGraph[node].neighbors[i];
                 }
             }
+            return this.GetClosestTraversibleNodeSlow(pos);
         }
 
         return node;
@@ -188,8 +188,8 @@ public class PlayerPathfinder : MonoBehaviour
             toCheck.AddRange(this.nodeGraph[node].neighbors);
             List<int> checkedAlready = new List<int>();
 
-            // Searches outward through neighbour lists. Returns the blocked node if nothing
-            // accessible is found.
+            // Searches outward through neighbour lists. These hold only accessible nodes, so a node
+            // deeper inside an obstacle has none and the full scan is used.
             while (toCheck.Count > 0)
             {
                 int curToCheck = toCheck[0];
@@ -209,6 +209,7 @@ public class PlayerPathfinder : MonoBehaviour
                     }
                 }
             }
+            return this.GetClosestTraversibleNodeSlow(pos);
         }
 
         return node;
@@ -240,14 +241,14 @@ public class PlayerPathfinder : MonoBehaviour
     }
 
     /// <summary>
-    /// Manhattan distance in grid steps: (3,2) to (0,0) is 5.
+    /// Distance in grid steps with diagonal steps allowed: (3,2) to (0,0) is 3.
     /// </summary>
     private int Heuristic(int startNode, int goalNode)
     {
         int[] sxy = this.GetNodeXYfromIndex(startNode);
         int[] gxy = this.GetNodeXYfromIndex(goalNode);
 
-        return Mathf.Abs(sxy[0] - gxy[0]) + Mathf.Abs(sxy[1] - gxy[1]);
+        return Mathf.Max(Mathf.Abs(sxy[0] - gxy[0]), Mathf.Abs(sxy[1] - gxy[1]));
     }
 
     /// <summary>
@@ -356,18 +357,18 @@ public class PlayerPathfinder : MonoBehaviour
             {
                 case FilteringMode.v1:
                     // v1: from each kept point i, candidates are tried from the second-to-last
-                    // back toward i. Each one with a clear circle cast to i is removed, until the
-                    // first blocked one. With points 0 to 5, where 4 and 3 see 0 but 2 does not,
-                    // the route 0, 1, 2, 5 remains.
+                    // back toward i. Each one is removed when the point after it has a clear
+                    // circle cast to i, so every segment a removal makes has been tested. With
+                    // points 0 to 5, where 4 and 3 see 0 but 5 does not, the route 0, 4, 5 remains.
                     for (int i = 0; i < path.Count; i++)
                     {
                         for (int ii = path.Count - 2; ii > i; ii--)
                         {
-                            Vector2 dir = this.nodeGraph[path[i]].realPosition - this.nodeGraph[path[ii]].realPosition;
-                            RaycastHit2D hit = Physics2D.CircleCast(this.nodeGraph[path[ii]].realPosition, this.filteringRadius, dir.normalized, dir.magnitude, this.pathfindingObstacles);
+                            Vector2 dir = this.nodeGraph[path[i]].realPosition - this.nodeGraph[path[ii + 1]].realPosition;
+                            RaycastHit2D hit = Physics2D.CircleCast(this.nodeGraph[path[ii + 1]].realPosition, this.filteringRadius, dir.normalized, dir.magnitude, this.pathfindingObstacles);
                             if (hit.collider)
                             {
-                                break;
+                                continue;
                             }
                             else
                             {

@@ -120,24 +120,35 @@ public class J08_WalkingTests : EngineTest
     }
 
     [Fact]
-    public void The_assisted_walk_goes_round_an_obstacle()
+    public void The_assisted_walk_goes_round_an_obstacle_in_either_filtering_and_to_the_free_spot_nearest_a_point_deep_in_it()
     {
         var p = Game(new Vector3(1, 2), () => { Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(6, 4)); Add<BoxCollider2D>("cupboard", 3, 2).size = new Vector2(1, 3); });
-        bool arrived = false, through = false;
-        Movement.GetInstance().SetPathfindDestination(new Vector3(5, 2), Movement.PathfindMode.Normal, () => arrived = true);
-        Assert.True(Engine.RunUntil(() => { var d = p.transform.position - new Vector3(3, 2); through |= Mathf.Abs(d.x) < 0.5f && Mathf.Abs(d.y) < 1.5f; return arrived; }, 400));
-        Assert.False(through);
+        foreach (var (mode, from, to) in new[] { (PlayerPathfinder.FilteringMode.v2, new Vector3(1, 2), new Vector3(5, 2)), (PlayerPathfinder.FilteringMode.v1, new Vector3(0.5f, 1), new Vector3(4, 0.5f)) })
+        {
+            PlayerPathfinder.GetInstance().routeFiltering = mode;
+            p.transform.position = from;
+            bool arrived = false, through = false;
+            Movement.GetInstance().SetPathfindDestination(to, Movement.PathfindMode.Normal, () => arrived = true);
+            Assert.True(Engine.RunUntil(() => { var d = p.transform.position - new Vector3(3, 2); through |= Mathf.Abs(d.x) < 0.5f && Mathf.Abs(d.y) < 1.5f; return arrived; }, 400));
+            Assert.False(through, mode.ToString());
+        }
+        bool beside = false;
+        Movement.GetInstance().SetPathfindDestination(new Vector3(3, 2), Movement.PathfindMode.ItemUse, () => beside = true);
+        Assert.True(Engine.RunUntil(() => beside, 400));
+        Assert.InRange(Mathf.Abs(p.transform.position.x - 3), 0.9f, 1.1f);
     }
 
     [Fact]
     public void A_walk_with_no_path_leaves_later_walks_free()
     {
-        LShape();
+        Game(new Vector3(0.5f, 0.5f), () => { Room("Floor1", "Hall", new Vector2(0, 0), new Vector2(4, 1)); Add<BoxCollider2D>("wall", 2, 0.5f).size = new Vector2(0.5f, 2); });
+        Engine.Frames(2);
         var mov = Movement.GetInstance();
-        mov.SetPathfindDestination(new Vector3(10, 10), Movement.PathfindMode.Normal);
+        mov.SetPathfindDestination(new Vector3(3.5f, 0.5f), Movement.PathfindMode.Normal);
+        Assert.Equal(Movement.PathfindMode.None, mov.pathfindMode);
         Engine.Frames(2);
         bool arrived = false;
-        mov.SetPathfindDestination(new Vector3(3.5f, 0.5f), Movement.PathfindMode.ItemUse, () => arrived = true);
+        mov.SetPathfindDestination(new Vector3(1.5f, 0.5f), Movement.PathfindMode.ItemUse, () => arrived = true);
         Assert.True(Engine.RunUntil(() => arrived, 200));
     }
 }
