@@ -53,26 +53,26 @@ public class SavingManager : MonoBehaviour
 			return false;
 		}
 
-		var arry = saveHistoryString.Split(',');
+		var entries = saveHistoryString.Split(',');
 
-		if (arry.Length > 0)
+		if (entries.Length > 0)
 		{
-			var brack = arry[0].Trim();
+			var firstEntry = entries[0].Trim();
 
-			if (brack == "ANCIENT")
+			if (firstEntry == "ANCIENT")
 			{
                 return true;
 			}
 
 			// Assumes the first entry is wrapped in one character on each side; an entry shorter
 			// than 2 characters would throw here.
-			brack = brack.Substring(1, brack.Length - 2);
+			firstEntry = firstEntry.Substring(1, firstEntry.Length - 2);
 
-			DateTime conv;
+			DateTime firstStamp;
 
-			if (DateTime.TryParseExact(brack, "yyyy-MM-dd HHmm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out conv))
+			if (DateTime.TryParseExact(firstEntry, "yyyy-MM-dd HHmm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out firstStamp))
 			{
-				return (DateTime.Now - conv).TotalDays > 7;
+				return (DateTime.Now - firstStamp).TotalDays > 7;
 			}
 			else
 			{
@@ -109,7 +109,7 @@ public class SavingManager : MonoBehaviour
 	public void Save(string path, string stamp = "")
 	{
 		// FindObjectsOfTypeAll also returns inactive objects, so hidden props are saved too.
-		var stuff = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
+		var savingInstances = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
 
 		var doc = new XmlDocument();
 
@@ -128,17 +128,17 @@ public class SavingManager : MonoBehaviour
 
 		meta.SetAttribute("history", saveHistoryString);
 
-		for (int i = 0; i < stuff.Length; i++)
+		for (int i = 0; i < savingInstances.Length; i++)
 		{
-			var data = stuff[i].Save();
+			var data = savingInstances[i].Save();
 
-			var copy = (XmlElement)root.AppendChild(doc.CreateElement("object"));
-			copy.SetAttribute("id", stuff[i].unique_id);
-			copy.SetAttribute("data", data);
+			var element = (XmlElement)root.AppendChild(doc.CreateElement("object"));
+			element.SetAttribute("id", savingInstances[i].unique_id);
+			element.SetAttribute("data", data);
 			
 			if (saveDebugData)
 			{
-				copy.SetAttribute("helperObjectName", stuff[i].name);
+				element.SetAttribute("helperObjectName", savingInstances[i].name);
 			}
 		}
 
@@ -154,7 +154,7 @@ public class SavingManager : MonoBehaviour
 
 		if (logOperations)
 		{
-			Debug.Log($"Saved {stuff.Length} objects. File: {path}");
+			Debug.Log($"Saved {savingInstances.Length} objects. File: {path}");
 		}
 
 		DisplayMsg(LocalizationSys.GetWithKey("ID1194"));
@@ -182,7 +182,7 @@ public class SavingManager : MonoBehaviour
 			OnStartedLoading();
 		}
 
-		var stuff = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
+		var savingInstances = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
 
 		var doc = new XmlDocument();
 		// With no resolver, external entities and DTDs in the file are not fetched.
@@ -213,7 +213,7 @@ public class SavingManager : MonoBehaviour
 
 		var objects = doc.SelectNodes("root/object");
 
-		var oaa = new Dictionary<string, string>();
+		var savedData = new Dictionary<string, string>();
 
 		for (int i = 0; i < objects.Count; i++)
 		{
@@ -222,26 +222,26 @@ public class SavingManager : MonoBehaviour
 
 			try {
 				// With a duplicate id, the first entry wins and later ones are only logged.
-				oaa.Add(uid, node.GetAttribute("data"));
+				savedData.Add(uid, node.GetAttribute("data"));
 			} catch (ArgumentException) {
 				Debug.Log($"Savefile contains duplicated id:{uid}");
 			}
 		}
 
-		for (int i = 0; i < stuff.Length; i++)
+		for (int i = 0; i < savingInstances.Length; i++)
 		{
 			string data = string.Empty;
 
 			// Objects missing from the file get HandleNoData, so saves made before an object
 			// existed still load.
-			if (oaa.TryGetValue(stuff[i].unique_id, out data))
+			if (savedData.TryGetValue(savingInstances[i].unique_id, out data))
 			{
-				stuff[i].Load(data);
+				savingInstances[i].Load(data);
 			}
 			else
 			{
-				Debug.Log($"Couldn't find saved data for: {i} ({stuff[i].unique_id}) [{stuff[i].name}, {stuff[i].GetType().ToString()}]");
-				stuff[i].HandleNoData();
+				Debug.Log($"Couldn't find saved data for: {i} ({savingInstances[i].unique_id}) [{savingInstances[i].name}, {savingInstances[i].GetType().ToString()}]");
+				savingInstances[i].HandleNoData();
 			}
 		}
 
@@ -273,7 +273,7 @@ public class SavingManager : MonoBehaviour
 
 		if (logOperations)
 		{
-			Debug.Log($"Loaded {stuff.Length} objects. File: {path}");
+			Debug.Log($"Loaded {savingInstances.Length} objects. File: {path}");
 		}
 
 		DisplayMsg(LocalizationSys.GetWithKey("ID1195"));
@@ -288,15 +288,15 @@ public class SavingManager : MonoBehaviour
 	{
 		var idsAlreadyInUse = new List<string>();
 
-		var stuff = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
+		var savingInstances = Resources.FindObjectsOfTypeAll<SavingInstance_Base>();
 
-		for (int i = 0; i < stuff.Length; i++)
+		for (int i = 0; i < savingInstances.Length; i++)
 		{
 			bool found = false;
 
 			for (int j = 0; j < idsAlreadyInUse.Count; j++)
 			{
-				if (idsAlreadyInUse[j] == stuff[i].unique_id)
+				if (idsAlreadyInUse[j] == savingInstances[i].unique_id)
 				{
 					found = true;
 					break;
@@ -305,11 +305,11 @@ public class SavingManager : MonoBehaviour
 
 			if (found)
 			{
-				Debug.LogWarning($"Duplicated id: {stuff[i]} [{stuff[i].GetType().ToString()}] {stuff[i].unique_id}", stuff[i]);
+				Debug.LogWarning($"Duplicated id: {savingInstances[i]} [{savingInstances[i].GetType().ToString()}] {savingInstances[i].unique_id}", savingInstances[i]);
 			}
 			else
 			{
-				idsAlreadyInUse.Add(stuff[i].unique_id);
+				idsAlreadyInUse.Add(savingInstances[i].unique_id);
 			}
 		}
 	}
@@ -395,45 +395,45 @@ public class SavingManager : MonoBehaviour
 
 		// Share the setup activation configurator code for defining this stuff
 
-		SetupActivation_Configurator sacon;
+		SetupActivation_Configurator configurator;
 
 		if (overConf != null)
 		{
-			sacon = overConf;
+			configurator = overConf;
 		}
 		else
 		{
-			sacon = FindObjectOfType<SetupActivation_Configurator>();
+			configurator = FindObjectOfType<SetupActivation_Configurator>();
 		}
 
-		if (!sacon)
+		if (!configurator)
 		{
 			return;
 		}
 
-		var saveName = sacon.GetCurrentSetupSavename();
-		var stampName = sacon.setupGraphicalName;
+		var saveName = configurator.GetCurrentSetupSavename();
+		var stampName = configurator.setupGraphicalName;
 
 		// Spaces are removed from the setup name to build the autosave file name.
 		var fileName = levelStartSave ? SaveFileMgr.GetAutosaveFilename(saveName.Replace(" ", string.Empty)) : SaveFileMgr.GetQuicksaveFilename();
 
 		// Special case: with this setup and the rat poison in the inventory, the stamp uses a
 		// different localization key.
-		if (sacon.setupGraphicalName == "ID1087" && Inventory.GetInstance() && Inventory.GetInstance().HasItem("inv_item_Ratpoison"))
+		if (configurator.setupGraphicalName == "ID1087" && Inventory.GetInstance() && Inventory.GetInstance().HasItem("inv_item_Ratpoison"))
 		{
 			stampName = "ID1181";
 		}
 
 		// Chapter index is zero-based, so index 0 shows as "1 - …".
-		string final = (sacon.setupChapterIndex + 1).ToString() + " - " + stampName;
+		string fullStamp = (configurator.setupChapterIndex + 1).ToString() + " - " + stampName;
 
 		// Only quick saves get a time suffix, which tells several of them apart.
 		if (!levelStartSave)
 		{
-			final += " " + DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+			fullStamp += " " + DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 		}
 
-		Save(fileName, final);
+		Save(fileName, fullStamp);
 	}
 
 	public void LoadGameAuto()
@@ -446,13 +446,13 @@ public class SavingManager : MonoBehaviour
 
 		// Load the newest available save.
 
-		var sos = SaveFileMgr.GetSavesList(true);
+		var saves = SaveFileMgr.GetSavesList(true);
 
-		if (sos.Length > 0)
+		if (saves.Length > 0)
 		{
 			// Takes the first entry, which is the newest save when the list is requested with
 			// true.
-			StartCoroutine(LoadEnum(sos[0]));
+			StartCoroutine(LoadEnum(saves[0]));
 		}
 	}
 
@@ -463,22 +463,22 @@ public class SavingManager : MonoBehaviour
 			return;
 		}
 
-		var sgk = InputManager.GetInstance() && InputManager.GetInstance().GetButtonDown("Quick save");
-		var btn = InputManager.GetInstance() && InputManager.GetInstance().GetButtonDown("Quick load");
+		var quickSavePressed = InputManager.GetInstance() && InputManager.GetInstance().GetButtonDown("Quick save");
+		var quickLoadPressed = InputManager.GetInstance() && InputManager.GetInstance().GetButtonDown("Quick load");
 
-		if (sgk || btn)
+		if (quickSavePressed || quickLoadPressed)
 		{
 			// Quick save and load work only when no FMV or main menu is open, the camera is not
 			// zooming and it follows the player.
 			if (MenuStacking.GetInstance() && CameraFollowing.GetInstance() && !MenuStacking.GetInstance().IsMenuOpen(MenuStacking.MenuMask.FMV) && !MenuStacking.GetInstance().IsMenuOpen(MenuStacking.MenuMask.MainMenu)
 				&& !CameraFollowing.GetInstance().IsZooming() && CameraFollowing.GetInstance().TargetAccessor == Movement.GetInstance().transform && !DisableMenuOps.AreMenuOpsDisabled())
 			{
-				if (sgk)
+				if (quickSavePressed)
 				{
 					SaveGame();
 				}
 
-				if (btn)
+				if (quickLoadPressed)
 				{
 					LoadGameAuto();
 				}
