@@ -20,7 +20,7 @@ public class SaveData_FloorState : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "currentFloor",    (object)currentFloor,  typeof(string) );
+		info.AddValue( "currentFloor",    currentFloor,  typeof(string) );
 	}
 }
 

@@ -23,8 +23,8 @@ public class SaveData_Footsteps : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "customName",    (object)customName,  typeof(string) );
-		info.AddValue( "monoFs",    (object)monoFs,  typeof(bool) );
+		info.AddValue( "customName",    customName,  typeof(string) );
+		info.AddValue( "monoFs",    monoFs,  typeof(bool) );
 	}
 }
 

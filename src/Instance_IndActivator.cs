@@ -20,7 +20,7 @@ public class SaveData_IndActivator : System.Runtime.Serialization.ISerializable 
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "isActivated",    (object)isActivated,  typeof(bool) );
+		info.AddValue( "isActivated",    isActivated,  typeof(bool) );
 	}
 }
 

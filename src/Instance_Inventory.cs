@@ -26,10 +26,10 @@ public class SaveData_Inventory : System.Runtime.Serialization.ISerializable {
 	}
 	
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "holsterIndex",    (object)holsterIndex,  typeof(int) );
-		info.AddValue( "count",    (object)itemList.Count,  typeof(int) );
+		info.AddValue( "holsterIndex",    holsterIndex,  typeof(int) );
+		info.AddValue( "count",    itemList.Count,  typeof(int) );
 		for(int i=0; i < itemList.Count; i++) {
-			info.AddValue( "item_" + i,    (object)itemList[i],  typeof(string) );
+			info.AddValue( "item_" + i,    itemList[i],  typeof(string) );
 		}
 	}
 }

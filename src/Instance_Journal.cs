@@ -60,31 +60,31 @@ public class SaveData_Journal : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "cmission",    (object)cmission,  typeof(string) );
-		info.AddValue( "cdate",    (object)cdate,  typeof(string) );
-		info.AddValue( "cchapter",    (object)cchapter,  typeof(int) );
+		info.AddValue( "cmission",    cmission,  typeof(string) );
+		info.AddValue( "cdate",    cdate,  typeof(string) );
+		info.AddValue( "cchapter",    cchapter,  typeof(int) );
 
 		// The speech length is taken from the id array only, so the prefix and suffix arrays must
 		// be at least as long.
-		info.AddValue( "speechHistory_len",    (object)speechHistory_id.Length,  typeof(int) );
+		info.AddValue( "speechHistory_len",    speechHistory_id.Length,  typeof(int) );
 		for(int i=0; i < speechHistory_id.Length; i++) {
-			info.AddValue( "speechHistory_pre_" + i,    (object)speechHistory_prefix[i],  typeof(string) );
-			info.AddValue( "speechHistory_id_" + i,    (object)speechHistory_id[i],  typeof(string) );
-			info.AddValue( "speechHistory_suf_" + i,    (object)speechHistory_suffix[i],  typeof(string) );
+			info.AddValue( "speechHistory_pre_" + i,    speechHistory_prefix[i],  typeof(string) );
+			info.AddValue( "speechHistory_id_" + i,    speechHistory_id[i],  typeof(string) );
+			info.AddValue( "speechHistory_suf_" + i,    speechHistory_suffix[i],  typeof(string) );
 		}
-		info.AddValue( "hints_len",    (object)hintsVis.Length,  typeof(int) );
+		info.AddValue( "hints_len",    hintsVis.Length,  typeof(int) );
 		for(int i=0; i < hintsVis.Length; i++) {
-			info.AddValue( "hints_" + i,    (object)hintsVis[i],  typeof(int) );
+			info.AddValue( "hints_" + i,    hintsVis[i],  typeof(int) );
 		}
 		// The chore length is taken from chore_progs, so chore_started and chore_ended must match
 		// it.
-		info.AddValue( "chore_len",    (object)chore_progs.Length,  typeof(int) );
+		info.AddValue( "chore_len",    chore_progs.Length,  typeof(int) );
 		for(int i=0; i < chore_progs.Length; i++) {
-			info.AddValue( "chore_progs_" + i,    (object)chore_progs[i],  typeof(int) );
-			info.AddValue( "chore_started_" + i,    (object)chore_started[i],  typeof(bool) );
-			info.AddValue( "chore_ended_" + i,    (object)chore_ended[i],  typeof(bool) );
+			info.AddValue( "chore_progs_" + i,    chore_progs[i],  typeof(int) );
+			info.AddValue( "chore_started_" + i,    chore_started[i],  typeof(bool) );
+			info.AddValue( "chore_ended_" + i,    chore_ended[i],  typeof(bool) );
 		}
-		info.AddValue( "choreProgress",    (object)choreProgress,  typeof(int) );
+		info.AddValue( "choreProgress",    choreProgress,  typeof(int) );
 	}
 }
 

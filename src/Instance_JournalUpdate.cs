@@ -23,8 +23,8 @@ public class SaveData_JournalUpdate : System.Runtime.Serialization.ISerializable
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "hasAdvanced",    (object)hasAdvanced,  typeof(bool) );
-		info.AddValue( "invokeRunning",    (object)invokeRunning,  typeof(bool) );
+		info.AddValue( "hasAdvanced",    hasAdvanced,  typeof(bool) );
+		info.AddValue( "invokeRunning",    invokeRunning,  typeof(bool) );
 	}
 }
 

@@ -21,7 +21,7 @@ public class SaveData_ManaGauge : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "mana",    (object)mana,  typeof(float) );
+		info.AddValue( "mana",    mana,  typeof(float) );
 	}
 }
 

@@ -20,7 +20,7 @@ public class SaveData_McCalcForStat : System.Runtime.Serialization.ISerializable
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "state",    (object)state,  typeof(bool) );
+		info.AddValue( "state",    state,  typeof(bool) );
 	}
 }
 

@@ -20,7 +20,7 @@ public class SaveData_NightFader : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "density",    (object)density,  typeof(float) );
+		info.AddValue( "density",    density,  typeof(float) );
 	}
 }
 

@@ -36,12 +36,12 @@ public class SaveData_Npc : System.Runtime.Serialization.ISerializable {
 	}
 	
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "wp_container_name",    (object)wp_container_name,  typeof(string) );
-		info.AddValue( "wp_index",    (object)wp_index,  typeof(int) );
-		info.AddValue( "current_floor",    (object)current_floor,  typeof(string) );
-		info.AddValue( "pauseLeft",    (object)pauseLeft,  typeof(float) );
-		info.AddValue( "freezePlay",    (object)freezePlay,  typeof(bool) );
-		info.AddValue( "usePathfind",     (object)usePathfind,  typeof(bool) );
+		info.AddValue( "wp_container_name",    wp_container_name,  typeof(string) );
+		info.AddValue( "wp_index",    wp_index,  typeof(int) );
+		info.AddValue( "current_floor",    current_floor,  typeof(string) );
+		info.AddValue( "pauseLeft",    pauseLeft,  typeof(float) );
+		info.AddValue( "freezePlay",    freezePlay,  typeof(bool) );
+		info.AddValue( "usePathfind",     usePathfind,  typeof(bool) );
 	}
 }
 

@@ -19,7 +19,7 @@ public class SaveData_ParentRef : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "parentName",    (object)parentName,  typeof(string) );
+		info.AddValue( "parentName",    parentName,  typeof(string) );
 	}
 }
 

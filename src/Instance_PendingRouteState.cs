@@ -20,7 +20,7 @@ public class SaveData_PendingRouteState : System.Runtime.Serialization.ISerializ
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "isPending",    (object)isPending,  typeof(bool) );
+		info.AddValue( "isPending",    isPending,  typeof(bool) );
 	}
 }
 

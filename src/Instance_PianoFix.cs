@@ -20,7 +20,7 @@ public class SaveData_PianoFix : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "isFixing",    (object)isFixing,  typeof(bool) );
+		info.AddValue( "isFixing",    isFixing,  typeof(bool) );
 	}
 }
 

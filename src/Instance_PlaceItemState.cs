@@ -20,7 +20,7 @@ public class SaveData_PlaceItemState : System.Runtime.Serialization.ISerializabl
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "isPlaced",    (object)isPlaced,  typeof(bool) );
+		info.AddValue( "isPlaced",    isPlaced,  typeof(bool) );
 	}
 }
 

@@ -23,9 +23,9 @@ public class SaveData_Position : System.Runtime.Serialization.ISerializable {
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "pos_x",    (object)pos.x,  typeof(float) );
-		info.AddValue( "pos_y",    (object)pos.y,  typeof(float) );
-		info.AddValue( "pos_z",    (object)pos.z,  typeof(float) );
+		info.AddValue( "pos_x",    pos.x,  typeof(float) );
+		info.AddValue( "pos_y",    pos.y,  typeof(float) );
+		info.AddValue( "pos_z",    pos.z,  typeof(float) );
 	}
 }
 

@@ -20,7 +20,7 @@ public class SaveData_CombustibleStatus : System.Runtime.Serialization.ISerializ
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "isCombustible",    (object)isCombustible,  typeof(bool) );
+		info.AddValue( "isCombustible",    isCombustible,  typeof(bool) );
 	}
 }
 

@@ -25,9 +25,9 @@ public class SaveData_PriestStaggerCount : System.Runtime.Serialization.ISeriali
 
 	// THIS INTERFACE METHOD MUST TAKE PLACE
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-		info.AddValue( "count_staggers",    (object)count_staggers,  typeof(int) );
-		info.AddValue( "count_jabs",    (object)count_jabs,  typeof(int) );
-		info.AddValue( "ammo_health",    (object)ammo_health,  typeof(float) );
+		info.AddValue( "count_staggers",    count_staggers,  typeof(int) );
+		info.AddValue( "count_jabs",    count_jabs,  typeof(int) );
+		info.AddValue( "ammo_health",    ammo_health,  typeof(float) );
 	}
 }
 
