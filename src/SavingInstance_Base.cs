@@ -34,9 +34,7 @@ public abstract class SavingInstance_Base : MonoBehaviour
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(data));
 
         ms.Seek(0, SeekOrigin.Begin);
-        T newData = (T)bf.Deserialize(ms);
-
-        return newData;
+        return (T)bf.Deserialize(ms);
     }
 
     public virtual void HandleNoData()
