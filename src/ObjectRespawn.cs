@@ -122,7 +122,7 @@ public class ObjectRespawn : MonoBehaviour {
 		var trike = GetComponent<Tricycle_Item>();
 		var worldi = GetComponent<World_Item>();
 
-		if ((bool)fl)
+		if (fl)
 		{
 			// The floor is found again by name, because the old floor object may have been
 			// replaced.
@@ -134,9 +134,9 @@ public class ObjectRespawn : MonoBehaviour {
 			}
 		}
 
-		if ((bool)worldi)
+		if (worldi)
 		{
-			if ((bool)inda)
+			if (inda)
 			{
 				if (inda.isCollected && Inventory.GetInstance() && Inventory.GetInstance().HasItem(worldi.itemToAdd))
 				{
@@ -147,10 +147,10 @@ public class ObjectRespawn : MonoBehaviour {
 				transform.position = origPos;
 			}
 		}
-		else if ((bool)trike)
+		else if (trike)
 		{
 			// Get trike from backpack.
-			if ((bool)inda)
+			if (inda)
 			{
 				if (inda.isCollected)
 				{
