@@ -80,7 +80,7 @@ public class ObjectRespawn : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs only once. It needs fl.currentFloor set when the component has a
+	/// Runs only once. It needs floorActivator.currentFloor set when the component has a
 	/// FloorIndependentActivator.
 	/// </summary>
 	void CacheFloor()
@@ -90,27 +90,27 @@ public class ObjectRespawn : MonoBehaviour {
 			origPos = transform.position;
 			hasSetup = true;
 
-			var fl = GetComponent<FloorIndependentActivator>();
+			var floorActivator = GetComponent<FloorIndependentActivator>();
 
-			if (fl)
+			if (floorActivator)
 			{
-				curFloor = fl.currentFloor.name;
+				curFloor = floorActivator.currentFloor.name;
 			}
 		}
 	}
 
 	public void Respawn()
 	{
-		var fl = GetComponent<FloorIndependentActivator>();
+		var floorActivator = GetComponent<FloorIndependentActivator>();
 
 		// The first call only records the state and does not move anything.
 		if (!hasSetup)
 		{
 			origPos = transform.position;
 
-			if (fl)
+			if (floorActivator)
 			{
-				curFloor = fl.currentFloor.name;
+				curFloor = floorActivator.currentFloor.name;
 			}
 
 			hasSetup = true;
@@ -118,11 +118,11 @@ public class ObjectRespawn : MonoBehaviour {
 			return;
 		}
 
-		var inda = GetComponent<IndependentActivator>();
+		var activator = GetComponent<IndependentActivator>();
 		var trike = GetComponent<Tricycle_Item>();
-		var worldi = GetComponent<World_Item>();
+		var worldItem = GetComponent<World_Item>();
 
-		if (fl)
+		if (floorActivator)
 		{
 			// The floor is found again by name, because the old floor object may have been
 			// replaced.
@@ -130,18 +130,18 @@ public class ObjectRespawn : MonoBehaviour {
 
 			if (newFloor)
 			{
-				fl.currentFloor = newFloor.gameObject;
+				floorActivator.currentFloor = newFloor.gameObject;
 			}
 		}
 
-		if (worldi)
+		if (worldItem)
 		{
-			if (inda)
+			if (activator)
 			{
-				if (inda.isCollected && Inventory.GetInstance() && Inventory.GetInstance().HasItem(worldi.itemToAdd))
+				if (activator.isCollected && Inventory.GetInstance() && Inventory.GetInstance().HasItem(worldItem.itemToAdd))
 				{
-					Inventory.GetInstance().RemoveItemNow(worldi.itemToAdd);
-					inda.isCollected = false;
+					Inventory.GetInstance().RemoveItemNow(worldItem.itemToAdd);
+					activator.isCollected = false;
 				}
 
 				transform.position = origPos;
@@ -150,11 +150,11 @@ public class ObjectRespawn : MonoBehaviour {
 		else if (trike)
 		{
 			// Get trike from backpack.
-			if (inda)
+			if (activator)
 			{
-				if (inda.isCollected)
+				if (activator.isCollected)
 				{
-					inda.isCollected = false;
+					activator.isCollected = false;
 
 					Movement.GetInstance().StopTricycle();
 				}
