@@ -54,9 +54,9 @@ public class SavingInstance_FloorState : SavingInstance_Base {
 			g.SetActive( (g.name == loadData.currentFloor) ? true : false );
 		}
 		// The room binding is told about the floor only if one sits on this same object.
-		StaticRoomBinding b = GetComponent<StaticRoomBinding>();
-		if(b) {
-			b.SetCurrentFloor(loadData.currentFloor);
+		StaticRoomBinding roomBinding = GetComponent<StaticRoomBinding>();
+		if(roomBinding) {
+			roomBinding.SetCurrentFloor(loadData.currentFloor);
 		}
 	}
 }

@@ -36,16 +36,16 @@ public class SaveData_Journal : System.Runtime.Serialization.ISerializable {
 			speechHistory_id[i] = (string)info.GetValue( "speechHistory_id_" + i,    typeof(string) );
 			speechHistory_suffix[i] = (string)info.GetValue( "speechHistory_suf_" + i,    typeof(string) );
 		}
-		int c = (int)info.GetValue( "hints_len",    typeof(int) );
-		hintsVis = new int[c];
-		for(int i=0; i < c; i++) {
+		int hintCount = (int)info.GetValue( "hints_len",    typeof(int) );
+		hintsVis = new int[hintCount];
+		for(int i=0; i < hintCount; i++) {
 			hintsVis[i] = (int)info.GetValue( "hints_" + i,    typeof(int) );
 		}
-		int c2 = (int)info.GetValue( "chore_len",    typeof(int) );
-		chore_progs = new int[c2];
-		chore_started = new bool[c2];
-		chore_ended = new bool[c2];
-		for(int i=0; i < c2; i++) {
+		int choreCount = (int)info.GetValue( "chore_len",    typeof(int) );
+		chore_progs = new int[choreCount];
+		chore_started = new bool[choreCount];
+		chore_ended = new bool[choreCount];
+		for(int i=0; i < choreCount; i++) {
 			chore_progs[i] = (int)info.GetValue( "chore_progs_" + i,    typeof(int) );
 			chore_started[i] = (bool)info.GetValue( "chore_started_" + i,    typeof(bool) );
 			chore_ended[i] = (bool)info.GetValue( "chore_ended_" + i,    typeof(bool) );

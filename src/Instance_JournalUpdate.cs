@@ -35,22 +35,22 @@ public class SavingInstance_JournalUpdate : SavingInstance_Base {
 
 	override public string Save() {
 		SaveData_JournalUpdate saveData = new SaveData_JournalUpdate();
-		Trigger_AdvanceJournal j = GetComponent<Trigger_AdvanceJournal>();
-		saveData.hasAdvanced = j.hasAdvanced;
-		saveData.invokeRunning = j.invokeRunning;
+		Trigger_AdvanceJournal trigger = GetComponent<Trigger_AdvanceJournal>();
+		saveData.hasAdvanced = trigger.hasAdvanced;
+		saveData.invokeRunning = trigger.invokeRunning;
 		return Serialize<SaveData_JournalUpdate>( saveData );
 	}
 	
 	override public void Load(string data) {
 		SaveData_JournalUpdate loadData = Deserialize<SaveData_JournalUpdate>(data);
-		Trigger_AdvanceJournal i = GetComponent<Trigger_AdvanceJournal>();
-		i.hasAdvanced = loadData.hasAdvanced;
-		i.invokeRunning = loadData.invokeRunning;
+		Trigger_AdvanceJournal trigger = GetComponent<Trigger_AdvanceJournal>();
+		trigger.hasAdvanced = loadData.hasAdvanced;
+		trigger.invokeRunning = loadData.invokeRunning;
 		// A running InvokeRepeating is not serialized, so it is restarted here. The IsInvoking
 		// check prevents a second repeat when one is already active.
-		if (loadData.invokeRunning && !i.IsInvoking("OnTrigger")) {
+		if (loadData.invokeRunning && !trigger.IsInvoking("OnTrigger")) {
 			// The first call comes 1 second after load, then repeats every 1 second.
-			i.InvokeRepeating("OnTrigger", 1f, 1f);
+			trigger.InvokeRepeating("OnTrigger", 1f, 1f);
 		}
 	}
 }

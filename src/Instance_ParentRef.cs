@@ -44,9 +44,9 @@ public class SavingInstance_ParentRef : SavingInstance_Base {
 		if (newParent == null) {
 			// A missing parent is created empty under the grandparent, so the object is always
 			// reparented.
-			GameObject a = new GameObject(pName);
-			a.transform.parent = transform.parent.parent;
-			newParent = a.transform;
+			GameObject parentObject = new GameObject(pName);
+			parentObject.transform.parent = transform.parent.parent;
+			newParent = parentObject.transform;
 		}
 		transform.parent = newParent;
 	}

@@ -40,14 +40,14 @@ public class SavingInstance_PriestStaggerCount : SavingInstance_Base {
 		SaveData_PriestStaggerCount saveData = new SaveData_PriestStaggerCount();
 		// PriestAI is required, while the other two components are optional.
 		saveData.count_staggers = GetComponent<PriestAI>().staggerSustainsLeft;
-		MindCon_Trg_LagelSuicide mcl = GetComponent<MindCon_Trg_LagelSuicide>();
-		if(mcl) {
-			saveData.count_jabs = mcl.jabsRequiredLeft;
+		MindCon_Trg_LagelSuicide mindCon = GetComponent<MindCon_Trg_LagelSuicide>();
+		if(mindCon) {
+			saveData.count_jabs = mindCon.jabsRequiredLeft;
 		}
-		Combustion_Trg_Priest cb = GetComponent<Combustion_Trg_Priest>();
-		if(cb) {
+		Combustion_Trg_Priest combustion = GetComponent<Combustion_Trg_Priest>();
+		if(combustion) {
 			// The health from the combustion trigger is stored under the key ammo_health.
-			saveData.ammo_health = cb.health;
+			saveData.ammo_health = combustion.health;
 		}
 		return Serialize<SaveData_PriestStaggerCount>( saveData );
 	}
@@ -56,13 +56,13 @@ public class SavingInstance_PriestStaggerCount : SavingInstance_Base {
 		SaveData_PriestStaggerCount loadData = Deserialize<SaveData_PriestStaggerCount>(data);
 		// The optional counters are restored only if the component exists now, whatever was saved.
 		GetComponent<PriestAI>().staggerSustainsLeft = loadData.count_staggers;
-		MindCon_Trg_LagelSuicide mcl = GetComponent<MindCon_Trg_LagelSuicide>();
-		if(mcl) {
-			mcl.jabsRequiredLeft = loadData.count_jabs;
+		MindCon_Trg_LagelSuicide mindCon = GetComponent<MindCon_Trg_LagelSuicide>();
+		if(mindCon) {
+			mindCon.jabsRequiredLeft = loadData.count_jabs;
 		}
-		Combustion_Trg_Priest cb = GetComponent<Combustion_Trg_Priest>();
-		if(cb) {
-			cb.health = loadData.ammo_health;
+		Combustion_Trg_Priest combustion = GetComponent<Combustion_Trg_Priest>();
+		if(combustion) {
+			combustion.health = loadData.ammo_health;
 		}
 	}
 }
