@@ -29,11 +29,11 @@ public class SavingInstance_BumpSpeakContents : SavingInstance_Base
         bs.topics.Clear();
         for (int i = 0; i < newdata.tops.Length; i++)
         {
-            BumpSpeak.Topic temp = new BumpSpeak.Topic(newdata.tops[i].key, newdata.tops[i].lines);
-            temp.hasReadTopic = newdata.tops[i].hasReadTopic;
-            temp.type = newdata.tops[i].type;
-            temp.topicIsInterruptive = newdata.tops[i].topicIsInterruptive;
-            bs.AddTopic(temp);
+            BumpSpeak.Topic topic = new BumpSpeak.Topic(newdata.tops[i].key, newdata.tops[i].lines);
+            topic.hasReadTopic = newdata.tops[i].hasReadTopic;
+            topic.type = newdata.tops[i].type;
+            topic.topicIsInterruptive = newdata.tops[i].topicIsInterruptive;
+            bs.AddTopic(topic);
         }
 
         bs.topicIndex = newdata.topicIndex;

@@ -50,10 +50,10 @@ public class SavingInstance_Charles : SavingInstance_Base
 
         GetComponent<CharlesAI>().cloudList.Clear();
 
-        int ite = 0;
+        int index = 0;
         foreach (CloudObject item in charles.cloudlist)
         {
-            GetComponent<CharlesAI>().SpawnSingleSplash(ite++, charles.cloudlist.Count, new Vector3(item.posx, item.posy, item.posz), item.scalemultiplier, new Vector3(item.targetposx, item.targetposy, item.targetposz), item.deathtimer);
+            GetComponent<CharlesAI>().SpawnSingleSplash(index++, charles.cloudlist.Count, new Vector3(item.posx, item.posy, item.posz), item.scalemultiplier, new Vector3(item.targetposx, item.targetposy, item.targetposz), item.deathtimer);
             Debug.Log("Spawning Clouds");
         }
 
