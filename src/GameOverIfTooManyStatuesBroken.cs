@@ -13,15 +13,15 @@ public class GameOverIfTooManyStatuesBroken : MonoBehaviour
 
 	private int GetActiveCount()
 	{
-		int num = 0;
+		int activeCount = 0;
 		for (int i = 0; i < statues.Length; i++)
 		{
 			if (statues[i].activeInHierarchy)
 			{
-				num++;
+				activeCount++;
 			}
 		}
-		return num;
+		return activeCount;
 	}
 
 	private void Update()
@@ -33,7 +33,7 @@ public class GameOverIfTooManyStatuesBroken : MonoBehaviour
 			return;
 		}
 		// Launches only once every statue is inactive and health is above zero.
-		if (GetActiveCount() == 0 && HealthBarSys.GetInstance().Health > 0f && (bool)aniSeqSys)
+		if (GetActiveCount() == 0 && HealthBarSys.GetInstance().Health > 0f && aniSeqSys)
 		{
 			aniSeqSys.Launch();
 		}
