@@ -237,15 +237,15 @@ public class InputManager : MonoBehaviour {
 		if(column < 0) {
 			column = ActiveInputColumn;
 		}
-		CustomButton getBtn = GetButtonObject(btnName);
-		if(getBtn == null) return false;
+		CustomButton btn = GetButtonObject(btnName);
+		if(btn == null) return false;
 		
 		for(int i = 0; i < reservedKeyCodes.Length; i++) {
-			if(reservedKeyCodes[i] == getBtn.bcode[column]) return true;
+			if(reservedKeyCodes[i] == btn.bcode[column]) return true;
 		}
 		
 		for(int i = 0; i < reservedAxis.Length; i++) {
-			if(reservedAxis[i] == getBtn.axis[column]) return true;
+			if(reservedAxis[i] == btn.axis[column]) return true;
 		}
 		return false;
 	}
@@ -302,7 +302,7 @@ public class InputManager : MonoBehaviour {
 		}
 		// Names missing from keycodeMap must match a KeyCode enum name exactly. Enum.Parse is
 		// case-sensitive here and throws on an unknown name.
-		return (KeyCode)((int)System.Enum.Parse(typeof(KeyCode), kc));
+		return (KeyCode)System.Enum.Parse(typeof(KeyCode), kc);
 	}
 	
 	public static string GetButtonNameFromObject(CustomButton cb, int index = 0) {
@@ -355,7 +355,7 @@ public class InputManager : MonoBehaviour {
 				// Only offsets 0 to 18 get a name. Codes 19 past a base pass GetIsJoystickKey but
 				// fall through to the plain key name below.
 				for(int n = 0; n < 19; n++) {
-					if((int)jsOffsets[i] + n == (int)cb.bcode[index]) {
+					if(jsOffsets[i] + n == cb.bcode[index]) {
 						if(n < joystickButtonNames.Length) {
 							return joystickButtonNames[n];	
 						}
