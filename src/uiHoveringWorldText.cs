@@ -48,7 +48,7 @@ public class uiHoveringWorldText : MonoBehaviour {
     void OnEnable () {
         // Any earlier hook is destroyed so enabling again never leaves two labels.
         if (ui_hook) Destroy(ui_hook);
-        ui_hook = (GameObject)Instantiate(uiHoverTextPref, Vector3.zero, Quaternion.identity);
+        ui_hook = Instantiate(uiHoverTextPref, Vector3.zero, Quaternion.identity);
         HUDtrackingSys hud = ui_hook.GetComponent<HUDtrackingSys>();
         if(hud) {
             // The tracking system follows this transform.

@@ -82,7 +82,7 @@ public class uiListView : MonoBehaviour
 
 	public GameObject Add()
 	{
-		Transform elem = (Transform)Transform.Instantiate(elementPref, Vector3.zero, Quaternion.identity);
+		Transform elem = Transform.Instantiate(elementPref, Vector3.zero, Quaternion.identity);
 		elem.SetParent(transform, false);
 
 		// Assumes the prefab holds at least one Selectable, including inactive ones; otherwise

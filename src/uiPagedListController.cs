@@ -79,7 +79,7 @@ public class uiPagedListController : MonoBehaviour
 		}
 
 		// lastPage is the index of the final page: 10 items at 5 per page gives 1, and 11 gives 2.
-		float pC = ((float)transform.childCount / (float)itemsPerPage);
+		float pC = ((float)transform.childCount / itemsPerPage);
 		int lastPage = Mathf.FloorToInt(pC);
 		if(pC % 1.0f == 0.0f)
 		{
