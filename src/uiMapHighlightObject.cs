@@ -14,7 +14,7 @@ public class uiMapHighlightObject : MonoBehaviour
 	Image[] images = null;
 
 	float timer = 0.0f;
-	bool mod = false;
+	bool playerPhase = false;
 
 	void SetColor(Color c)
 	{
@@ -152,9 +152,9 @@ public class uiMapHighlightObject : MonoBehaviour
 			// Toggles every 0.25 s: odd phases show the player colour, even phases show the target
 			// colour, and an absent actor hides the marker for that phase.
 			timer = 0.25f;
-			mod = !mod;
+			playerPhase = !playerPhase;
 
-			if(mod)
+			if(playerPhase)
 			{
 				if(playerInRoom)
 				{

@@ -9,7 +9,7 @@ public class uiProfileItem : MonoBehaviour
 	public Toggle toggle;
 
 	private int profileIndex;
-	private bool ex = false;
+	private bool profileExists = false;
 
 	/// <summary>
 	/// Stores the profile choice, makes the toggles act as a radio group, then either prompts for a
@@ -32,7 +32,7 @@ public class uiProfileItem : MonoBehaviour
 			label.text
 		});
 
-		if(!ex)
+		if(!profileExists)
 		{
 			mMgr.cb_ProfileNamePrompt ();
 		}
@@ -55,7 +55,7 @@ public class uiProfileItem : MonoBehaviour
 	public void InitData(int prof, bool exists)
 	{
 		profileIndex = prof;
-		ex = exists;
+		profileExists = exists;
 		label.text = FindObjectOfType<MenuMgr>().profData.GetProfileName(prof);
 		// The profile is marked as on only if it is the stored current profile and it exists.
 		toggle.isOn = prof == PlayerPrefs.GetInt("currentProfile") && exists ? true : false;
