@@ -15,17 +15,17 @@ public class uiInvOverlayEffect : MonoBehaviour {
         gameObject.SetActive(true);
 
         SetScale(1);
-        startTime = 0;
+        elapsed = 0;
     }
 
     public bool IsInProgress() {
-        // startTime -1 means idle; Prime sets 0.
-        return startTime >= 0;
+        // elapsed -1 means idle; Prime sets 0.
+        return elapsed >= 0;
     }
 
     Image img;
     RectTransform rt;
-    float startTime = -1;
+    float elapsed = -1;
     float duration = 0.5f;
     float scaleFactor = 0.5f;
 
@@ -41,14 +41,14 @@ public class uiInvOverlayEffect : MonoBehaviour {
     /// Prime must run before the object is active, or img and rt are still null here.
     /// </summary>
     void Update() {
-        startTime += Time.deltaTime;
+        elapsed += Time.deltaTime;
 
         // Example: at 0.25 seconds, scale is 1.25 and alpha is 0.5.
-        SetScale(1 + ((startTime / duration) * scaleFactor));
-        SetAlpha(1 - (startTime / duration));
+        SetScale(1 + ((elapsed / duration) * scaleFactor));
+        SetAlpha(1 - (elapsed / duration));
 
-        if(startTime > duration) {
-            startTime = -1;
+        if(elapsed > duration) {
+            elapsed = -1;
             gameObject.SetActive(false);
         }
     }
