@@ -137,7 +137,7 @@ public class GameOverMgr : Menu_Base {
 			}
 		}
 
-		if (!IsMenuReadyToUse() || redflicker<=3) {
+		if (!IsMenuReadyToUse() || redflicker<=clearDelay) {
 
 			uiSoundSys.GetInstance().CancelUIsoundsFor(0.1f);
 
@@ -155,9 +155,9 @@ public class GameOverMgr : Menu_Base {
 
 
 		if (ui_background) {
-			if (redflicker>3) {
-				float posy=(Time.time-startTime-clearDelay)/fadeInDuration;
-				ui_background.alpha=Mathf.Round(posy*chopper)/chopper;
+			if (redflicker>clearDelay) {
+				float fadeProgress=(Time.time-startTime-clearDelay)/fadeInDuration;
+				ui_background.alpha=Mathf.Round(fadeProgress*chopper)/chopper;
 
 				Camera.main.backgroundColor=Color.black;
 			}
