@@ -123,11 +123,11 @@ public class CreditsBgMgr : MonoBehaviour
 
         // The concept sequence runs only when this marker object exists. Destroying it means later
         // visits to the credits do not run it unless the marker is created again.
-        var tmgr = GameObject.Find("GameEndDetectObject");
+        var marker = GameObject.Find("GameEndDetectObject");
 
-        if (tmgr)
+        if (marker)
         {
-            Destroy(tmgr);
+            Destroy(marker);
             allow = true;
         }
     }

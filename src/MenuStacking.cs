@@ -219,8 +219,8 @@ public class MenuStacking : MonoBehaviour
 		{
 			if (!_mCanv)
 			{
-				GameObject one = GameObject.Find("ui_mainhud");
-				if (one) _mCanv = one.GetComponent<Canvas>();
+				GameObject hud = GameObject.Find("ui_mainhud");
+				if (hud) _mCanv = hud.GetComponent<Canvas>();
 			}
 			return _mCanv;
 		}

@@ -21,8 +21,8 @@ public class uiCombineEffect : MonoBehaviour {
         r.localScale = new Vector3(1f, 1f, 1f);
         r.sizeDelta = new Vector2(64, 64);
         r.position = source.position;
-        Image i = g.AddComponent<Image>();
-        i.sprite = spr;        
+        Image img = g.AddComponent<Image>();
+        img.sprite = spr;        
         return g;
     }
 
