@@ -344,7 +344,7 @@ public class MenuMgr2_depr : Menu_Base {
         GUILayout.BeginHorizontal();
         GUILayout.Label("Resolution", GUILayout.Width(leftSideWidth));
         GUILayout.FlexibleSpace();
-        bool sbut1 = GUILayout.Button("<", GUILayout.Width(26));
+        bool resPrev = GUILayout.Button("<", GUILayout.Width(26));
         // The name goes on the middle value button, not on the "<" or ">" buttons. Left and Right
         // on that focused button act as clicks on the arrow buttons.
         GUI.SetNextControlName("submenu_"+cguiselindex);
@@ -353,24 +353,24 @@ public class MenuMgr2_depr : Menu_Base {
         // it there.
         Resolution resol = Screen.resolutions[optionsData.set_resolution_index];
         GUILayout.Button("[ " + resol.width + "x" + resol.height + " ]", GUILayout.Width(rightSideWidth-60));
-        bool sbut2 = GUILayout.Button(">", GUILayout.Width(26));
+        bool resNext = GUILayout.Button(">", GUILayout.Width(26));
 
         // The counter has already been advanced, so cguiselindex-1 is the name just given to this
         // row.
         if(GUI.GetNameOfFocusedControl() == "submenu_"+(cguiselindex-1)){
             if(GUIKeyDown(KeyCode.LeftArrow))
-                sbut1 = true;
+                resPrev = true;
             if(GUIKeyDown(KeyCode.RightArrow))
-                sbut2 = true;
+                resNext = true;
         }
 
         // The resolution index stops at both ends instead of wrapping.
-        if(sbut1){
+        if(resPrev){
             optionsData.set_resolution_index--;
             if(optionsData.set_resolution_index < 0)
                 optionsData.set_resolution_index = 0;
         }
-        if(sbut2){
+        if(resNext){
             optionsData.set_resolution_index++;
             if(optionsData.set_resolution_index >= Screen.resolutions.Length)
                 optionsData.set_resolution_index = Screen.resolutions.Length-1;
@@ -381,25 +381,25 @@ public class MenuMgr2_depr : Menu_Base {
         GUILayout.Label("Detail level", GUILayout.Width(leftSideWidth));
         GUILayout.FlexibleSpace();
 
-        bool sbut1_2 = GUILayout.Button("<", GUILayout.Width(26));
+        bool detailPrev = GUILayout.Button("<", GUILayout.Width(26));
         GUI.SetNextControlName("submenu_"+cguiselindex);
         cguiselindex++;
         GUILayout.Button(QualitySettings.names[optionsData.set_detail_level], GUILayout.Width(rightSideWidth-60));
-        bool sbut2_2 = GUILayout.Button(">", GUILayout.Width(26));
+        bool detailNext = GUILayout.Button(">", GUILayout.Width(26));
 
         if(GUI.GetNameOfFocusedControl() == "submenu_"+(cguiselindex-1)){
             if(GUIKeyDown(KeyCode.LeftArrow))
-                sbut1_2 = true;
+                detailPrev = true;
             if(GUIKeyDown(KeyCode.RightArrow))
-                sbut2_2 = true;
+                detailNext = true;
         }
 
-        if(sbut1_2){
+        if(detailPrev){
             optionsData.set_detail_level--;
             if(optionsData.set_detail_level < 0)
                 optionsData.set_detail_level = 0;
         }
-        if(sbut2_2){
+        if(detailNext){
             optionsData.set_detail_level++;
             if(optionsData.set_detail_level >= QualitySettings.names.Length)
                 optionsData.set_detail_level = QualitySettings.names.Length-1;
@@ -727,13 +727,13 @@ public class MenuMgr2_depr : Menu_Base {
 
             for(int i=0;i<topMenu.Count;i++){
                 GUI.SetNextControlName("topmenu_"+i);
-                bool but = GUILayout.Button(topMenu[i].buttonText);
+                bool pressed = GUILayout.Button(topMenu[i].buttonText);
                 // Top buttons are still drawn behind an open submenu so the layout stays put, but
                 // their clicks are dropped.
                 if(currentSubmenu != null){
-                    but = false;
+                    pressed = false;
                 }
-                if(but){
+                if(pressed){
                     topMenu[i].callback();
                 }
             }
