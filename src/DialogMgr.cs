@@ -157,7 +157,7 @@ public class DialogMgr : MonoBehaviour {
 		if (thoughtBubbleLook) thoughtBubbleLook.SetActive(curData.useThoughtBubble);
 
 		if (speechIconPref && curData.speaker) {
-			speechIcon = (GameObject)Instantiate(speechIconPref);
+			speechIcon = Instantiate(speechIconPref);
 			speechIcon.transform.SetParent(transform);
 			speechIcon.GetComponent<HUDtrackingSys>().SetParent(curData.speaker.transform);
 		}

@@ -39,7 +39,7 @@ public class hudIconSpawner : MonoBehaviour {
 	}
 
 	public GameObject Spawn(Transform target, SpawnType type) {
-		GameObject icon = (GameObject)Instantiate(iconPrefabs[(int)type]);
+		GameObject icon = Instantiate(iconPrefabs[(int)type]);
 		icon.transform.SetParent(transform);
 		icon.GetComponent<HUDtrackingSys>().SetParent(target);
 		return icon;
