@@ -8,9 +8,9 @@ public class MapHighlightingSys : MonoBehaviour {
 
     public void Refresh() {
         // Refresh the entire thing
-		uiMapHighlightObject[] go = GetComponentsInChildren<uiMapHighlightObject>(true);
-		for (int i=0; i<go.Length; ++i) {
-			go[i].ManageActivation();
+		uiMapHighlightObject[] highlights = GetComponentsInChildren<uiMapHighlightObject>(true);
+		for (int i=0; i<highlights.Length; ++i) {
+			highlights[i].ManageActivation();
 		}
     }
 }
