@@ -33,35 +33,35 @@ public class Trigger_AdvanceJournal : MonoBehaviour
 		}
 		if (JournalMgr.GetInstance())
 		{
-			int num = JournalMgr.GetInstance().currentChapter;
+			int chapter = JournalMgr.GetInstance().currentChapter;
 			if (chapterOverride >= 0)
 			{
-				num = chapterOverride;
+				chapter = chapterOverride;
 			}
 			
-			if (requiredChapter >= 0 && requiredChapter != num)
+			if (requiredChapter >= 0 && requiredChapter != chapter)
 			{
 				return;
 			}
 			
 			// Chapters beyond the kill pages are ignored and do not start the retry loop.
-			if (num >= JournalMgr.GetInstance().killPages.Length)
+			if (chapter >= JournalMgr.GetInstance().killPages.Length)
 			{
 				return;
 			}
 			
 			// A negative requirement means advance unconditionally.
-			if (this.requiredCountToAdvance <= JournalMgr.GetInstance().killPages[num].hintsVisible || this.requiredCountToAdvance < 0)
+			if (this.requiredCountToAdvance <= JournalMgr.GetInstance().killPages[chapter].hintsVisible || this.requiredCountToAdvance < 0)
 			{
 				if (setCount >= 0)
 				{
 					// setCount of zero or more sets an absolute count instead of adding
 					// advanceCount.
-					JournalMgr.GetInstance().SetJournal(num, setCount);
+					JournalMgr.GetInstance().SetJournal(chapter, setCount);
 				}
 				else
 				{
-					JournalMgr.GetInstance().AdvanceJournal(num, this.advanceCount);
+					JournalMgr.GetInstance().AdvanceJournal(chapter, this.advanceCount);
 				}
 				
 				// Stops the retry loop once it has advanced, so later ticks do nothing.
