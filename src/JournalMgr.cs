@@ -804,7 +804,7 @@ public class JournalMgr : Menu_Base {
 					// finishes.
 					if (chores[i].finished && chores[i].isFinishedRead == Chore.ReadState.Unread) {
 						chores[i].isFinishedRead = Chore.ReadState.Read;
-						ChoreTickmarkHighlighter highlT = hook.choreCompleteIcons[i].gameObject.AddComponent<ChoreTickmarkHighlighter>();
+						hook.choreCompleteIcons[i].gameObject.AddComponent<ChoreTickmarkHighlighter>();
 					}
 				}
 
@@ -1135,7 +1135,7 @@ public class JournalMgr : Menu_Base {
 
 	private void SetupTabsNavigation(bool isMain = true){
 		// Covers the tabs up to the current chapter, clamped to the last existing link.
-		for (int i = 0, maxTabs = Mathf.Min(currentChapter, (int)(hook.killPageLinks.Length-1));
+		for (int i = 0, maxTabs = Mathf.Min(currentChapter, hook.killPageLinks.Length-1);
 		     i <= maxTabs; i++) {
 			Navigation nav = new Navigation();
 			nav.mode = Navigation.Mode.Explicit;
