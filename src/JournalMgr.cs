@@ -40,7 +40,7 @@ public class JournalMgr : Menu_Base {
 		AchievementsMgr.Achievement achTour;
 		AchievementsMgr.Achievement achHoarder;
 
-		AchievementsMgr.Achievement actCombine;
+		AchievementsMgr.Achievement achCombine;
 
 		AchievementsMgr.Achievement achPlayTwoZero;
 		AchievementsMgr.Achievement achPlayFourZero;
@@ -440,11 +440,11 @@ public class JournalMgr : Menu_Base {
 
 		public void AddCombinedItem(){
 			itemsCombined ++;
-			if (itemsCombined >= 6 && AchievementsMgr.GetInstance() && actCombine == null) {
-				actCombine = AchievementsMgr.GetInstance().GetByName("These things belong together");
+			if (itemsCombined >= 6 && AchievementsMgr.GetInstance() && achCombine == null) {
+				achCombine = AchievementsMgr.GetInstance().GetByName("These things belong together");
 
-				if (actCombine != null)
-					AchievementsMgr.GetInstance().AdvanceAchievement(actCombine, 1);
+				if (achCombine != null)
+					AchievementsMgr.GetInstance().AdvanceAchievement(achCombine, 1);
 			}
 		}
 
