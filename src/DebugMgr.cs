@@ -195,26 +195,26 @@ public class DebugMgr : MonoBehaviour
         {
             GUILayout.BeginHorizontal();
                 GUILayout.Label("Samples:", GUILayout.Width(60));
-                int parsedn1;
+                int parsedSamples;
                 // The field is rebuilt from the current value on every pass, so text that fails to
                 // parse (e.g. an emptied field) snaps back.
-                bool succ = int.TryParse(GUILayout.TextField(FrametimeSamplesCount.ToString()), out parsedn1);
-                if (succ && parsedn1 != FrametimeSamplesCount) { // prevent needless clearing
+                bool succ = int.TryParse(GUILayout.TextField(FrametimeSamplesCount.ToString()), out parsedSamples);
+                if (succ && parsedSamples != FrametimeSamplesCount) { // prevent needless clearing
                     internGui.ResetFrametimeGraph();
-                    FrametimeSamplesCount = parsedn1;
+                    FrametimeSamplesCount = parsedSamples;
                 }
             GUILayout.EndHorizontal();
             FrametimeFullscreen = GUILayout.Toggle(FrametimeFullscreen, "Enlarge");
 
             GUILayout.BeginHorizontal();
                 GUILayout.Label("TrgFPS:", GUILayout.Width(60));
-                int parsedn2;
+                int parsedFrameRate;
                 // Each parsed edit applies immediately, so replacing the text with "30" passes
                 // through 3 first.
-                succ = int.TryParse(GUILayout.TextField(Application.targetFrameRate.ToString()), out parsedn2);
+                succ = int.TryParse(GUILayout.TextField(Application.targetFrameRate.ToString()), out parsedFrameRate);
                 if (succ)
                 {
-                    Application.targetFrameRate = parsedn2;
+                    Application.targetFrameRate = parsedFrameRate;
                 }
             GUILayout.EndHorizontal();
         }
@@ -310,9 +310,9 @@ public class DebugMgr : MonoBehaviour
                          where myType.IsClass && !myType.IsAbstract && myType.IsSubclassOf(typeof(Inventory_Item))
                          select myType;
 
-            foreach (var itemName in typesQ)
+            foreach (var itemType in typesQ)
             {
-                Inventory.GetInstance().AddItem(itemName, false);
+                Inventory.GetInstance().AddItem(itemType, false);
             }
         }
 
