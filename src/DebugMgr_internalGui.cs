@@ -258,18 +258,18 @@ public class DebugMgr_internalGui : MonoBehaviour
                 {
                     // Normalises to 0..1 within the current min..max. For example, min 10 ms, max
                     // 30 ms and a value of 20 ms give 0.5 of the graph height.
-                    float val = (curNode.Previous.Value - min) / diff;
-                    float val2 = (curNode.Value - min) / diff;
+                    float prevVal = (curNode.Previous.Value - min) / diff;
+                    float curVal = (curNode.Value - min) / diff;
 
                     // Draw the triangle line
                     GL.Color(curNode.Previous.Value > targetFrametime ? Color.red : Color.green);
 
                     // x steps by 1/FrametimeSamplesCount of the graph width per sample, so a list
                     // that is not yet full only covers part of the width.
-                    GL.Vertex3(basePos.x / Screen.width + (float)(i - 1) / deb.FrametimeSamplesCount * (graphSize.x / Screen.width), basePos.y / Screen.height + val * (graphSize.y / Screen.height), 0);
+                    GL.Vertex3(basePos.x / Screen.width + (float)(i - 1) / deb.FrametimeSamplesCount * (graphSize.x / Screen.width), basePos.y / Screen.height + prevVal * (graphSize.y / Screen.height), 0);
 
                     GL.Color(curNode.Value > targetFrametime ? Color.red : Color.green);
-                    GL.Vertex3(basePos.x / Screen.width + (float)i / deb.FrametimeSamplesCount * (graphSize.x / Screen.width), basePos.y / Screen.height + val2 * (graphSize.y / Screen.height), 0);
+                    GL.Vertex3(basePos.x / Screen.width + (float)i / deb.FrametimeSamplesCount * (graphSize.x / Screen.width), basePos.y / Screen.height + curVal * (graphSize.y / Screen.height), 0);
 
                     // Iterate 
                     ++i;
