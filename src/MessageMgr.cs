@@ -150,18 +150,18 @@ public class MessageMgr : MonoBehaviour {
 
 		// The new message lasts its own time plus whatever the newest stacked message has left, so
 		// stacked messages expire in the order they were added.
-		float delY = 0;
+		float delay = 0;
 		if ( msgHost.childCount > 0 ) {
 			// Every child of msgHost is expected to carry MsgTimedDestroy.
 			MsgTimedDestroy fadeOut = msgHost.GetChild( msgHost.childCount - 1 ).GetComponent<MsgTimedDestroy>();
-			delY = ( fadeOut.duration - ( Time.time - fadeOut.beginingTime ) );
+			delay = ( fadeOut.duration - ( Time.time - fadeOut.beginingTime ) );
 		}
 
 		Transform newMsg = Instantiate<Transform>( msgPrefab );
 		newMsg.SetParent( msgHost, false );
 
 		MsgTimedDestroy fo = newMsg.GetComponent<MsgTimedDestroy>();
-		fo.duration = msg.duration + delY;
+		fo.duration = msg.duration + delay;
 
 
 
