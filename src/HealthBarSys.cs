@@ -127,16 +127,16 @@ public class HealthBarSys : MonoBehaviour {
     /// <summary>
     /// Deactivates the whole object, which also stops this Update from running while hidden.
     /// </summary>
-    public void SetVisible(bool t)
+    public void SetVisible(bool visible)
     {
-        print("Set Visible" + t);
+        print("Set Visible" + visible);
         if (gameObject)
         {
-            gameObject.SetActive(t);
+            gameObject.SetActive(visible);
         }
         if (nightBarCounterBalance)
         {
-            nightBarCounterBalance.SetActive(t);
+            nightBarCounterBalance.SetActive(visible);
         }
     }
     
