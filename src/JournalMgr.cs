@@ -40,7 +40,7 @@ public class JournalMgr : Menu_Base {
 		AchievementsMgr.Achievement achTour;
 		AchievementsMgr.Achievement achHoarder;
 
-		AchievementsMgr.Achievement actCombine;
+		AchievementsMgr.Achievement achCombine;
 
 		AchievementsMgr.Achievement achPlayTwoZero;
 		AchievementsMgr.Achievement achPlayFourZero;
@@ -440,11 +440,11 @@ public class JournalMgr : Menu_Base {
 
 		public void AddCombinedItem(){
 			itemsCombined ++;
-			if (itemsCombined >= 6 && AchievementsMgr.GetInstance() && actCombine == null) {
-				actCombine = AchievementsMgr.GetInstance().GetByName("These things belong together");
+			if (itemsCombined >= 6 && AchievementsMgr.GetInstance() && achCombine == null) {
+				achCombine = AchievementsMgr.GetInstance().GetByName("These things belong together");
 
-				if (actCombine != null)
-					AchievementsMgr.GetInstance().AdvanceAchievement(actCombine, 1);
+				if (achCombine != null)
+					AchievementsMgr.GetInstance().AdvanceAchievement(achCombine, 1);
 			}
 		}
 
@@ -804,7 +804,7 @@ public class JournalMgr : Menu_Base {
 					// finishes.
 					if (chores[i].finished && chores[i].isFinishedRead == Chore.ReadState.Unread) {
 						chores[i].isFinishedRead = Chore.ReadState.Read;
-						ChoreTickmarkHighlighter highlT = hook.choreCompleteIcons[i].gameObject.AddComponent<ChoreTickmarkHighlighter>();
+						hook.choreCompleteIcons[i].gameObject.AddComponent<ChoreTickmarkHighlighter>();
 					}
 				}
 
@@ -1135,7 +1135,7 @@ public class JournalMgr : Menu_Base {
 
 	private void SetupTabsNavigation(bool isMain = true){
 		// Covers the tabs up to the current chapter, clamped to the last existing link.
-		for (int i = 0, maxTabs = Mathf.Min(currentChapter, (int)(hook.killPageLinks.Length-1));
+		for (int i = 0, maxTabs = Mathf.Min(currentChapter, hook.killPageLinks.Length-1);
 		     i <= maxTabs; i++) {
 			Navigation nav = new Navigation();
 			nav.mode = Navigation.Mode.Explicit;
