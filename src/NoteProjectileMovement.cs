@@ -28,9 +28,7 @@ public class NoteProjectileMovement : MonoBehaviour
 			direction = target.transform.position - transform.position;
 		}
 		
-		Vector3 added = direction;
-		
-		transform.Translate(added.normalized * speed * Time.deltaTime);
+		transform.Translate(direction.normalized * speed * Time.deltaTime);
 		// The projectile destroys itself after timer seconds, 5 by default, whether or not it
 		// hits.
 		timer -= Time.deltaTime;
