@@ -63,11 +63,11 @@ public class CharlesAI : MonoBehaviour {
 	}
 
 	public void SpawnSingleSplash(int index, int num, Vector3 pos, float scalemultiplier, Vector3 targetpos, float deathtimer) {
-		Transform cloud = (Transform)Instantiate(splashPref, pos, Quaternion.identity);
+		Transform cloud = Instantiate(splashPref, pos, Quaternion.identity);
 		cloud.GetComponent<CloudArea>().scalemultiplier = scalemultiplier;
 		if (targetpos == Vector3.zero) {
 			cloud.GetComponent<CloudArea>().targetPos = this.transform.position;
-			float evenout = ((float)(index * 1.0f) / num);
+			float evenout = ((index * 1.0f) / num);
 			float radians = evenout * Mathf.PI * 2f;
 			float x = Mathf.Sin(radians) * 0.5f;
 			float y = Mathf.Cos(radians) * 0.5f;

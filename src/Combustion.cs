@@ -38,7 +38,7 @@ public class Combustion : Power_Base {
 			
 			hudIconSpawner.GetInstance().Spawn(transform, hudIconSpawner.SpawnType.PowerCombustion);
 			var go = Instantiate(fireballPrefab,
-			                     this.transform.position + new Vector3(0, 0.2f, 0), this.transform.rotation) as Transform;
+			                     this.transform.position + new Vector3(0, 0.2f, 0), this.transform.rotation);
 			if(go) {
 				
 				// True means no manual target was aimed at, so the fireball falls back to the

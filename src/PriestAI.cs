@@ -193,7 +193,7 @@ public class PriestAI : MonoBehaviour
 			}
 		}
 		
-		GameObject cd = Instantiate(Note, transform.position + new Vector3(0, 0.4F, 0), Quaternion.identity) as GameObject;
+		GameObject cd = Instantiate(Note, transform.position + new Vector3(0, 0.4F, 0), Quaternion.identity);
 		cd.GetComponent<NoteProjectileMovement>().target = Movement.GetInstance().transform;
 		cd.GetComponent<NoteProjectileMovement>().ripple = 0.25F;
 	}

@@ -62,7 +62,7 @@ public class SpawnBullets : MonoBehaviour {
 
 				HealthBarSys.GetInstance().SetVisible(true);
 				Debug.Log("Firing a bullet with health: "+terrenceHealth);
-				GameObject o = Instantiate (spawnableobject, this.transform.position, Quaternion.identity) as GameObject;
+				GameObject o = Instantiate (spawnableobject, this.transform.position, Quaternion.identity);
 				TriggerHandler.FireTrigger(extraMessagetarget.gameObject, "OnTrigger", true, true);
 				if(GetComponent<AudioSource>()){GetComponent<AudioSource>().Play();}
 				if(o.GetComponent<TimedDestroy>()){

@@ -40,7 +40,7 @@ public class SpawnNotes : MonoBehaviour {
 	
 		
 		if(Time.time > nextTimer) {
-			GameObject o = Instantiate (spawnableobject, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject o = Instantiate (spawnableobject, this.transform.position, Quaternion.identity);
 			RegisterNewGO(o);
 			if(GetComponent<AudioSource>()){GetComponent<AudioSource>().Play();}
 			if(o.GetComponent<TimedDestroy>()){

@@ -6,7 +6,7 @@ public class Tel_Target_Ventilation : Tel_Target_Base {
 	public override void Interact(Telekinesis master) {
 		if (target) {
 			// A null GameObject is passed, so the ventilation interaction has no acting object.
-			target.Interact ((GameObject)null);
+			target.Interact (null);
 		}
 	}
 }
