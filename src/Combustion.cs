@@ -5,7 +5,7 @@ public class Combustion : Power_Base {
 	public Transform fireballPrefab;
 
 
-	int oldtcrosses;
+	int lastTurnedCrosses;
 	
 	public bool CombustionAvailable { get; private set; }
 	/// <summary>
@@ -18,11 +18,11 @@ public class Combustion : Power_Base {
 			var total = PowerMgr.GetInstance().TurnedCrossesAmount();
 			// Blinks the icon once when the turned-cross count first reaches two, e.g. going from
 			// 1 to 2 or 0 to 3, but not from 2 to 3.
-			if(oldtcrosses != total) {
-				if(oldtcrosses < 2 && total >= 2) {
+			if(lastTurnedCrosses != total) {
+				if(lastTurnedCrosses < 2 && total >= 2) {
 					AddPendingBlink(1);
 				}
-				oldtcrosses = total;
+				lastTurnedCrosses = total;
 			}
 			
 			// Without a PowerMgr the cross requirement is skipped entirely.
@@ -37,29 +37,29 @@ public class Combustion : Power_Base {
 			if(!DoManaCost()) return;
 			
 			hudIconSpawner.GetInstance().Spawn(transform, hudIconSpawner.SpawnType.PowerCombustion);
-			var go = Instantiate(fireballPrefab,
+			var fireball = Instantiate(fireballPrefab,
 			                     this.transform.position + new Vector3(0, 0.2f, 0), this.transform.rotation);
-			if(go) {
+			if(fireball) {
 				
 				// True means no manual target was aimed at, so the fireball falls back to the
 				// walking direction.
-				bool found = true;
+				bool noManualTarget = true;
 				if(TargetingMgr.GetInstance().targetingIsManual) {
 					var tar = TargetingMgr.GetInstance().GetCurrentTarget();
 					if(tar) {
 						var lookAt = tar.transform.position - transform.position;
-						go.GetComponent<FireballSys>().movementVector = lookAt.normalized;
-						found = false;
+						fireball.GetComponent<FireballSys>().movementVector = lookAt.normalized;
+						noManualTarget = false;
 					}
 				}
 				
-				if(found) {
+				if(noManualTarget) {
 					var movVector = GetComponent<Movement>().lastMovementDirection;
 					// A player who never moved fires downward.
 					if(movVector == Vector3.zero) {
 						movVector = new Vector3(0, -1, 0);
 					}
-					go.GetComponent<FireballSys>().movementVector = movVector.normalized;
+					fireball.GetComponent<FireballSys>().movementVector = movVector.normalized;
 				}
 			}
 			
