@@ -44,29 +44,29 @@ public class PowerMgr : MonoBehaviour {
     //returns the fraction of active crosses that are turned down, or 1 if there are no active crosses
     float GetMaxManaFromCrosses()
     {
-        int upright = 0;
-        int downright = 0;
+        int active = 0;
+        int turnedDown = 0;
         for (int i = 0; i < crosses.Length; i ++)
         {
             if (crosses[i].gameObject.activeInHierarchy == false)
                 continue;
 
-            upright ++;
+            active ++;
             if (crosses[i].isUpright == true)
                 continue;
-            downright ++;
+            turnedDown ++;
         }
 
-        if (upright == 0) //prevent /0
+        if (active == 0) //prevent /0
             return 1;
-        // The upright count holds every active cross, turned or not, so this is a fraction from 0
+        // The active count holds every active cross, turned or not, so this is a fraction from 0
         // to 1.
-        return ((float)downright / (float)upright);
+        return ((float)turnedDown / (float)active);
     }
 
     public int TurnedCrossesAmount()
     {
-        int downright = 0;
+        int turnedDown = 0;
         for (int i = 0; i < crosses.Length; i ++)
         {
             if (crosses[i].gameObject.activeInHierarchy == false)
@@ -74,9 +74,9 @@ public class PowerMgr : MonoBehaviour {
 
             if (crosses[i].isUpright == true)
                 continue;
-            downright ++;
+            turnedDown ++;
         }
-        return downright;
+        return turnedDown;
     }
     private static PowerMgr instance = null;
     Trigger_RotateCross[] crosses;
