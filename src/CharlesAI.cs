@@ -51,23 +51,23 @@ public class CharlesAI : MonoBehaviour {
 		
 	}
 	void SpawnSplash(Vector3 dir) {
-		int num = 5;
+		int splashCount = 5;
 		system.Play(system.GetByKey("staticRight") );
 		cloudList.RemoveAll(o => o == null);
-		for (int i = -num; i < num; i+=2) {
-			SpawnSingleSplash(i, num, this.transform.position + new Vector3(0.4f, 0.25f, 0f), 0.1f, Vector3.zero, 0f);
+		for (int i = -splashCount; i < splashCount; i+=2) {
+			SpawnSingleSplash(i, splashCount, this.transform.position + new Vector3(0.4f, 0.25f, 0f), 0.1f, Vector3.zero, 0f);
 		}
 		if (AudioMgr.GetInstance()) {
 			AudioMgr.GetInstance().PlaySound("extinguisher", false);
 		}
 	}
 
-	public void SpawnSingleSplash(int index, int num, Vector3 pos, float scalemultiplier, Vector3 targetpos, float deathtimer) {
+	public void SpawnSingleSplash(int index, int splashCount, Vector3 pos, float scalemultiplier, Vector3 targetpos, float deathtimer) {
 		Transform cloud = Instantiate(splashPref, pos, Quaternion.identity);
 		cloud.GetComponent<CloudArea>().scalemultiplier = scalemultiplier;
 		if (targetpos == Vector3.zero) {
 			cloud.GetComponent<CloudArea>().targetPos = this.transform.position;
-			float evenout = ((index * 1.0f) / num);
+			float evenout = ((index * 1.0f) / splashCount);
 			float radians = evenout * Mathf.PI * 2f;
 			float x = Mathf.Sin(radians) * 0.5f;
 			float y = Mathf.Cos(radians) * 0.5f;
