@@ -115,14 +115,14 @@ public class PriestAI : MonoBehaviour
 		if(droppableCross && droppableCross.activeInHierarchy)	// after cross has been dropped go away.
 		{
 			// With the cross dropped, the AI heads for the waypoint farthest from the player.
-			Vector3[] sps = pf.navPointContainer.points;
+			Vector3[] navPoints = pf.navPointContainer.points;
 			float highdist = float.NegativeInfinity;
-			for(int i = 0; i < sps.Length; i++)
+			for(int i = 0; i < navPoints.Length; i++)
 			{
-				float dis = (Movement.GetInstance().transform.position - sps[i]).magnitude;
+				float dis = (Movement.GetInstance().transform.position - navPoints[i]).magnitude;
 				if(dis > highdist) {
 					highdist = dis;
-					playerpos = sps[i];
+					playerpos = navPoints[i];
 				}
 			}
 		}
@@ -193,9 +193,9 @@ public class PriestAI : MonoBehaviour
 			}
 		}
 		
-		GameObject cd = Instantiate(Note, transform.position + new Vector3(0, 0.4F, 0), Quaternion.identity);
-		cd.GetComponent<NoteProjectileMovement>().target = Movement.GetInstance().transform;
-		cd.GetComponent<NoteProjectileMovement>().ripple = 0.25F;
+		GameObject note = Instantiate(Note, transform.position + new Vector3(0, 0.4F, 0), Quaternion.identity);
+		note.GetComponent<NoteProjectileMovement>().target = Movement.GetInstance().transform;
+		note.GetComponent<NoteProjectileMovement>().ripple = 0.25F;
 	}
 	
 	float canSet = 0;
