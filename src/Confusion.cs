@@ -11,12 +11,12 @@ public class Confusion : Power_Base {
 		var tar = TargetingMgr.GetInstance().GetCurrentTarget();
 		if(tar == null) return false;
 		
-		var det = tar.GetComponent<Confusion_Trg_Base>();
-		if(det == null) {
+		var trg = tar.GetComponent<Confusion_Trg_Base>();
+		if(trg == null) {
 			return false;
 		} else {
 			
-			var delayed = det as Confu_Trg_DelayedAlert;
+			var delayed = trg as Confu_Trg_DelayedAlert;
 			if(delayed) return delayed.alert;
 		}
 		
@@ -30,9 +30,9 @@ public class Confusion : Power_Base {
 			if(!IsPowerUsableToTarget()) return;
 			if(!DoManaCost()) return;
 			
-			var obj = GetFromTargeting<Confusion_Trg_Base>();
-			if(obj) {
-				obj.Interact(this);
+			var trg = GetFromTargeting<Confusion_Trg_Base>();
+			if(trg) {
+				trg.Interact(this);
 				
 				if(JournalMgr.GetInstance()) {
 					JournalMgr.GetInstance().stats.AddConfusion();

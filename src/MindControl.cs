@@ -118,8 +118,8 @@ public class MindControl : Power_Base {
 
 				// A walking character with no mind-control component gets the refusal message.
 				if(!m){
-					GameObject f = GetFromTargeting();
-					if(f && f.GetComponent<Route>()){
+					GameObject trgGo = GetFromTargeting();
+					if(trgGo && trgGo.GetComponent<Route>()){
 						if(MessageMgr.GetInstance()){
 														MessageMgr.GetInstance ().AddMessage(
 							new MessageMgr.Message(

@@ -38,12 +38,12 @@ public class Telekinesis : Power_Base {
 		if(_trgGo == m)
 			return true;
 
-		bool flat;
-		if(flat = m.GetComponent<Tel_Target_Base>()){
+		bool isTarget;
+		if(isTarget = m.GetComponent<Tel_Target_Base>()){
 			_trgGo = m;
 		}
 
-		return flat;
+		return isTarget;
 	}
 
 	Tel_Target_Base _deferredTarget;
