@@ -87,9 +87,9 @@ public class FireballSys : MonoBehaviour {
 	/// </summary>
 	bool CheckIfAbortiveObject(RaycastHit2D hit) {
 		if(hit.collider.name.Contains("PriestNote2")) {
-			var bas = hit.collider.GetComponent<ObjectWaypointMovementSys>();
-			if(bas) {
-				var dot = Vector3.Dot(movementVector.normalized, bas.LastVector.normalized);
+			var waypointMovement = hit.collider.GetComponent<ObjectWaypointMovementSys>();
+			if(waypointMovement) {
+				var dot = Vector3.Dot(movementVector.normalized, waypointMovement.LastVector.normalized);
 				if(dot > 0) return true;
 			}
 		}
