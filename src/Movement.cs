@@ -92,12 +92,12 @@ public class Movement : MonoBehaviour
 
     public void StartTricycle()
     {
-        FootstepSys seesys = this.GetComponent<FootstepSys>();
-        if (seesys)
+        FootstepSys footstepSys = this.GetComponent<FootstepSys>();
+        if (footstepSys)
         {
-            seesys.monoFootstep = true;
-            seesys.customName = "tricycle";
-            seesys.CancelNext = true;
+            footstepSys.monoFootstep = true;
+            footstepSys.customName = "tricycle";
+            footstepSys.CancelNext = true;
         }
 
         if (!this.tricycleSceneObject)
@@ -128,12 +128,12 @@ public class Movement : MonoBehaviour
 
     public void StopTricycle()
     {
-        FootstepSys seesys = this.GetComponent<FootstepSys>();
-        if (seesys)
+        FootstepSys footstepSys = this.GetComponent<FootstepSys>();
+        if (footstepSys)
         {
-            seesys.monoFootstep = false;
-            seesys.customName = string.Empty;
-            seesys.CancelNext = true;
+            footstepSys.monoFootstep = false;
+            footstepSys.customName = string.Empty;
+            footstepSys.CancelNext = true;
         }
 
         // The tricycle is inactive while ridden, so this lookup has to include inactive objects.
