@@ -134,13 +134,13 @@ public class PlayerPathfinder : MonoBehaviour
     public int GetClosestNode(Vector2 pos)
     {
         pos = pos - this.gridStartPos;
-        int yiny = (int)Math.Round((pos.y / this.nodeSize));
-        int yinx = (int)Math.Round((pos.x / this.nodeSize));
+        int gridY = (int)Math.Round((pos.y / this.nodeSize));
+        int gridX = (int)Math.Round((pos.x / this.nodeSize));
 
-        yinx = Mathf.Clamp(yinx, 0, this.nodeGraphWidth - 1);
-        yiny = Mathf.Clamp(yiny, 0, this.nodeGraphHeight - 1);
+        gridX = Mathf.Clamp(gridX, 0, this.nodeGraphWidth - 1);
+        gridY = Mathf.Clamp(gridY, 0, this.nodeGraphHeight - 1);
 
-        return this.GetNodeIndex(yinx, yiny);
+        return this.GetNodeIndex(gridX, gridY);
     }
 
     /// <summary>
@@ -583,13 +583,13 @@ public class PlayerPathfinder : MonoBehaviour
     {
         // Returns node centres rather than the given points, starting with the node nearest start.
         // The list is empty when no route exists.
-        int[] pathxys = this.GeneratePath(this.GetclosestTraversibleNodeFill(start), this.GetclosestTraversibleNodeFill(end), cCost);
+        int[] pathNodes = this.GeneratePath(this.GetclosestTraversibleNodeFill(start), this.GetclosestTraversibleNodeFill(end), cCost);
 
         List<Vector3> parsed = new List<Vector3>();
 
-        for (int i = 0; i < pathxys.Length; i++)
+        for (int i = 0; i < pathNodes.Length; i++)
         {
-            parsed.Add(this.nodeGraph[pathxys[i]].realPosition);
+            parsed.Add(this.nodeGraph[pathNodes[i]].realPosition);
         }
 
         return parsed;
