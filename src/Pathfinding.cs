@@ -84,8 +84,7 @@ public class Pathfinding : MonoBehaviour
 			return Physics2D.Linecast(start, end, navLayer);
 		} else {
 			Vector3 dir = end-start;
-			RaycastHit2D hitter = Physics2D.CircleCast(start, size, dir.normalized, (dir.magnitude - size), navLayer);
-			return hitter;
+			return Physics2D.CircleCast(start, size, dir.normalized, (dir.magnitude - size), navLayer);
 		}
 	}
 	
