@@ -142,45 +142,45 @@ public class Pathfinding : MonoBehaviour
 		
 		// The start node is the nearest waypoint visible from here; if none is visible, the
 		// nearest one regardless of walls.
-		int a = -1;
-		float af = float.PositiveInfinity;
+		int startIndex = -1;
+		float startDist = float.PositiveInfinity;
 		for(int i = 0; i < navPointContainer.points.Length; i++)
 		{
 			if(Navi_RC(transform.position, navPointContainer.points[i], naviRCsize))
 				continue;
 			
 			float d = (transform.position - navPointContainer.points[i]).magnitude;
-			if(d < af) {
-				af = d;
-				a = i;
+			if(d < startDist) {
+				startDist = d;
+				startIndex = i;
 			}
 		}
 		
-		if(a < 0)	// couldn't find a point around.
+		if(startIndex < 0)	// couldn't find a point around.
 		{
 			Debug.Log("Attempting to get nearest starting point without linecasting.");
-			af = float.PositiveInfinity;
+			startDist = float.PositiveInfinity;
 			for(int i = 0; i < navPointContainer.points.Length; i++)
 			{
 				float d = (transform.position - navPointContainer.points[i]).magnitude;
-				if(d < af) {
-					af = d;
-					a = i;
+				if(d < startDist) {
+					startDist = d;
+					startIndex = i;
 				}
 			}
 		}
 		
-		if(a >= 0)
+		if(startIndex >= 0)
 		{
 			float[] known = new float[navPointContainer.points.Length];
 			int[] knownconnection = new int[known.Length];
 			for(int i = 0; i < known.Length; i++) {
 				known[i] = -1;
 			}
-			known[a] = (transform.position - navPointContainer.points[a]).magnitude;
+			known[startIndex] = (transform.position - navPointContainer.points[startIndex]).magnitude;
 			
 			List<int> queue = new List<int>();
-			queue.Add(a);
+			queue.Add(startIndex);
 			
 			// Breadth-first relaxation by distance, capped at 1000 iterations; a node may be
 			// queued again when a shorter route reaches it.
@@ -193,14 +193,14 @@ public class Pathfinding : MonoBehaviour
 					List<int> constructPath = new List<int>();
 					int c = queue[0];
 					// Walks back through knownconnection to the start node, at most 100 steps.
-					for(int c_i = 100; c != a && c_i > 0; c_i--)
+					for(int c_i = 100; c != startIndex && c_i > 0; c_i--)
 					{
 						constructPath.Add(c);
 						c = knownconnection[c];
 					}
 					
 					pf_path.Clear();
-					pf_path.Add(navPointContainer.points[a]);
+					pf_path.Add(navPointContainer.points[startIndex]);
 					for(int i = constructPath.Count-1; i >= 0; i--)
 					{
 						pf_path.Add(navPointContainer.points[constructPath[i]]);
