@@ -153,7 +153,7 @@ public class Route : U.MonoBehaviour {
 		canSet = 0;
 	}
 
-	private U.Vector3 GetPathfindVector(U.Vector3 targetPos, float speed, PlayerPathfinder.CustomCost cCost = null){
+	private U.Vector3 GetPathfindVector(U.Vector3 targetPos, float arrivalRadius, PlayerPathfinder.CustomCost cCost = null){
 
 		// Re-plan only when the target moved, so a stationary target reuses the cached path.
 		if(targetPos != pf_dest && U.Time.time > canSet){
@@ -164,8 +164,8 @@ public class Route : U.MonoBehaviour {
 		if(pf_path == null || pf_path.Count == 0) return targetPos;
 
 		float d = (transform.position - pf_path[0]).magnitude;
-		// Speed is used as an arrival radius here; the caller passes triggerRadius.
-		if(d <= speed) {
+		// The caller passes triggerRadius as the arrival radius.
+		if(d <= arrivalRadius) {
 			pf_path.RemoveAt(0);
 		}
 
