@@ -315,17 +315,17 @@ public class SpotOnSight : U.MonoBehaviour {
 		}
 		U.Vector3 travelVect = transform.position - oldP;
 		if(_rt && _rt.IsInRoute()) {
-			int wpd = _rt.currentWaypoint;
+			int wpIndex = _rt.currentWaypoint;
 			// While paused, currentWaypoint already points past the reached waypoint, so look back
 			// at the previous one, wrapping from 0 to the last.
 			if(_rt.pauseEnd > U.Time.time) {
-				if(wpd > 0) {
-					wpd--;
+				if(wpIndex > 0) {
+					wpIndex--;
 				} else {
-					wpd = _rt.waypointsContainer.waypoints.Count - 1;
+					wpIndex = _rt.waypointsContainer.waypoints.Count - 1;
 				}
 			}
-			U.Vector3 wpPos = _rt.waypointsContainer.WaypointPosition(wpd);
+			U.Vector3 wpPos = _rt.waypointsContainer.WaypointPosition(wpIndex);
 			travelVect = wpPos - transform.position;
 		}
 		oldP = transform.position;
