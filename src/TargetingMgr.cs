@@ -167,14 +167,14 @@ public class TargetingMgr : MonoBehaviour {
                 _targetName = LocalizationSys.GetWithKey(trgItemCom.targetName, null);
                 return;
             }
-            var trgItemCom2 = _target.GetComponent<TargetingItem>();
-            if(trgItemCom2) {
-                _targetName = LocalizationSys.GetWithKey(trgItemCom2.targetName, null);
+            var targetingItemCom = _target.GetComponent<TargetingItem>();
+            if(targetingItemCom) {
+                _targetName = LocalizationSys.GetWithKey(targetingItemCom.targetName, null);
                 return;
             }
-            var trgItemCom3 = _target.GetComponent<TargetableItemObject>();
-            if(trgItemCom3) {
-                _targetName = LocalizationSys.GetWithKey(trgItemCom3.targetName, null);
+            var targetableItemCom = _target.GetComponent<TargetableItemObject>();
+            if(targetableItemCom) {
+                _targetName = LocalizationSys.GetWithKey(targetableItemCom.targetName, null);
                 return;
             }
         }
@@ -184,16 +184,16 @@ public class TargetingMgr : MonoBehaviour {
             SetTarget(null);
                 return;
         }
-        var moveDist = (Vector2)Movement.GetInstance().lastMovementDirection;
+        var moveDir = (Vector2)Movement.GetInstance().lastMovementDirection;
         float modifiedDist = float.PositiveInfinity;
         int targetFound = -1;
         for(int i = 0; i < targetable.Count; i++) {
             var deltaDist = (Vector2)(this.transform.position - targetable[i].transform.position);
             float targetRange = maxAutoTargetRange;
-            var com = targetable[i].GetComponent<TargetingItem>();
+            var targetingItemCom = targetable[i].GetComponent<TargetingItem>();
             // The override is used only when positive. Zero or negative keeps maxAutoTargetRange.
-            if(com != null && com.overrideMaxTargetDistance > 0) {
-                targetRange = com.overrideMaxTargetDistance;
+            if(targetingItemCom != null && targetingItemCom.overrideMaxTargetDistance > 0) {
+                targetRange = targetingItemCom.overrideMaxTargetDistance;
             }
 
             // skip items in different zone
@@ -217,7 +217,7 @@ public class TargetingMgr : MonoBehaviour {
             float dist = deltaDist.magnitude;
             // This is the angle between the last movement direction and the player-to-object
             // vector. It is 0° straight ahead and 180° directly behind.
-            float angle = Vector3.Angle(moveDist, -deltaDist);
+            float angle = Vector3.Angle(moveDir, -deltaDist);
             // Distance in units and angle in degrees are summed, so the angle dominates. An object
             // 1 unit away at 10° scores 11, while one 0.5 units away at 30° scores 30.5, so the
             // one ahead wins.
