@@ -74,11 +74,11 @@ public class DialogOverTime : MonoBehaviour
 			//Register to the journal.
 			if(DialogMgr.GetInstance())
 			{		
-				string c = name;
-				string l = lines[currentLine];
-				string t = string.Empty;
-				JournalMgr.GetInstance().RegisterLine(c, l, t);
-				DialogMgr.DialogData d = new DialogMgr.DialogData(charAvatar, c, l, t, showInGameSpeechIcon ? gameObject : null, allowDuringMenus);
+				string prefix = name;
+				string lineId = lines[currentLine];
+				string suffix = string.Empty;
+				JournalMgr.GetInstance().RegisterLine(prefix, lineId, suffix);
+				DialogMgr.DialogData d = new DialogMgr.DialogData(charAvatar, prefix, lineId, suffix, showInGameSpeechIcon ? gameObject : null, allowDuringMenus);
 				// Interrupting lines stay open until closed. The timer is parked at infinity, and
 				// Update waits for the dialog to close instead.
 				if (isInterrupting) d.isIndefinite = true;
