@@ -131,23 +131,23 @@ public class BlindfoldFadeSys : MonoBehaviour
 	{
 		if (IsInProgress)
 		{
-			float num = fadeStarted + duration;
-			float num2 = num + middleDuration;
-			float num3 = num2 + duration;
+			float growEnd = fadeStarted + duration;
+			float holdEnd = growEnd + middleDuration;
+			float shrinkEnd = holdEnd + duration;
 			progress = 0f;
-			if (Time.time < num)
+			if (Time.time < growEnd)
 			{
-				progress = 1f - (num - Time.time) / duration;
+				progress = 1f - (growEnd - Time.time) / duration;
 				CurrentPhase = 0;
 			}
-			else if (Time.time < num2)
+			else if (Time.time < holdEnd)
 			{
 				progress = 1f;
 				CurrentPhase = 1;
 			}
-			else if (Time.time < num3)
+			else if (Time.time < shrinkEnd)
 			{
-				progress = (num3 - Time.time) / duration;
+				progress = (shrinkEnd - Time.time) / duration;
 				CurrentPhase = 2;
 			}
 			else
@@ -158,7 +158,7 @@ public class BlindfoldFadeSys : MonoBehaviour
 				ResetSettingsOverride();
 			}
 			// Snaps coverage to steps of 1/chopper. With 8 steps, 0.3 rounds to 2/8 = 0.25.
-			progress = Mathf.Round(progress * (float)chopper) / (float)chopper;
+			progress = Mathf.Round(progress * chopper) / chopper;
 			if (isVolumeMuting)
 			{
 				// Music volume is the inverse of coverage, so it is silent while the screen is
@@ -167,13 +167,13 @@ public class BlindfoldFadeSys : MonoBehaviour
 			}
 			Color color = GUI.color;
 			GUI.color = fadeCol;
-			int num4 = Screen.height / amountOfStripes;
+			int stripeHeight = Screen.height / amountOfStripes;
 			// The extra stripe covers rows left over by the integer division. For example, 1090 /
 			// 20 = 54 px stripes reach only 1080.
 			for (int i = 0; i < amountOfStripes + 1; i++)
 			{
-				int num5 = num4 * i;
-				GUI.DrawTexture(new Rect(0f, num5, Screen.width, (float)num4 * progress), Texture2D.whiteTexture);
+				int stripeTop = stripeHeight * i;
+				GUI.DrawTexture(new Rect(0f, stripeTop, Screen.width, stripeHeight * progress), Texture2D.whiteTexture);
 			}
 			GUI.color = color;
 		}
