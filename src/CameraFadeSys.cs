@@ -82,10 +82,10 @@ public class CameraFadeSys : MonoBehaviour
 	{
 		if (curFade != null)
 		{
-			float num = Time.time - beginTime;
+			float elapsed = Time.time - beginTime;
 			// The callback fires once, only after both the ramp and the freeze have elapsed.
 			// It is cleared first, so a fade the callback starts plays on.
-			if (num > curFade.duration + curFade.endFreezeDuration)
+			if (elapsed > curFade.duration + curFade.endFreezeDuration)
 			{
 				ParamData.CB callback = curFade.callback;
 				curFade = null;
@@ -102,19 +102,19 @@ public class CameraFadeSys : MonoBehaviour
 	{
 		if (curFade != null)
 		{
-			float num = Time.time - beginTime;
+			float elapsed = Time.time - beginTime;
 			// Clamping holds the final alpha through the freeze period.
-			if (num > curFade.duration)
+			if (elapsed > curFade.duration)
 			{
-				num = curFade.duration;
+				elapsed = curFade.duration;
 			}
-			float num2 = num / curFade.duration;
+			float alpha = elapsed / curFade.duration;
 			if (curFade.direction == ParamData.Direction.FromColor)
 			{
-				num2 = 1f - num2;
+				alpha = 1f - alpha;
 			}
 			// Alpha moves in quarter steps. For example, 0.6 becomes round(2.4) / 4 = 0.5.
-			GUI.color = new Color(curFade.color.r, curFade.color.g, curFade.color.b, Mathf.Round(num2 * (float)chopper) / (float)chopper);
+			GUI.color = new Color(curFade.color.r, curFade.color.g, curFade.color.b, Mathf.Round(alpha * chopper) / chopper);
 			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), Texture2D.whiteTexture);
 		}
 	}
