@@ -73,7 +73,7 @@ public class CameraFollowing : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)SavingManager.GetInstance())
+		if (SavingManager.GetInstance())
 		{
 			// After a load, any temporary target is dropped and the camera follows the player
 			// again.
@@ -117,7 +117,7 @@ public class CameraFollowing : MonoBehaviour
 		set
 		{
 			target = value;
-			if ((bool)target)
+			if (target)
 			{
 				rt = target.GetComponent<Route>();
 			}
@@ -134,7 +134,7 @@ public class CameraFollowing : MonoBehaviour
 
 	public void ResetTemporaryTarget()
 	{
-		if ((bool)lastTarget)
+		if (lastTarget)
 		{
 			seconds = 0f;
 			TargetAccessor = lastTarget;
@@ -231,31 +231,31 @@ public class CameraFollowing : MonoBehaviour
 			if (zoomprogress < zoomtime)
 			{
 				zoomprogress += DeltaTime;
-				float num = zoomprogress;
+				float t = zoomprogress;
 
                 if(_zoomOverrideMirrorCurve)
                 {
                     // Mirroring feeds the curve 0→1→0. For example, with zoomtime 4 and progress
                     // 3: 3 − 2 = 1, then 2 − 1 = 1, then 1 / 2 = 0.5.
                     float halfzt = zoomtime / 2;
-                    if (num > halfzt) { num -= halfzt; num = halfzt - num; }
-                    num = num / (halfzt);
+                    if (t > halfzt) { t -= halfzt; t = halfzt - t; }
+                    t = t / (halfzt);
                 }
                 else
-                    num = num / (zoomtime);
+                    t = t / (zoomtime);
 
                 if(_zoomOverrideCurve != null)
-                    num = _zoomOverrideCurve.Evaluate(num);
+                    t = _zoomOverrideCurve.Evaluate(t);
                 else 
-                    num = zoomCurve.Evaluate(num);
+                    t = zoomCurve.Evaluate(t);
 
 				if (MenuMgr.GetInstance().RetroCamera > 0)
 				{
-					num = Mathf.Round(num * zoomchopper) / zoomchopper;
+					t = Mathf.Round(t * zoomchopper) / zoomchopper;
 				}
 				// The base size is 5, so curve value 0 gives 5 and curve value 1 gives
 				// zoomdistance.
-				GetComponent<Camera>().orthographicSize = Mathf.Lerp(5f, zoomdistance, num);
+				GetComponent<Camera>().orthographicSize = Mathf.Lerp(5f, zoomdistance, t);
 			}
 			else
 			{
@@ -320,7 +320,7 @@ public class CameraFollowing : MonoBehaviour
 			return;
 		}
 		Zooming();
-		if ((bool)lastTarget)
+		if (lastTarget)
 		{
 			seconds -= DeltaTime;
 			// A temporary target ends on timeout or as soon as its object is deactivated or destroyed.
@@ -331,13 +331,13 @@ public class CameraFollowing : MonoBehaviour
 				seconds = -1f;
 			}
 		}
-		if ((bool)TargetAccessor && (bool)rt && !rt.GetVisible() && !rt.retainCameraTargetingWhenInvisible)
+		if (TargetAccessor && rt && !rt.GetVisible() && !rt.retainCameraTargetingWhenInvisible)
 		{
 			TargetAccessor = lastTarget;
 			lastTarget = null;
 			seconds = 0f;
 		}
-		if ((bool)TargetAccessor)
+		if (TargetAccessor)
 		{
 			pos = TargetPosition;
 			if (!hasStarted)
@@ -347,21 +347,21 @@ public class CameraFollowing : MonoBehaviour
 			}
 			if (useTetheredFollowing)
 			{
-				Vector3 lhs = pos - base.transform.position;
+				Vector3 move = pos - base.transform.position;
 				// The camera is first pulled within maxTetherDistance, then moves at most
 				// maxFollowStep × DeltaTime. For example, 2.75 × 0.02 = 0.055 units per step.
-				if (lhs.magnitude > maxTetherDistance)
+				if (move.magnitude > maxTetherDistance)
 				{
-					base.transform.position = pos - lhs.normalized * maxTetherDistance;
-					lhs = pos - base.transform.position;
+					base.transform.position = pos - move.normalized * maxTetherDistance;
+					move = pos - base.transform.position;
 				}
-				if (lhs.magnitude > maxFollowStep * DeltaTime)
+				if (move.magnitude > maxFollowStep * DeltaTime)
 				{
-					lhs = lhs.normalized * maxFollowStep * DeltaTime;
+					move = move.normalized * maxFollowStep * DeltaTime;
 				}
-				base.transform.Translate(lhs);
+				base.transform.Translate(move);
 			}
-			else if ((bool)MenuMgr.GetInstance() && MenuMgr.GetInstance().RetroCamera == 1)
+			else if (MenuMgr.GetInstance() && MenuMgr.GetInstance().RetroCamera == 1)
 			{
 				base.transform.position = pos;
 			}
