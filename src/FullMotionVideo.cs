@@ -162,12 +162,12 @@ public class FullMotionVideo : Menu_Base
 
         public override Texture GetCurrentFrame()
         {
-            return m_movie as Texture;
+            return m_movie;
         }
 
         public override AudioClip GetCurrentSound()
         {
-            return m_movie.audioClip as AudioClip;
+            return m_movie.audioClip;
         }
 
         public override EventData GetEventData()
@@ -266,7 +266,7 @@ public class FullMotionVideo : Menu_Base
                 // Fade-out runs from 1 to 0: 0.5 s into a 1 s fade gives 1 - 0.5 = 0.5 before
                 // stepping.
                 result = 1.0f - Mathf.Min(fadeDuration, result) / fadeDuration;
-                result = Mathf.Round(result * (float)fadeChopper) / (float)fadeChopper;
+                result = Mathf.Round(result * fadeChopper) / fadeChopper;
                 return result;
             }
             else
@@ -275,7 +275,7 @@ public class FullMotionVideo : Menu_Base
                 result = Mathf.Min(fadeDuration, result) / fadeDuration;
                 // Alpha moves in fadeChopper steps. With fadeDuration 1 and fadeChopper 4, 0.3 s
                 // gives round(1.2)/4 = 0.25 and 0.4 s gives round(1.6)/4 = 0.5.
-                result = Mathf.Round(result * (float)fadeChopper) / (float)fadeChopper;
+                result = Mathf.Round(result * fadeChopper) / fadeChopper;
                 return result;
             }
         }
@@ -548,30 +548,30 @@ public class FullMotionVideo : Menu_Base
     {
         // Lookup order is narrations, then in-game sequences, then movie containers. A name in
         // more than one list resolves to the first, and each list yields its first match.
-        VideoType tmp = GetNarration(query);
-        if (tmp != null) return tmp;
-        tmp = GetInGameSequence(query);
-        if (tmp != null) return tmp;
-        VideoContainer c = GetVideoContainer(query);
-        if (c != null) return GetInterface(c, mt);
+        VideoType video = GetNarration(query);
+        if (video != null) return video;
+        video = GetInGameSequence(query);
+        if (video != null) return video;
+        VideoContainer container = GetVideoContainer(query);
+        if (container != null) return GetInterface(container, mt);
         return null;
     }
     
     public void Play(string mov)
     {
-        VideoContainer m = GetVideoContainer(mov);
-        if (m != null)
+        VideoContainer container = GetVideoContainer(mov);
+        if (container != null)
         {
-            Play(GetInterface(m));
+            Play(GetInterface(container));
         }
     }
 
     public void Play(string mov, CurrentMovieType tp)
     {
-        VideoContainer m = GetVideoContainer(mov);
-        if (m != null)
+        VideoContainer container = GetVideoContainer(mov);
+        if (container != null)
         {
-            Play(m, tp);
+            Play(container, tp);
         }
     }
 
@@ -669,17 +669,17 @@ public class FullMotionVideo : Menu_Base
 
     public void AddToQueue(string mov, CurrentMovieType tp)
     {
-        VideoContainer m = GetVideoContainer(mov);
-        if (m != null)
+        VideoContainer container = GetVideoContainer(mov);
+        if (container != null)
         {
-            VideoType f = GetInterface(m, tp);
-            if (f != null) queue.Add(f);
+            VideoType video = GetInterface(container, tp);
+            if (video != null) queue.Add(video);
         }
     }
 
-    public void AddToQueue(VideoType mt)
+    public void AddToQueue(VideoType mov)
     {
-        queue.Add(mt);
+        queue.Add(mov);
     }
 
     public VideoType GetMovieFromQueue(int ind)
@@ -709,11 +709,11 @@ public class FullMotionVideo : Menu_Base
             }
             return false;
         }
-        VideoType m = GetMovieFromQueue(0);
+        VideoType next = GetMovieFromQueue(0);
         RemoveFromQueue(0);
-        if (m != null)
+        if (next != null)
         {
-            Play(m);
+            Play(next);
             PlayAssocMusic();
             queueEnded = false;
             return true;
