@@ -21,7 +21,7 @@ public class FootstepMaterialSys : Area_Base {
 			return "null";
 		}
 
-		int curAct = -1;
+		int triggerMatch = -1;
 
 		// The first match that has areas returns at once; a trigger-based match is used only when
 		// no area-based one is found.
@@ -36,22 +36,22 @@ public class FootstepMaterialSys : Area_Base {
 					return StaticRoomBinding.GetInstance().activeFootstepMats[i].GetMaterial();
 				}
 			}
-			else if (curAct < 0 && StaticRoomBinding.GetInstance().activeFootstepMats[i].GetIsApplicable(pos))
+			else if (triggerMatch < 0 && StaticRoomBinding.GetInstance().activeFootstepMats[i].GetIsApplicable(pos))
 			{
-				curAct = i;
+				triggerMatch = i;
 			}
 		}
 
-		if (curAct >= 0)
+		if (triggerMatch >= 0)
 		{
-			return StaticRoomBinding.GetInstance().activeFootstepMats[curAct].GetMaterial();
+			return StaticRoomBinding.GetInstance().activeFootstepMats[triggerMatch].GetMaterial();
 		}
 
 		return "null";
 	}
 
 	ActivationTrigger actTrig;
-	SetupActivation_Configurator confi;
+	SetupActivation_Configurator configurator;
 
 	/// <summary>
 	/// Without areas it uses the ActivationTrigger on the same object, cached after the first
@@ -87,29 +87,29 @@ public class FootstepMaterialSys : Area_Base {
 		}
 
 		// Normal season is used when no configurator exists.
-		var curSea = EnvironmentSeasonSys.Season.Normal;
+		var season = EnvironmentSeasonSys.Season.Normal;
 
-		if (!confi)
+		if (!configurator)
 		{
-			confi = FindObjectOfType<SetupActivation_Configurator>();
+			configurator = FindObjectOfType<SetupActivation_Configurator>();
 		}
 
-		if (confi)
+		if (configurator)
 		{
-			curSea = confi.setupSeason;
+			season = configurator.setupSeason;
 		}
 
-		return GetMaterial(curSea);
+		return GetMaterial(season);
 	}
 
 	/// <summary>
 	/// The first set for the season wins; with none, defaultMaterial is returned.
 	/// </summary>
-	public string GetMaterial(EnvironmentSeasonSys.Season curSea)
+	public string GetMaterial(EnvironmentSeasonSys.Season season)
 	{
 		for (int i = 0; i < materialSets.Length; i++)
 		{
-			if (materialSets[i].season == curSea)
+			if (materialSets[i].season == season)
 			{
 				return materialSets[i].materialName;
 			}

@@ -72,10 +72,10 @@ public class FootstepSys : MonoBehaviour {
 
 		// Example: customName "boots" on material "grass" gives "boots_grass_left"; an empty
 		// customName gives "grass_left".
-		string fst_footstep = (customName + (customName.Length > 0 ? "_" : string.Empty)) + FootstepMaterialSys.GetCurrentMaterialAtPosition (transform.position) + "_" + (curLeg ? "left" : "right");
+		string footstepSound = (customName + (customName.Length > 0 ? "_" : string.Empty)) + FootstepMaterialSys.GetCurrentMaterialAtPosition (transform.position) + "_" + (curLeg ? "left" : "right");
 
 		if (AudioMgr.GetInstance () != null) {
-			AudioMgr.GetInstance ().PlaySound (fst_footstep, atomic, 1.0f);
+			AudioMgr.GetInstance ().PlaySound (footstepSound, atomic, 1.0f);
 		}
 	}
 }
