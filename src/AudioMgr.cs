@@ -247,10 +247,10 @@ public class AudioMgr : MonoBehaviour
 	// Search for an audio clip defined in a set list.
 	public AudioClip GetAudioClip(string ac) 
 	{
-		AudioSet sc = GetAudioSet(ac);
+		AudioSet audioSet = GetAudioSet(ac);
 
-		if(sc != null) {
-			return GetPlayBetter() ? sc.modern : sc.old;
+		if(audioSet != null) {
+			return GetPlayBetter() ? audioSet.modern : audioSet.old;
 		}
 
 		return null;

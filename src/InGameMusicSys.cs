@@ -73,8 +73,8 @@ public class InGameMusicSys : MonoBehaviour {
 
 		// A loaded save returns to the scene's default music and drops all overrides.
 		SavingManager.GetInstance().OnLoaded+=delegate() {
-			var sconf = GameObject.FindObjectOfType<SetupActivation_Configurator>();
-			if (sconf) SetDefaultMusic(sconf.defaultMusicClip);
+			var configurator = GameObject.FindObjectOfType<SetupActivation_Configurator>();
+			if (configurator) SetDefaultMusic(configurator.defaultMusicClip);
 
 			roomOverride=null;
 			roomOverrideRef=null;
@@ -197,7 +197,7 @@ public class InGameMusicSys : MonoBehaviour {
 				AudioSourceCrossFade.clip=aSource.clip;
 				// Keeps the handed-over position inside the old clip, e.g. 12.0 s into a 10.0 s
 				// clip becomes 9.95 s.
-				AudioSourceCrossFade.time=Mathf.Clamp(aSource.time,0f,(float)aSourceCrossFade.clip.length-0.05f);
+				AudioSourceCrossFade.time=Mathf.Clamp(aSource.time,0f,aSourceCrossFade.clip.length-0.05f);
 				AudioSourceCrossFade.loop=aSource.loop;
 				AudioSourceCrossFade.Play();
 			} else {
