@@ -16,13 +16,13 @@ public class SetActivationFromFMV : MonoBehaviour
 	{
 		if (target)
 		{
-			bool flag = MenuStacking.GetInstance() && MenuStacking.GetInstance().IsMenuOpen(MenuStacking.MenuMask.FMV);
+			bool active = MenuStacking.GetInstance() && MenuStacking.GetInstance().IsMenuOpen(MenuStacking.MenuMask.FMV);
 			if (activeWhenDisabled)
 			{
 				// With the default true, target is hidden while an FMV plays and shown otherwise.
-				flag = !flag;
+				active = !active;
 			}
-			target.SetActive(flag);
+			target.SetActive(active);
 		}
 	}
 }

@@ -42,8 +42,8 @@ public class SetSpriteBasedOnNight : MonoBehaviour
 	{
 		if (DaynightMgr.GetInstance() && CurrentRenderer)
 		{
-			bool flag = DaynightMgr.GetInstance().currentState == DaynightMgr.DayState.Night;
-			CurrentRenderer.sprite = (flag ? nightSpr : daySpr);
+			bool isNight = DaynightMgr.GetInstance().currentState == DaynightMgr.DayState.Night;
+			CurrentRenderer.sprite = (isNight ? nightSpr : daySpr);
 		}
 	}
 }
