@@ -23,10 +23,10 @@ public class NightVariantOverlaySys : MonoBehaviour
 				go.transform.position = transform.position;
 				go.transform.rotation = transform.rotation;
 				
-				SpriteRenderer sr2 = go.AddComponent<SpriteRenderer>();
-				sr2.sprite = sr.sprite;
-				sr2.color = new Color(0,0,0,1);
-				sr2.sortingLayerID = sr.sortingLayerID;
+				SpriteRenderer overlaySr = go.AddComponent<SpriteRenderer>();
+				overlaySr.sprite = sr.sprite;
+				overlaySr.color = new Color(0,0,0,1);
+				overlaySr.sortingLayerID = sr.sortingLayerID;
 				go.layer = LayerMask.NameToLayer("Nightlight");
 			}
 			
@@ -37,10 +37,10 @@ public class NightVariantOverlaySys : MonoBehaviour
 				go.transform.position = transform.position;
 				go.transform.rotation = transform.rotation;
 				
-				SpriteRenderer sr2 = go.AddComponent<SpriteRenderer>();
-				sr2.sprite = sr.sprite;
-				sr2.color = new Color(0,0,0,1);
-				sr2.sortingLayerID = sr.sortingLayerID;
+				SpriteRenderer overlaySr = go.AddComponent<SpriteRenderer>();
+				overlaySr.sprite = sr.sprite;
+				overlaySr.color = new Color(0,0,0,1);
+				overlaySr.sortingLayerID = sr.sortingLayerID;
 				go.layer = LayerMask.NameToLayer("Nightshadow");
 			}
 		}
