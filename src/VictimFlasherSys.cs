@@ -6,10 +6,10 @@ public class VictimFlasherSys : MonoBehaviour {
 
 	public bool hasFlashed = false;
 
-	Route vic;
+	Route victim;
 	bool isCurrentlyZooming = false;
 	float zoomDuration = 6.5f;
-	float zoomAmmo = 2;
+	float zoomAmount = 2;
 	float thresholdDistance = 3f;
 
 	float cancelTime = -1f;
@@ -17,9 +17,9 @@ public class VictimFlasherSys : MonoBehaviour {
 
 	void Start () {
 
-		SetupActivation_Configurator sac = GetComponent<SetupActivation_Configurator> ();
-		if (sac)
-			vic = sac.victimObject.GetComponent<Route> ();
+		SetupActivation_Configurator configurator = GetComponent<SetupActivation_Configurator> ();
+		if (configurator)
+			victim = configurator.victimObject.GetComponent<Route> ();
 
 		if (SavingManager.GetInstance ()) {
 			// While loading, cancelTime is infinite, so Update does nothing.
@@ -51,7 +51,7 @@ public class VictimFlasherSys : MonoBehaviour {
 		if (hasFlashed)
 			return;
 
-		if (!vic)
+		if (!victim)
 			return;
 
 		if (MenuStacking.GetInstance () && MenuStacking.GetInstance ().IsMenuOpen (null))
@@ -61,15 +61,15 @@ public class VictimFlasherSys : MonoBehaviour {
 			return;
 
 		// The zoom fires only within 3 units of the player.
-		if ((Movement.GetInstance ().transform.position - vic.transform.position).magnitude > thresholdDistance)
+		if ((Movement.GetInstance ().transform.position - victim.transform.position).magnitude > thresholdDistance)
 			return;
 
 		// It fires once only: hasFlashed is set even without a camera, and is public so the state
 		// component can keep it.
-		if (vic.GetVisible () && !isCurrentlyZooming) {
+		if (victim.GetVisible () && !isCurrentlyZooming) {
 			if (CameraFollowing.GetInstance ()) {
-				CameraFollowing.GetInstance ().SetTargetFor (vic.transform, zoomDuration);
-				CameraFollowing.GetInstance ().ZoomToTarget (zoomAmmo, zoomDuration, null, true);
+				CameraFollowing.GetInstance ().SetTargetFor (victim.transform, zoomDuration);
+				CameraFollowing.GetInstance ().ZoomToTarget (zoomAmount, zoomDuration, null, true);
 				if (AudioMgr.GetInstance () && InGameMusicSys.GetInstance ()) {
 					AudioMgr.GetInstance ().PlaySound ("victimZoom", false, 1f);
 					// The music mute state is kept so SetUseToFalse can restore it when the zoom
