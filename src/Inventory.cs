@@ -70,7 +70,7 @@ public class Inventory : Menu_Base
     public void ShowMessage(string m)
     {
         // distribute message to MessageMgr (this used to have control over huds and stuff before, but that's no longer needed)
-        if((bool)MessageMgr.GetInstance())
+        if(MessageMgr.GetInstance())
         {
             MessageMgr.GetInstance().AddMessage(new MessageMgr.Message(m, MessageMgr.MessageType.System));
         }
@@ -108,7 +108,7 @@ public class Inventory : Menu_Base
         }
 
         // report collected item status
-        if ((bool)JournalMgr.GetInstance())
+        if (JournalMgr.GetInstance())
         {
             JournalMgr.GetInstance().stats.AddCollectedItem();
         }
@@ -177,7 +177,7 @@ public class Inventory : Menu_Base
         {
             if (i >= inventoryContainer.transform.childCount)
             {
-                Transform obj = (Transform)Instantiate(inventory_gridItemPref, Vector3.zero, Quaternion.identity);
+                Transform obj = Instantiate(inventory_gridItemPref, Vector3.zero, Quaternion.identity);
                 obj.SetParent(inventoryContainer.transform);
                 // SetParent keeps the world transform by default, so the scale has to be reset to
                 // match the grid.

@@ -241,7 +241,7 @@ public abstract class Inventory_Item
                         }
                     }
 
-                    if (!instantHUDCue && (bool)AudioMgr.GetInstance())
+                    if (!instantHUDCue && AudioMgr.GetInstance())
                     {
                         AudioMgr.GetInstance().PlaySound("invalid_action");
                     }
