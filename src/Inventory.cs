@@ -83,15 +83,15 @@ public class Inventory : Menu_Base
         // and throws. The type needs a public parameterless constructor and must derive from
         // Inventory_Item, or the cast throws.
         System.Type t = System.Type.GetType(n);
-        Inventory_Item o = (Inventory_Item)System.Activator.CreateInstance(t);
-        AddItem(o, autoholster);
+        Inventory_Item item = (Inventory_Item)System.Activator.CreateInstance(t);
+        AddItem(item, autoholster);
     }
 
     // add using the reflection type object directly
     public void AddItem(System.Type n, bool autoholster = false)
     {
-        Inventory_Item o = (Inventory_Item)System.Activator.CreateInstance(n);
-        AddItem(o, autoholster);
+        Inventory_Item item = (Inventory_Item)System.Activator.CreateInstance(n);
+        AddItem(item, autoholster);
     }
 
     // add using existing item object
@@ -177,16 +177,16 @@ public class Inventory : Menu_Base
         {
             if (i >= inventoryContainer.transform.childCount)
             {
-                Transform obj = Instantiate(inventory_gridItemPref, Vector3.zero, Quaternion.identity);
-                obj.SetParent(inventoryContainer.transform);
+                Transform cell = Instantiate(inventory_gridItemPref, Vector3.zero, Quaternion.identity);
+                cell.SetParent(inventoryContainer.transform);
                 // SetParent keeps the world transform by default, so the scale has to be reset to
                 // match the grid.
-                obj.localScale = Vector3.one;
+                cell.localScale = Vector3.one;
             }
-            Image istate = inventoryContainer.transform.GetChild(i).GetComponent<Image>();
-            istate.sprite = Resources.Load("InventoryIcons/" + inventory[i].GetIcon(), typeof(Sprite)) as Sprite;
+            Image cellImage = inventoryContainer.transform.GetChild(i).GetComponent<Image>();
+            cellImage.sprite = Resources.Load("InventoryIcons/" + inventory[i].GetIcon(), typeof(Sprite)) as Sprite;
 
-            GridItemData d = istate.GetComponent<GridItemData>();
+            GridItemData d = cellImage.GetComponent<GridItemData>();
             if(d)
             {
                 d.itemIndex = i;
@@ -196,7 +196,7 @@ public class Inventory : Menu_Base
             // stays null on an empty inventory.
             if(i == (selectLast ? inventory.Count - 1 : 0))
             {
-                reselect = istate.gameObject;
+                reselect = cellImage.gameObject;
             }
         }
 
@@ -282,8 +282,8 @@ public class Inventory : Menu_Base
                 int y = 0;
                 for (int i = 0; i < inventoryContainer.transform.childCount; i++)
                 {
-                    Selectable obj = inventoryContainer.transform.GetChild(i).GetComponent<Selectable>();
-                    if (obj)
+                    Selectable selectable = inventoryContainer.transform.GetChild(i).GetComponent<Selectable>();
+                    if (selectable)
                     {
                         Navigation n = new Navigation();
                         n.mode = Navigation.Mode.Explicit;
@@ -331,7 +331,7 @@ public class Inventory : Menu_Base
                         }
 
                         // result
-                        obj.navigation = n;
+                        selectable.navigation = n;
                     }
                     ++x;
                     if (x >= columns)
@@ -581,10 +581,10 @@ public class Inventory : Menu_Base
         {
             spr = invIconImg.sprite;
         }
-        uiInvOverlayEffect f = invIconOverlay.GetComponent<uiInvOverlayEffect>();
-        if (f)
+        uiInvOverlayEffect overlayEffect = invIconOverlay.GetComponent<uiInvOverlayEffect>();
+        if (overlayEffect)
         {
-            f.Prime(spr);
+            overlayEffect.Prime(spr);
         }
     }
 
@@ -749,30 +749,30 @@ public class Inventory : Menu_Base
         }
 
         // inventory closing conditions
-        bool mustClose = false;
+        bool toggled = false;
         // open from both states
         if (!invActive && InputManager.GetInstance().GetButtonDown("Toggle Inventory") && !MenuStacking.GetInstance().IsMenuOpen())
         {
-            mustClose = true;
+            toggled = true;
             invActive = true;
         }
 
-        if (!mustClose && invActive && InputManager.GetInstance().GetEscKeyDown())
+        if (!toggled && invActive && InputManager.GetInstance().GetEscKeyDown())
         {
-            mustClose = true;
+            toggled = true;
             invActive = false;
         }
 
         // Esc always closes. The toggle key closes only if it is not reserved by the input
         // manager.
-        if (!mustClose && invActive && !InputManager.GetInstance().IsReservedButton("Toggle Inventory") && InputManager.GetInstance().GetButtonDown("Toggle Inventory"))
+        if (!toggled && invActive && !InputManager.GetInstance().IsReservedButton("Toggle Inventory") && InputManager.GetInstance().GetButtonDown("Toggle Inventory"))
         {
-            mustClose = true;
+            toggled = true;
             invActive = false;
         }
 
-        // react on mustClose
-        if (mustClose)
+        // react on toggled
+        if (toggled)
         {
             // don't highlight selected item on close
             if (inventory.Count == 0)
