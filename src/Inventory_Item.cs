@@ -107,7 +107,7 @@ public abstract class Inventory_Item
             if (typeAllowed)
             {
                 // check the range if we are outside of the defined area but are in a range for pathfinding
-                bool inRange = false;
+                bool tooFar = false;
                 GameObject ti = null;
                 TargetingItem titm = areas[i].GetComponentInChildren<TargetingItem>();
                 if (titm)
@@ -127,7 +127,7 @@ public abstract class Inventory_Item
                         continue;
                     }
 
-                    // inRange is set when the player is farther away than the targeting distance,
+                    // tooFar is set when the player is farther away than the targeting distance,
                     // which forces the walking branch even from inside the area. With a range of 3
                     // and a distance of 5 the player walks.
                     if(areas[i].useRequiresTargetingDistance)
@@ -145,12 +145,12 @@ public abstract class Inventory_Item
 
                         if (dist > targetingDist)
                         {
-                            inRange = true;
+                            tooFar = true;
                         }
                     }
                 }
 
-                if (areas[i].CheckInside(ownerObj.transform.position) && !inRange)
+                if (areas[i].CheckInside(ownerObj.transform.position) && !tooFar)
                 {
                     // block if inside a route that's not current
                     Route rt = areas[i].GetComponentInParent<Route>();
