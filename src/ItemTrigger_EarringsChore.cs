@@ -24,20 +24,20 @@ public class ItemTrigger_EarringsChore : MonoBehaviour
 		{
 			return;
 		}
-		JournalMgr.Chore choreByName = JournalMgr.GetInstance().GetChoreByName(this.choreNam);
-		if (choreByName == null)
+		JournalMgr.Chore chore = JournalMgr.GetInstance().GetChoreByName(this.choreNam);
+		if (chore == null)
 		{
 			return;
 		}
-		if (!choreByName.started && !this.allowUnstarted)
+		if (!chore.started && !this.allowUnstarted)
 		{
 			return;
 		}
-		if (choreByName.finished)
+		if (chore.finished)
 		{
 			return;
 		}
-		JournalMgr.GetInstance().IncrementChoreProgress(choreByName.progressGain);
+		JournalMgr.GetInstance().IncrementChoreProgress(chore.progressGain);
 		if (Inventory.GetInstance())
 		{
 			// Requires an ItemUseArea on the same object; without one this throws after progress
@@ -45,27 +45,27 @@ public class ItemTrigger_EarringsChore : MonoBehaviour
 			Inventory.GetInstance().RemoveItem(base.GetComponent<ItemUseArea>().allowedItem);
 		}
 		// Marks started too, so a chore finished via allowUnstarted still reads as started.
-		choreByName.SetStarted(true);
-		choreByName.SetFinished(true);
+		chore.SetStarted(true);
+		chore.SetFinished(true);
 			
 		// The chore's own thanks line wins; choreDoneLine is only used when the chore has none.
-		if (choreByName.thanksLine.Length > 0)
+		if (chore.thanksLine.Length > 0)
 		{
-			BumpSpeak component = base.GetComponent<BumpSpeak>();
-			if (component)
+			BumpSpeak bumpSpeak = base.GetComponent<BumpSpeak>();
+			if (bumpSpeak)
 			{
-				component.OverrideSay(choreByName.thanksLine);
+				bumpSpeak.OverrideSay(chore.thanksLine);
 			}
 		}
 		else if (this.choreDoneLine.Length > 0)
 		{
-			BumpSpeak component2 = base.GetComponent<BumpSpeak>();
-			if (component2)
+			BumpSpeak bumpSpeak = base.GetComponent<BumpSpeak>();
+			if (bumpSpeak)
 			{
-				component2.RemoveTopic("chore");
+				bumpSpeak.RemoveTopic("chore");
 				// Replaces the normal topic with the single done line after dropping the chore
 				// topic.
-				component2.ReplaceTopic("normal", new string[]
+				bumpSpeak.ReplaceTopic("normal", new string[]
 				{
 					this.choreDoneLine
 				}, true, -1);
