@@ -28,10 +28,10 @@ public class ItemTrigger_HazardOnTouch : MonoBehaviour
 			
 			if (this.hazardArea.CheckInside(this.enemies[i].position))
 			{
-				Confu_Trg_DelayedAlert component = this.enemies[i].GetComponent<Confu_Trg_DelayedAlert>();
-				if (component)
+				Confu_Trg_DelayedAlert delayedAlert = this.enemies[i].GetComponent<Confu_Trg_DelayedAlert>();
+				if (delayedAlert)
 				{
-					component.PrimeAlert(null);
+					delayedAlert.PrimeAlert(null);
 				}
 				else
 				{

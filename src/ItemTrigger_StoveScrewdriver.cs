@@ -9,8 +9,8 @@ public class ItemTrigger_StoveScrewdriver : MonoBehaviour {
 			return;
 		
 		// Requires WorldInteraction_GeneStove on the same object; rigging happens only once.
-		WorldInteraction_GeneStove component = base.GetComponent<WorldInteraction_GeneStove>();
-		if (component.stoveRigged)
+		WorldInteraction_GeneStove stove = base.GetComponent<WorldInteraction_GeneStove>();
+		if (stove.stoveRigged)
 		{
 			return;
 		}
@@ -18,6 +18,6 @@ public class ItemTrigger_StoveScrewdriver : MonoBehaviour {
 		{
 			Inventory.GetInstance().ShowMessage(LocalizationSys.GetWithKey("ID2407"));
 		}
-		component.stoveRigged = true;
+		stove.stoveRigged = true;
 	}
 }

@@ -34,10 +34,10 @@ public class ItemUseArea : Area_Base
 	/// </summary>
 	public void TriggerItemUse()
 	{
-		Trigger_Inspect[] array = UnityEngine.Object.FindObjectsOfType<Trigger_Inspect>();
-		for (int i = 0; i < array.Length; i++)
+		Trigger_Inspect[] inspects = UnityEngine.Object.FindObjectsOfType<Trigger_Inspect>();
+		for (int i = 0; i < inspects.Length; i++)
 		{
-			array[i].Eat();
+			inspects[i].Eat();
 		}
 		
 		base.gameObject.FireTrigger();
