@@ -185,7 +185,7 @@ public class inv_item_LoadedGun : Inventory_Item {
                     Collider2D playerCol = ownerObj.GetComponent<Collider2D>();
                     // The collider's current state is saved so it can be restored below. That way
                     // a collider that was already off stays off.
-                    bool playerColBool = playerCol.enabled;
+                    bool playerColWasEnabled = playerCol.enabled;
                     // Don't include the player's bounding box.
                     playerCol.enabled = false;
                     // The line runs from the player to the target's Route transform. The hit
@@ -200,7 +200,7 @@ public class inv_item_LoadedGun : Inventory_Item {
                     }
                     // The collider must be restored before returning. If it stayed disabled, the
                     // player would drop out of later physics queries.
-                    playerCol.enabled = playerColBool;
+                    playerCol.enabled = playerColWasEnabled;
                     // Gunshot stats tracking.
                     if(JournalMgr.GetInstance())
                         JournalMgr.GetInstance().stats.AddShooting();
