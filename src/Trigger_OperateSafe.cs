@@ -31,9 +31,9 @@ public class Trigger_OperateSafe : MonoBehaviour {
 		if (!_safe) {
 			// FindObjectsOfTypeAll also returns inactive objects, which matters because the safe
 			// is deactivated when closed.
-			Trigger_OperateSafe[] s = Resources.FindObjectsOfTypeAll<Trigger_OperateSafe>();
-			if (s.Length > 0) {
-				_safe = s[0];
+			Trigger_OperateSafe[] safes = Resources.FindObjectsOfTypeAll<Trigger_OperateSafe>();
+			if (safes.Length > 0) {
+				_safe = safes[0];
 			}
 		}
 
