@@ -33,7 +33,7 @@ public class StaticRoomBinding : MonoBehaviour
         // This falls back to a scene search when called before Awake has set the instance.
         if (instance == null)
         {
-            instance = GameObject.FindObjectOfType<StaticRoomBinding>() as StaticRoomBinding;
+            instance = GameObject.FindObjectOfType<StaticRoomBinding>();
         }
         return instance;
     }
@@ -129,7 +129,7 @@ public class StaticRoomBinding : MonoBehaviour
         activeFootstepMats.Clear();
         // FindObjectsOfType skips inactive objects, so this sees only the layout that was just
         // turned on.
-        FootstepMaterialSys[] footFX = FindObjectsOfType<FootstepMaterialSys>() as FootstepMaterialSys[];
+        FootstepMaterialSys[] footFX = FindObjectsOfType<FootstepMaterialSys>();
         for (int i = 0; i < footFX.Length; i++)
         {
             activeFootstepMats.Add(footFX[i]);
@@ -142,7 +142,7 @@ public class StaticRoomBinding : MonoBehaviour
         }
 
         // Clear all power systems
-        Power_Base[] powBase = FindObjectsOfType<Power_Base>() as Power_Base[];
+        Power_Base[] powBase = FindObjectsOfType<Power_Base>();
         for (int i = 0; i < powBase.Length; i++)
         {
             powBase[i].ClearPowerUse();
@@ -172,14 +172,14 @@ public class StaticRoomBinding : MonoBehaviour
         // turned off and activeFloorTrigs keeps its previous value.
         for (int i = 0; i < transform.childCount; i++)
         {
-            GameObject before = transform.GetChild(i).gameObject;
-            before.SetActive(before.name == name ? true : false);
-            if (before.activeSelf == true)
+            GameObject floor = transform.GetChild(i).gameObject;
+            floor.SetActive(floor.name == name ? true : false);
+            if (floor.activeSelf == true)
             {
                 List<ActivationTrigger> atList = new List<ActivationTrigger>();
-                for (int j = 0; j < before.transform.childCount; j++)
+                for (int j = 0; j < floor.transform.childCount; j++)
                 {
-                    ActivationTrigger actTrigger = before.transform.GetChild(j).GetComponent<ActivationTrigger>();
+                    ActivationTrigger actTrigger = floor.transform.GetChild(j).GetComponent<ActivationTrigger>();
                     if (actTrigger)
                     {
                         atList.Add(actTrigger);
@@ -218,13 +218,13 @@ public class StaticRoomBinding : MonoBehaviour
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            GameObject before = transform.GetChild(i).gameObject;
-            if (before.activeSelf == true)
+            GameObject floor = transform.GetChild(i).gameObject;
+            if (floor.activeSelf == true)
             {
                 List<ActivationTrigger> atList = new List<ActivationTrigger>();
-                for (int j = 0; j < before.transform.childCount; j++)
+                for (int j = 0; j < floor.transform.childCount; j++)
                 {
-                    ActivationTrigger actTrigger = before.transform.GetChild(j).GetComponent<ActivationTrigger>();
+                    ActivationTrigger actTrigger = floor.transform.GetChild(j).GetComponent<ActivationTrigger>();
                     if (actTrigger)
                     {
                         atList.Add(actTrigger);
