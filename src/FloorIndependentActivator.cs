@@ -16,11 +16,11 @@ public class FloorIndependentActivator : IndependentActivator {
 			return;
 		}
 
-		bool gori = false;
+		bool inActiveSetup = false;
 
 		if (includeInAllSetups)
 		{
-			gori = true;
+			inActiveSetup = true;
 		}
 		else
 		{
@@ -34,13 +34,13 @@ public class FloorIndependentActivator : IndependentActivator {
 
 				if (setupsThatThisBelongsTo[i].activeSelf)
 				{
-					gori = true;
+					inActiveSetup = true;
 					break;
 				}
 			}
 		}
 
-		if (gori)
+		if (inActiveSetup)
 		{
 			if (!currentFloor)
 			{
@@ -51,14 +51,14 @@ public class FloorIndependentActivator : IndependentActivator {
 
 			if (floor && floor.gameObject.activeInHierarchy)
 			{
-				bool osuspito = false;
+				bool insideTrigger = false;
 
 				var acts = floor.GetComponentsInChildren<ActivationTrigger>();
 				for (int i = 0; i < acts.Length; i++)
 				{
 					if (acts[i].CheckInside(transform.position))
 					{
-						osuspito = true;
+						insideTrigger = true;
 						break;
 					}
 				}
@@ -66,10 +66,10 @@ public class FloorIndependentActivator : IndependentActivator {
 				// A floor with no triggers counts as containing the object.
 				if (acts.Length == 0)
 				{
-					osuspito = true;
+					insideTrigger = true;
 				}
 
-				if (osuspito)
+				if (insideTrigger)
 				{
 					gameObject.SetActive(true);
 				}

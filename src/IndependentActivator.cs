@@ -37,11 +37,11 @@ public class IndependentActivator : MonoBehaviour {
 			return;
 		}
 
-		bool gori = false;
+		bool inActiveSetup = false;
 
 		if (includeInAllSetups)
 		{
-			gori = true;
+			inActiveSetup = true;
 		}
 		else
 		{
@@ -49,13 +49,13 @@ public class IndependentActivator : MonoBehaviour {
 			{
 				if (setupsThatThisBelongsTo[i].activeSelf)
 				{
-					gori = true;
+					inActiveSetup = true;
 					break;
 				}
 			}
 		}
 
-		if (gori)
+		if (inActiveSetup)
 		{
 			var env = Application.isPlaying ? StaticRoomBinding.GetInstance() : FindObjectOfType<StaticRoomBinding>();
             // The local floor shadows the field; the lookup uses this.floor, the stored name.
@@ -63,19 +63,19 @@ public class IndependentActivator : MonoBehaviour {
 
 			if (floor && floor.gameObject.activeInHierarchy)
 			{
-				bool osuspito = false;
+				bool insideTrigger = false;
 
 				var acts = floor.GetComponentsInChildren<ActivationTrigger>();
 				for (int i = 0; i < acts.Length; i++)
 				{
 					if (acts[i].CheckInside(transform.position))
 					{
-						osuspito = true;
+						insideTrigger = true;
 						break;
 					}
 				}
 
-				if (osuspito)
+				if (insideTrigger)
 				{
 					gameObject.SetActive(true);
 				}
@@ -103,11 +103,11 @@ public class IndependentActivator : MonoBehaviour {
 			return;
         }
 
-		bool gori = false;
+		bool inActiveSetup = false;
 
 		if (includeInAllSetups)
 		{
-			gori = true;
+			inActiveSetup = true;
 		}
 		else
 		{
@@ -115,12 +115,12 @@ public class IndependentActivator : MonoBehaviour {
 			{
 				if (setupsThatThisBelongsTo[i].activeSelf)
 				{
-					gori = true;
+					inActiveSetup = true;
 				}
 			}
 		}
 
-		if (gori)
+		if (inActiveSetup)
 		{
 			var fl = StaticRoomBinding.GetInstance().transform.Find(floor);
 

@@ -35,9 +35,9 @@ public class IndependentActivatorMgr : MonoBehaviour {
 				for (int a=0;a<transform.GetChild (i).GetChild (x).childCount;a++){
 
 					
-					IndependentActivator Activate = transform.GetChild (i).GetChild (x).GetChild (a).GetComponent <IndependentActivator>();
-					if (Activate){
-						Activate.CheckActivationStatus( transform.GetChild(i).name);
+					IndependentActivator activator = transform.GetChild (i).GetChild (x).GetChild (a).GetComponent <IndependentActivator>();
+					if (activator){
+						activator.CheckActivationStatus( transform.GetChild(i).name);
 					}
 				}
 			}
