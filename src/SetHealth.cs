@@ -11,12 +11,12 @@ public class SetHealth : MonoBehaviour
 	public void OnTrigger()
 	{
 		// A health of zero or less, including the default -1, means fill to the current maximum.
-		float num = (health > 0f) ? health : HealthBarSys.GetInstance().maxHealth;
+		float newHealth = (health > 0f) ? health : HealthBarSys.GetInstance().maxHealth;
 		// Raises the maximum first so the new health value is never above it.
-		if (num > HealthBarSys.GetInstance().maxHealth)
+		if (newHealth > HealthBarSys.GetInstance().maxHealth)
 		{
-			HealthBarSys.GetInstance().maxHealth = num;
+			HealthBarSys.GetInstance().maxHealth = newHealth;
 		}
-		HealthBarSys.GetInstance().Health = num;
+		HealthBarSys.GetInstance().Health = newHealth;
 	}
 }

@@ -10,21 +10,21 @@ public class Trigger_AddChore : MonoBehaviour
 	/// </summary>
 	public void OnTrigger()
 	{
-		int num = -1;
+		int choreIndex = -1;
 		for (int i = JournalMgr.GetInstance().chores.Length - 1; i >= 0; i--)
 		{
 			if (JournalMgr.GetInstance().chores[i].choreName == this.choreName && !JournalMgr.GetInstance().chores[i].finished)
 			{
-				num = i;
+				choreIndex = i;
 				break;
 			}
 		}
 		// A name matching only finished chores counts as missing and only logs a warning.
-		if (num < 0)
+		if (choreIndex < 0)
 		{
 			Debug.LogWarning("Couldn't fetch chore with name: " + this.choreName);
 			return;
 		}
-		JournalMgr.GetInstance().StartChore(num);
+		JournalMgr.GetInstance().StartChore(choreIndex);
 	}
 }

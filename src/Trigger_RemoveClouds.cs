@@ -7,11 +7,11 @@ public class Trigger_RemoveClouds : MonoBehaviour {
 
 	public void OnTrigger() {
 
-		CloudArea[] a = GameObject.FindObjectsOfType<CloudArea>();
+		CloudArea[] clouds = GameObject.FindObjectsOfType<CloudArea>();
 
-		for (int i=0; i<a.Length; ++i) {
+		for (int i=0; i<clouds.Length; ++i) {
 			// Shortens each cloud's death timer to at most 2 without extending shorter ones.
-			a[i].deathtimer = Mathf.Min(a[i].deathtimer, 2);
+			clouds[i].deathtimer = Mathf.Min(clouds[i].deathtimer, 2);
 		}
 	}
 }

@@ -8,10 +8,10 @@ public class Trigger_SetDayBool : MonoBehaviour {
 	
 	public void OnTrigger() {
 		// FindObjectsOfTypeAll includes inactive objects, so hidden swaps are updated too.
-		ch5_ObjectSwap[] m = Resources.FindObjectsOfTypeAll<ch5_ObjectSwap>();
+		ch5_ObjectSwap[] swaps = Resources.FindObjectsOfTypeAll<ch5_ObjectSwap>();
 		
-		for (int i=0; i<m.Length; ++i) {
-			m[i].isFirstDay = isFirstDay;
+		for (int i=0; i<swaps.Length; ++i) {
+			swaps[i].isFirstDay = isFirstDay;
 		}
 	}
 }

@@ -6,13 +6,13 @@ public class Trigger_SetFreezePlay : MonoBehaviour {
 	public bool setTo;
 
 	public void OnTrigger() {
-		Route nr = target;
+		Route route = target;
 
 		// Falls back to a Route on this object.
-		if (!nr) nr = GetComponent<Route>();
+		if (!route) route = GetComponent<Route>();
 		
-		if (nr) {
-			nr.playWithWorldFreeze = setTo;
+		if (route) {
+			route.playWithWorldFreeze = setTo;
 		}
 	}
 

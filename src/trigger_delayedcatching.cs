@@ -25,20 +25,20 @@ public class Trigger_DelayedCatching : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		bool d = mgr.ManualCheck();
+		bool detected = mgr.ManualCheck();
 
 		// Restarts the timer on each rising edge of detection.
-		if (d != oldD)	{
-			oldD = d;
+		if (detected != oldD)	{
+			oldD = detected;
 
-			if (d) {
+			if (detected) {
 				detectStart = Time.time;
 			}
 		}
 
 		// After continuous detection for timeBeforeDetect, alerts and resets the start, so it
 		// repeats every period while detection lasts.
-		if (d && Time.time - detectStart >= timeBeforeDetect) {
+		if (detected && Time.time - detectStart >= timeBeforeDetect) {
 			Confu_Trg_DelayedAlert alert = GetComponent<Confu_Trg_DelayedAlert>();
 			if (alert) {
 				alert.PrimeAlert(null, string.Empty);

@@ -18,8 +18,8 @@ public class Trigger_EnableObject : MonoBehaviour
 	public void OnTrigger ()
 	{
 		// Assumes the named component exists and is a Behaviour.
-		Behaviour cn = GetComponent(componentName) as Behaviour;
-		cn.enabled = true;
+		Behaviour behaviour = GetComponent(componentName) as Behaviour;
+		behaviour.enabled = true;
 		
 	}
 }
