@@ -22,10 +22,10 @@ public static class AnalyticsGroupSys{
 
 		if(SteamManager.Initialized){
 			// Compared as a decimal string against the list entries.
-			string test = SteamUser.GetSteamID().ToString();
+			string steamId = SteamUser.GetSteamID().ToString();
 
 			for(int i = 0; i < blacklistSteamID.Length; i++){
-				if(blacklistSteamID[i].Equals(test)){
+				if(blacklistSteamID[i].Equals(steamId)){
 				    return "DEV";
 				}
 			}

@@ -95,9 +95,9 @@ public static class TriggerHandler
 		
 		for (int i = 0; i < allScripts.Length; i ++)
 		{
-			Type sty = allScripts[i].GetType();
+			Type scriptType = allScripts[i].GetType();
 			
-			MethodInfo methInfo = sty.GetMethod(trigNam);
+			MethodInfo methInfo = scriptType.GetMethod(trigNam);
 			if (methInfo != null)
 			{
 				ret.methods.Add(methInfo);
