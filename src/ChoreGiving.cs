@@ -44,7 +44,7 @@ public class ChoreGiving : MonoBehaviour
 	
 	/// <summary>
 	/// Scans journal chores from last to first and keeps the last unfinished match found, so the
-	/// lowest journal index wins; b is its position in chores.
+	/// lowest journal index wins; choreListIndex is its position in chores.
 	/// </summary>
 	void CheckChoreIndex()
 	{
@@ -52,7 +52,7 @@ public class ChoreGiving : MonoBehaviour
 		
 		curChore = -1;
 		
-		int b = -1;
+		int choreListIndex = -1;
 		for(int i = JournalMgr.GetInstance().chores.Length-1;i >= 0; i--)
 		{
 			for(int j = 0; j < chores.Length; j++)
@@ -62,7 +62,7 @@ public class ChoreGiving : MonoBehaviour
 			!JournalMgr.GetInstance().chores[i].finished) 
 					{
 						curChore = i;
-						b = j;
+						choreListIndex = j;
 						break;
 					}
 			}
@@ -87,12 +87,12 @@ public class ChoreGiving : MonoBehaviour
 					if(curChore == -1) {
 						bs.RemoveTopic("chore");
 					} else {
-						AddChoreTopic(b);
+						AddChoreTopic(choreListIndex);
 					}
 				}
 				else if(curChore >= 0)
 				{
-					AddChoreTopic(b);
+					AddChoreTopic(choreListIndex);
 				}
 			}
 		}
