@@ -6,16 +6,16 @@ public class MsgTimedDestroy : MonoBehaviour
 	public MessageMgr.Message msgObject;
 	public float duration = 1.0f;
 	
-	private float bt;
+	private float beginTime;
 	private Text txt;
 	private float fadeDuration = 1.0f;
 	private int chopper = 4; //must be 4 frame wide blinking
 	
-	public float beginingTime { get { return bt; } }
+	public float beginingTime { get { return beginTime; } }
 	
 	void Awake ()
 	{
-		bt = Time.time;
+		beginTime = Time.time;
 		txt = GetComponentInChildren<Text>();
 	}
 	
@@ -30,13 +30,13 @@ public class MsgTimedDestroy : MonoBehaviour
 			Destroy(gameObject);
 			return;
 		}
-		else if (Time.time > bt + duration)
+		else if (Time.time > beginTime + duration)
 		{
 			Destroy(gameObject);
 		}
-		if (Time.time > bt + duration - fadeDuration)
+		if (Time.time > beginTime + duration - fadeDuration)
 		{
-			float a = (bt + duration - Time.time) / fadeDuration;
+			float a = (beginTime + duration - Time.time) / fadeDuration;
 			Color c = txt.color;
 			// Alpha is rounded to steps of 1/chopper, e.g. a = 0.6 gives 0.5, so the fade goes in
 			// four visible steps.
