@@ -27,8 +27,8 @@ public class AchievementLocalStorageSys : MonoBehaviour
 			requiredItems.Add(itm);
 		}
 
-		public void AddRequiredCount(string itm, int ammo) {
-			requiredItemCounts.Add(itm, ammo);
+		public void AddRequiredCount(string itm, int count) {
+			requiredItemCounts.Add(itm, count);
 		}
 	}
 
@@ -89,8 +89,8 @@ public class AchievementLocalStorageSys : MonoBehaviour
 		hs_uniqueItemUses.Clear();
 	}
 
-	public void BatchCountUse(string item, int ammo) {
-		hs_countUses.Add(item, ammo);
+	public void BatchCountUse(string item, int count) {
+		hs_countUses.Add(item, count);
 	}
 
 	public void BatchUniqueItemUse(string item) {
@@ -302,9 +302,9 @@ public class AchievementLocalStorageSys : MonoBehaviour
 			// 0.
 			if(cmp.Length > 1) 
 				if(cmp[0] == item) {
-					int f = 0;
-					int.TryParse(cmp[1], out f);
-					return f;
+					int count = 0;
+					int.TryParse(cmp[1], out count);
+					return count;
 				}
 		}
 
@@ -369,13 +369,13 @@ public class AchievementLocalStorageSys : MonoBehaviour
 				var key = autoChecker[i].requiredItemCounts.Keys[o];
 				var val = autoChecker[i].requiredItemCounts.Values[o];
 
-				var get = GetCountUses(key);
+				var uses = GetCountUses(key);
 
-				if(get < val) done = false;
+				if(uses < val) done = false;
 
 				// Counts are not capped at the requirement, so 8 uses against a single count of 5
 				// yields 1.6.
-				progressThis += get;
+				progressThis += uses;
 				maximumPossible += val;
 			}
 
