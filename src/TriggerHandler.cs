@@ -91,7 +91,7 @@ public static class TriggerHandler
 		
 		MonoBehaviour[] allScripts = go.GetComponents<MonoBehaviour>();
 		
-		TriggerData ret = new TriggerData();
+		TriggerData found = new TriggerData();
 		
 		for (int i = 0; i < allScripts.Length; i ++)
 		{
@@ -100,13 +100,13 @@ public static class TriggerHandler
 			MethodInfo methInfo = scriptType.GetMethod(trigNam);
 			if (methInfo != null)
 			{
-				ret.methods.Add(methInfo);
-				ret.hosts.Add(allScripts[i]);
+				found.methods.Add(methInfo);
+				found.hosts.Add(allScripts[i]);
 			}
 		}
 		
 		// No methods found : either a nonexistent method, or MAYBE a miscellaneous trigger
-		if (reportNoMethods && ret.methods.Count == 0)
+		if (reportNoMethods && found.methods.Count == 0)
 		{
 			ReportNoTriggerMethods(go, trigNam);
 		}
@@ -116,10 +116,10 @@ public static class TriggerHandler
 			if (cacheState == 2)
 				cacheData.Add(goID, new Dictionary<string, TriggerData>());
 				
-			cacheData[goID].Add(trigNam, ret);
+			cacheData[goID].Add(trigNam, found);
 		}
 		
-		ret.Call();
+		found.Call();
 		
 		ReportCacheSize();
 	}
